@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+	[Serializable]
+	public enum FeatureType {
+		Mountains,
+		Hills,
+		Plateaus
+	}

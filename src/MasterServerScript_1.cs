@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class MasterServerScript_1 : Photon.MonoBehaviour {
+	
+	private float timer = 5;
+}

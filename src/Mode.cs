@@ -1,0 +1,10 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public enum Mode
+	{
+	Export,
+	Import,
+	Create
+		}

@@ -1,0 +1,332 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class ShopGUI : MonoBehaviour {
+
+	public virtual IEnumerator startcountDown() {
+		sellcounter = 5.0f;
+		while (startsell && sellcounter > 0) {
+			sellcounter -= Time.deltaTime;
+			yield return null;
+		}
+		startsell = false;
+		sellcounter = 5.0f;
+	}
+
+	public virtual IEnumerator sellItem(int i, string[] inventory) {
+		startsell = true;
+
+		string[] oldgolds = AuthGameObject.inventory[2].Split("#"[0]);
+		var goldsenc = returnGoldEncrypted();
+
+		int newgold = 0;
+		string newgoldstring = "0";
+
+		int sellitembaseamt = returnBaseCost(i);
+		int lvlsellitembaseamt = 0;
+		bool sellitembase = false;
+
+		if (int.Parse(AuthGameObject.inventory[i].Replace("-","|").Split("|"[0])[1]) > 0) {
+			sellitembase = true;
+			lvlsellitembaseamt = sellitembaseamt * (int.Parse(AuthGameObject.inventory[i].Replace("+","|").Split("|"[0])[1]) + 1) * 6000;
+		}
+
+		newgold = int.Parse(AuthGameObject.inventory[2].Split("#"[0])[1]) + (int.Parse(AuthGameObject.inventory[i]) / 4) + lvlsellitembaseamt;
+
+		if (newgold > 99999999 || int.Parse(AuthGameObject.inventory[i]) <= 0 )
+			yield return null;
+
+		if (sellitembase == true )
+			sellitembaseamt = sellitembaseamt + ((int.Parse(AuthGameObject.inventory[i].Replace("+","|").Split("|"[0])[1]) + 1) * (sellitembaseamt / 4));
+
+		sellitembaseamt = (sellitembaseamt / 4);
+
+		string postdata = "username="+ AuthGameObject.username;
+		WWW getKey = new WWW(keyGen + postdata +";");
+		yield return getKey;
+
+		oldgolds[1] = newgold.ToString();
+
+		string oldgoldsstring = oldgolds[0].ToString();
+		int uaa = 1;
+
+		for (uaa = 1; uaa <7 ; uaa++) {
+
+			oldgoldsstring = oldgoldsstring + "#" + oldgolds[uaa];
+		}
+
+		AuthGameObject.inventory[2] = oldgoldsstring;
+
+		var escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit);
+
+		if (AuthGameObject.chestmode == true)
+			escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit2);
+
+		postdata = "username=" + AuthGameObject.username + "&request=addcreds&serverkey=" + escapedkey + "&changeto=";
+
+		WWW bestitem = new WWW(storeInterface + postdata + sellitembaseamt.ToString());
+
+		yield return bestitem;
+
+		if (string.IsNullOrEmpty(bestitem.error))
+			if (bestitem.text.Contains("updated"))
+				AuthGameObject.inventory[i] = "0";
+
+		int uab = 0;
+		List<string> itemarr = new List<string>();
+
+		foreach (string inventoryitem in inventory) {
+
+			itemarr.Add(autharraytoformat[uab]);
+
+			if (int.Parse(inventoryitem) > 0)
+				itemarr.Add(returnItemName(i)+"-0+0");
+
+			uab++;
+		}
+		string resultString = itemarr.Aggregate("", (result, s) => result + "#" + s);
+
+		postdata = "username="+AuthGameObject.username;
+		getKey = new WWW(keyGen + postdata + ";");
+		yield return getKey;
+
+		if (AuthGameObject.chestmode == true) {
+			persistentHandler.openChest(resultString.ToString());
+		}else{
+			escapedkey = WWW.EscapeURL("#"+AuthGameObject.serverip+"#"+resultString.ToString()+";");
+			escapedkey = Md5Sum.chq(getKey.text + escapedkey);
+			postdata = "username="+AuthGameObject.username+"&request=updateGNI&serverkey="+escapedkey+"&serverip="+AuthGameObject.serverip+"&themain="+WWW.EscapeURL(resultString.ToString()+";");
+			WWW result = new WWW(storeInterface + postdata);
+			yield return result;
+		}
+
+		postdata = "username="+AuthGameObject.username;
+		getKey = new WWW(keyGen + postdata + ";");
+		yield return getKey;
+
+		escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit);
+
+		if (AuthGameObject.chestmode == true)
+			escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit2);
+
+		postdata = "username=" + AuthGameObject.username + "&request=changevalue&serverkey=" + escapedkey + "&field=goldcoins&changeto=" + newgold.ToString();
+		WWW result2 = new WWW(storeInterface + postdata);
+		yield return result2;
+
+		isbuying = false;
+		yield return new WaitForSeconds(1);
+		StartCoroutine(startcountDown());
+	}
+
+	public virtual int returnBaseCost(int i) {
+		foreach (string d in cat1) {
+			string[] spl = d.Split("|"[0]);
+			if (int.Parse(spl[spl.Length - 1]) == i) {
+				return int.Parse(spl[spl.Length - 2]);
+			}
+		}
+		foreach (string d in cat2) {
+			string[] spl = d.Split("|"[0]);
+			if (int.Parse(spl[spl.Length - 1]) == i) {
+				return int.Parse(spl[spl.Length - 2]);
+			}
+		}
+		foreach (string d in cat3) {
+			string[] spl = d.Split("|"[0]);
+			if (int.Parse(spl[spl.Length - 1]) == i) {
+				return int.Parse(spl[spl.Length - 2]);
+			}
+		}
+		foreach (string d in cat4) {
+			string[] spl = d.Split("|"[0]);
+			if (int.Parse(spl[spl.Length - 1]) == i) {
+				return int.Parse(spl[spl.Length - 2]);
+			}
+		}
+		return 0;
+	}
+
+  public virtual IEnumerator updateEquip(string p, string s, string a, string i, string v) {
+
+	if (a == "false-37" && i == "36")
+		GameObject.Find("/AuthGameObject").SendMessage("gotAch", "Need For Speed");
+
+	isbuying = true;
+	gameObject.SendMessage("showStatus", "Equipping Item...");
+
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	WWW getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	string themy = "#"+p+"#"+s+"#"+a+"#"+i+"#"+LoginWindow.curday+"#"+v;
+	string escaped = WWW.EscapeURL(themy);
+
+	postdata = "username="+AuthGameObject.username+"&request=changeequip&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+escaped;
+	WWW bitem = new WWW(storeInterface + postdata);
+	yield return bitem;
+	if (string.IsNullOrEmpty(bitem.error))
+      if (bitem.text.Contains("updated")) {
+		AuthGameObject.inventory[2] = returnGold() + "#"+p+"#"+s+"#"+a+"#"+i+"#"+LoginWindow.curday+"#"+v;
+		AuthGameObject.inventory[2] = returnGoldEncrypted() + "#"+p+"#"+s+"#"+a+"#"+i+"#"+LoginWindow.curday+"#"+v;
+		gameObject.SendMessage("showStatus", "Item Equipped!");
+	} else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+	else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+
+	isbuying = false;
+	yield return new WaitForSeconds(1);
+	gameObject.SendMessage("hideStatus");
+  }
+
+  public virtual IEnumerator upgradeItemLevel(string s, int i, int index, int c) {
+	isbuying = true;
+	gameObject.SendMessage("showStatus", "Upgrading Item...");
+
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	WWW getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	postdata = "username="+AuthGameObject.username+"&request=changevalue&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+s+"&changeto="+i.ToString();
+	WWW item = new WWW(storeInterface + postdata);
+	yield return item;
+	if (string.IsNullOrEmpty(item.error))
+      if (item.text.Contains("updated"))
+		AuthGameObject.inventory[index] = i.ToString();
+
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+(c * -1).ToString();
+	WWW bitem = new WWW(storeInterface + postdata);
+	yield return bitem;
+	if (string.IsNullOrEmpty(bitem.error))
+      if (bitem.text.Contains("updated")) {
+		AuthGameObject.inventory[2] = ((int.Parse(returnGold()) - c).ToString()) + "#"+AuthGameObject.inventory[2].Split("#"[0])[1] + "#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday+"#"+AuthGameObject.inventory[2].Split("#"[0])[6];
+		AuthGameObject.inventory[2] = returnGoldEncrypted() + "#"+AuthGameObject.inventory[2].Split("#"[0])[1] + "#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday+"#"+AuthGameObject.inventory[2].Split("#"[0])[6];
+		gameObject.SendMessage("showStatus", "Item Upgraded!");
+	} else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+	else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+
+	isbuying = false;
+	gameObject.SendMessage("hideStatus");
+  }
+
+  public virtual IEnumerator renewItem(int i, int c, int rtime) {
+	int itemType = toolbarInt;
+	bool canEquip = false;
+
+	isbuying = true;
+	gameObject.SendMessage("showStatus", "Renewing Item...");
+
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	WWW getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=renewitem"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&ex="+rtime.ToString());
+	yield return bitem;
+	if (string.IsNullOrEmpty(bitem.error))
+      if (bitem.text.Contains("updated")) {
+
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+(-1 * c).ToString();
+	bitem = new WWW(storeInterface + postdata);
+	yield return bitem;
+
+		AuthGameObject.inventory[2] = ((int.Parse(returnGold()) - c).ToString()) + "#"+AuthGameObject.inventory[2].Split("#"[0])[1] + "#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday+"#"+AuthGameObject.inventory[2].Split("#"[0])[6];
+		AuthGameObject.inventory[2] = returnGoldEncrypted() + "#"+AuthGameObject.inventory[2].Split("#"[0])[1] + "#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday+"#"+AuthGameObject.inventory[2].Split("#"[0])[6];
+		AuthGameObject.rentarr[i] = ((rtime + int.Parse(AuthGameObject.rentarr[i])).ToString());
+      	gameObject.SendMessage("showStatus", "Item Renewed!");
+      	canEquip = true;
+
+	} else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+	else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+
+	isbuying = false;
+	gameObject.SendMessage("hideStatus");
+  }
+
+  public virtual IEnumerator buyItemPrem(int i, int c, int rtime) {
+	int itemType = toolbarInt;
+	bool canEquip = false;
+
+	isbuying = true;
+	gameObject.SendMessage("showStatus", "Buying Item...");
+
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	WWW getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	string escaped = WWW.EscapeURL("#"+AuthGameObject.inventory[2].Split("#"[0])[1]+"#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday);
+
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&changeto=1"+"&ex="+rtime.ToString());
+	yield return bitem;
+	if (string.IsNullOrEmpty(bitem.error))
+      if (bitem.text.Contains("updated")) {
+
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	getKey = new WWW(keyGen + postdata);
+	yield return getKey;
+
+	bitem = new WWW(storeInterface+"username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field=premiumcredits"+"&changeto="+(int.Parse(returnGoldPrem()) - c).ToString());
+	yield return bitem;
+
+		AuthGameObject.inventory[45] = ((int.Parse(returnGoldPrem()) - c).ToString());
+		AuthGameObject.inventory[i] = "1";
+		AuthGameObject.rentarr[i] = rtime.ToString();
+      	gameObject.SendMessage("showStatus", "Item Bought!");
+      	canEquip = true;
+	} else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+	else
+		gameObject.SendMessage("showStatus", "Request Failed!");
+
+	UnityScript.Lang.Array inventoryarr = new UnityScript.Lang.Array();
+	int icounter = 0;
+	foreach (string inventoryitem in AuthGameObject.inventory) {
+		if (icounter>2 && inventoryitem != "false" && icounter != 45) {
+				inventoryarr.Add(autharraytoformat[icounter]);
+		}
+		icounter++;
+	}
+
+	int inventorySize = inventoryarr.length;
+	if (inventorySize == 43)
+		GameObject.Find("/AuthGameObject").SendMessage("gotAch", "All Sold Out");
+
+	isbuying = false;
+	gameObject.SendMessage("hideStatus");
+
+	if (canEquip) {
+		int themainindex = i;
+		if (itemType == 0)
+			StartCoroutine(updateEquip(themainindex.ToString(), AuthGameObject.inventory[2].Split("#"[0])[2], AuthGameObject.inventory[2].Split("#"[0])[3],AuthGameObject.inventory[2].Split("#"[0])[4],AuthGameObject.inventory[2].Split("#"[0])[6]));
+		else if (itemType == 2)
+			StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1],AuthGameObject.inventory[2].Split("#"[0])[2],AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0])[0]+"-"+themainindex.ToString(),AuthGameObject.inventory[2].Split("#"[0])[4],AuthGameObject.inventory[2].Split("#"[0])[6]));
+		else if (itemType == 3)
+			StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1],AuthGameObject.inventory[2].Split("#"[0])[2],themainindex.ToString()+"-"+AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0])[1],AuthGameObject.inventory[2].Split("#"[0])[4],AuthGameObject.inventory[2].Split("#"[0])[6]));
+		else if (itemType == 1)
+			StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1],AuthGameObject.inventory[2].Split("#"[0])[2],AuthGameObject.inventory[2].Split("#"[0])[3],themainindex.ToString(),AuthGameObject.inventory[2].Split("#"[0])[6]));
+
+		StartCoroutine(showEquip(true));
+	}
+  }
+}

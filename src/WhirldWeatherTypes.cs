@@ -1,0 +1,8 @@
+[System.Serializable]
+public enum WhirldWeatherTypes
+{
+	Clear,
+	Rain,
+	Snow,
+	Sandstorm
+} // enum WhirldWeatherTypes
