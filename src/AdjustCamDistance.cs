@@ -784,7 +784,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	{
 		gameObject.SendMessage("showStatus","Friending...");
 		var randomnumber = UnityEngine.Random.Range(0,99999);
-		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=addFriend&key="+(Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString()))+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username+"&friend="+u);
+		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=addFriend&key="+(Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString()))+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username+"&friend="+u);
 		yield return friends;
 		if(string.IsNullOrEmpty(friends.error))
 		{
@@ -804,7 +804,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	{
 		gameObject.SendMessage("showStatus","Unfriending...");
 		var randomnumber = UnityEngine.Random.Range(0,99999);
-		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=removeFriend&key="+(Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString()))+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username+"&friend="+u);
+		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=removeFriend&key="+(Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString()))+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username+"&friend="+u);
 		yield return friends;
 		if(string.IsNullOrEmpty(friends.error))
 		{
@@ -966,7 +966,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 				
 				
 				WWW getKey = new WWW("http://203.0.113.10/serverKeyGen.php?"+
-		   				 "username="+Md5Sum.chq(AuthGameObject.username+DontDestroyOnLoad.hitcollider));
+		   				 "username="+Md5Sum.chq(AuthGameObject.username+global::DontDestroyOnLoad.hitcollider));
 				yield return getKey;
 				
 				string escaped = WWW.EscapeURL("#"+
@@ -980,7 +980,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 				WWW bitem = new WWW("http://203.0.113.10/storeInterface.php?"+
 					  		  "username="+AuthGameObject.username+
 					  		  "&request=changevalue"+
-					  		  "&serverkey="+(Md5Sum.chq(getKey.text+DontDestroyOnLoad.hitcollider))+
+					  		  "&serverkey="+(Md5Sum.chq(getKey.text+global::DontDestroyOnLoad.hitcollider))+
 							  "&field=tokens"+
 							  "&changeto="+int.Parse(returnGold()).ToString()+
 					  		  escaped);
@@ -1151,7 +1151,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 		{
 			WWWForm form = new WWWForm();
 			form.AddField("username",username);
-			form.AddField("key",(Md5Sum.chq(username+DontDestroyOnLoad.hitcollider)));
+			form.AddField("key",(Md5Sum.chq(username+global::DontDestroyOnLoad.hitcollider)));
 			WWW www = new WWW("http://203.0.113.10/achInterface.php",form);
 			yield return www;
 			

@@ -321,7 +321,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("username", AuthGameObject.username);
-		form.AddField("key", Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		form.AddField("key", Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		form.AddField("data", data);
 		WWW www = new WWW("http://203.0.113.10/achInterface.php", form);
 		yield return www;
@@ -356,13 +356,13 @@ public class AuthGameObject : Photon.MonoBehaviour
 			yield return null;
 		}
 		this.alertText = string.Empty;
-		WWW keyRequest = new WWW("http://203.0.113.10/serverKeyGen.php?username=" + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		WWW keyRequest = new WWW("http://203.0.113.10/serverKeyGen.php?username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		yield return keyRequest;
 		string[] parts = AuthGameObject.inventory[2].Split(new char[]
 		{
 			"#"[0]
 		});
-		WWW store = new WWW("http://203.0.113.10/storeInterface.php?username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(keyRequest.text + DontDestroyOnLoad.hitcollider) + "&changeto=" + "50");
+		WWW store = new WWW("http://203.0.113.10/storeInterface.php?username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(keyRequest.text + global::DontDestroyOnLoad.hitcollider) + "&changeto=" + "50");
 		yield return store;
 		if (string.IsNullOrEmpty(store.error) && store.text.Contains("updated"))
 		{
@@ -531,7 +531,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 			"http://203.0.113.10/rankingsManager.php?request=",
 			statType,
 			"&key=",
-			Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber),
+			Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber),
 			"&random=",
 			randomnumber,
 			"&user=",
@@ -570,7 +570,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 			"http://203.0.113.10/rankingsManager.php?request=",
 			statType,
 			"&key=",
-			Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber),
+			Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber),
 			"&random=",
 			randomnumber,
 			"&user=",
@@ -629,7 +629,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 		}
 		WWWForm form = new WWWForm();
 		form.AddField("username", AuthGameObject.username);
-		form.AddField("key", Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		form.AddField("key", Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		WWW www = new WWW("http://203.0.113.10/achInterface.php", form);
 		yield return www;
 		if (www.error == null && www.text != string.Empty && www.text.Contains("|"))

@@ -2,13 +2,13 @@ using System;
 
 public partial class CalculateHealth : Photon.MonoBehaviour
 {
-	public override void  empgrenadeHit(string u)
+	public virtual void  empgrenadeHit(string u)
 	{
 		bool flagHeld = true;
 		string attacker = u.Split(new char[]{"|"[0]})[0];
 		int level = UnityScript.Lang.UnityBuiltins.parseInt(u.Split(new char[]{"|"[0]})[1]);
 		((UnityEngine.Component)this).gameObject.SendMessage("flash");
-		if ((bool)((UnityEngine.Component)this).photonView.isMine || (bool)this.aimanager.isAI)
+		if ((bool)this.photonView.isMine || (bool)this.aimanager.isAI)
 			if (ChatScript.isCar || (bool)this.aimanager.isAI)
 				if (this.currenthealth != 0)
 					if (!isafking || (bool)this.aimanager.isAI)
@@ -123,13 +123,13 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 						}
 	}
 	
-	public override void  grenadeHit(string u)
+	public virtual void  grenadeHit(string u)
 	{
 		bool flagHeld = true;
 		string attacker = u.Split(new char[]{"|"[0]})[0];
 		int level = UnityScript.Lang.UnityBuiltins.parseInt(u.Split(new char[]{"|"[0]})[1]);
 		((UnityEngine.Component)this).gameObject.SendMessage("flash");
-		if ((bool)((UnityEngine.Component)this).photonView.isMine || (bool)this.aimanager.isAI)
+		if ((bool)this.photonView.isMine || (bool)this.aimanager.isAI)
 			if (ChatScript.isCar || (bool)this.aimanager.isAI)
 				if (this.currenthealth != 0)
 					if (!isafking || (bool)this.aimanager.isAI)
@@ -244,7 +244,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 						}
 	}
 	
-	public override void  bulletHit(string u)
+	public virtual void  bulletHit(string u)
 	{
 		bool flagHeld = true;
 		string attacker = u.Split(new char[]{"|"[0]})[0];
@@ -252,7 +252,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 		if (attacker != AuthGameObject.username || (bool)this.aimanager.isAI)
 		{
 			((UnityEngine.Component)this).gameObject.SendMessage("flash");
-			if ((bool)((UnityEngine.Component)this).photonView.isMine || (bool)this.aimanager.isAI)
+			if ((bool)this.photonView.isMine || (bool)this.aimanager.isAI)
 				if (ChatScript.isCar || (bool)this.aimanager.isAI)
 					if (this.currenthealth != 0)
 						if (!isafking || (bool)this.aimanager.isAI)

@@ -3,7 +3,7 @@ using UnityScript.Lang;
 
 public partial class CalculateHealth : Photon.MonoBehaviour
 {
-	public override void shotgunBulletHit(string u){
+	public virtual void shotgunBulletHit(string u){
 		bool t = true;
 		string killer = u.Split("|"[0])[0];
 		int datkiller = UnityBuiltins.parseInt(u.Split("|"[0])[1]);
@@ -101,7 +101,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 		}
 	}
 
-	public override void railBulletHit(string u){
+	public virtual void railBulletHit(string u){
 		bool t = true;
 		string killer = u.Split("|"[0])[0];
 		int datkiller = UnityBuiltins.parseInt(u.Split("|"[0])[1]);
@@ -205,7 +205,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 		}
 	}
 	
-	public override void burnHit(string u){
+	public virtual void burnHit(string u){
 		bool t = true;
 		string killer = u;
 		if(killer != AuthGameObject.username){

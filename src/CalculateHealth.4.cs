@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class CalculateHealth : Photon.MonoBehaviour 
 {
-	public override void OnParticleCollision (GameObject theparticle)
+	public virtual void OnParticleCollision (GameObject theparticle)
 	{
 		bool flag = true;
 		if (theparticle.name == "flameprefab(Clone)") {
@@ -108,7 +108,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 		}
 	}
 
-	public override void missileHit (string u)
+	public virtual void missileHit (string u)
 	{
 		bool flag = true;
 		string text = u.Split ('|') [0];
@@ -215,7 +215,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 		}
 	}
 
-	public override void rockethit (string u)
+	public virtual void rockethit (string u)
 	{
 		bool flag = true;
 		string text = u.Split ('|') [0];

@@ -51,7 +51,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
             if(PhotonNetwork.isMasterClient && !deaduser.Contains("guest_"))
             {
                 randomnumber = UnityEngine.Random.Range(0,99999);
-                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+deaduser+"&score="+(-3).ToString()+"&random="+randomnumber.ToString());
+                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+deaduser+"&score="+(-3).ToString()+"&random="+randomnumber.ToString());
                 yield return rankings;
             }
         }
@@ -70,14 +70,14 @@ public partial class CalculateHealth : Photon.MonoBehaviour
                     bonus=Mathf.Clamp(bonus-.2F,.5F,2);
                 }
                 randomnumber = UnityEngine.Random.Range(0,99999);
-                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key="+Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&random="+randomnumber.ToString()+"&user="+deaduser);
+                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key="+Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&random="+randomnumber.ToString()+"&user="+deaduser);
                 yield return rankings;
                 var killedscore=500;
                 var myscore=500;
                 if(String.IsNullOrEmpty(rankings.error)){
                     killedscore=Int32.Parse(rankings.text);
                 }
-                rankings=new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key="+Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username);
+                rankings=new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key="+Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&random="+randomnumber.ToString()+"&user="+AuthGameObject.username);
                 yield return rankings;
                 if(String.IsNullOrEmpty(rankings.error)){
                     myscore=Int32.Parse(rankings.text);
@@ -92,12 +92,12 @@ public partial class CalculateHealth : Photon.MonoBehaviour
                 totalXPEarned+=(int)calcscore;
                 if(!isownteam)
                     totalCKills++;
-                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+AuthGameObject.username+"&score="+calcscore.ToString()+"&random="+randomnumber.ToString());
+                rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+AuthGameObject.username+"&score="+calcscore.ToString()+"&random="+randomnumber.ToString());
                 yield return rankings;
 
                 if(!deaduser.Contains("guest_")&&!isownteam){
                     randomnumber = UnityEngine.Random.Range(0,99999);
-                    rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+deaduser+"&score="+(-.5F*calcscore).ToString()+"&random="+randomnumber.ToString());
+                    rankings= new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key="+Md5Sum.chq(global::DontDestroyOnLoad.hitcollider+randomnumber.ToString())+"&user="+deaduser+"&score="+(-.5F*calcscore).ToString()+"&random="+randomnumber.ToString());
                     yield return rankings;
                 }
             }

@@ -203,7 +203,7 @@ public class DisplayTopPlayers : Photon.MonoBehaviour {
 		canChat = true;
 	}
 	
-	public IEnumerator OnPhotonJoinGameFailed () {
+	public IEnumerator OnPhotonJoinRoomFailed () {
 		Debug.Log("FAILED TO JOIN CHAT!");
 		canChat = false;
 		yield return new WaitForSeconds(2);
@@ -212,7 +212,7 @@ public class DisplayTopPlayers : Photon.MonoBehaviour {
 		}
 	}
 	
-	public IEnumerator OnPhotonCreateGameFailed () {
+	public IEnumerator OnPhotonCreateRoomFailed () {
 		Debug.Log("FAILED TO CREATE CHAT!");
 		canChat = false;
 		yield return new WaitForSeconds(2);

@@ -226,17 +226,17 @@ public class EndofRound : Photon.MonoBehaviour {
 			if (goldearned > 0) {
 				AuthGameObject.inventory[2] = (UnityBuiltins.parseInt(returnGold()) + goldearned).ToString() + "#" + AuthGameObject.inventory[2].Split("#"[0])[1] + "#" + AuthGameObject.inventory[2].Split("#"[0])[2] + "#" + AuthGameObject.inventory[2].Split("#"[0])[3] + "#" + AuthGameObject.inventory[2].Split("#"[0])[4] + "#" + LoginWindow.curday + "#" + AuthGameObject.inventory[2].Split("#"[0])[6];
 				AuthGameObject.inventory[2] = returnGoldEncrypted() + "#" + AuthGameObject.inventory[2].Split("#"[0])[1] + "#" + AuthGameObject.inventory[2].Split("#"[0])[2] + "#" + AuthGameObject.inventory[2].Split("#"[0])[3] + "#" + AuthGameObject.inventory[2].Split("#"[0])[4] + "#" + LoginWindow.curday + "#" + AuthGameObject.inventory[2].Split("#"[0])[6];
-				WWW getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+				WWW getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 				yield return getKey;
 				String escaped = WWW.EscapeURL("#" + AuthGameObject.inventory[2].Split("#"[0])[1] + "#" + AuthGameObject.inventory[2].Split("#"[0])[2] + "#" + AuthGameObject.inventory[2].Split("#"[0])[3] + "#" + AuthGameObject.inventory[2].Split("#"[0])[4] + "#" + LoginWindow.curday);
-				WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue" + "&serverkey=" + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider) + "&field=tokens&changeto=" + (UnityBuiltins.parseInt(returnGold()) + 0).ToString() + escaped);
+				WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue" + "&serverkey=" + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider) + "&field=tokens&changeto=" + (UnityBuiltins.parseInt(returnGold()) + 0).ToString() + escaped);
 				yield return bitem;
 				if (String.IsNullOrEmpty(bitem.error) && bitem.text.Contains("updated")) GameObject.Find("/GUI/Chat").SendMessage("OutsideSystemNoRPC", goldearned.ToString() + " credits were automatically added to your account.");
 				else {
-					getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+					getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 					yield return getKey;
 					escaped = WWW.EscapeURL("#" + AuthGameObject.inventory[2].Split("#"[0])[1] + "#" + AuthGameObject.inventory[2].Split("#"[0])[2] + "#" + AuthGameObject.inventory[2].Split("#"[0])[3] + "#" + AuthGameObject.inventory[2].Split("#"[0])[4] + "#" + LoginWindow.curday);
-					bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue" + "&serverkey=" + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider) + "&field=tokens&changeto=" + (UnityBuiltins.parseInt(returnGold()) + 0).ToString() + escaped);
+					bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue" + "&serverkey=" + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider) + "&field=tokens&changeto=" + (UnityBuiltins.parseInt(returnGold()) + 0).ToString() + escaped);
 					yield return bitem;
 					if (String.IsNullOrEmpty(bitem.error) && bitem.text.Contains("updated")) GameObject.Find("/GUI/Chat").SendMessage("OutsideSystemNoRPC", goldearned.ToString() + " credits were automatically added to your account.");
 				}
@@ -698,16 +698,16 @@ public class EndofRound : Photon.MonoBehaviour {
 	}
 	virtual public IEnumerator  sendCredits (int amnt){
 		Debug.Log("Attempting to send " + amnt.ToString() + " credits to secure server...");
-		WWW getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		WWW getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		yield return getKey;
-		WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider) + "&changeto=" + amnt.ToString());
+		WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider) + "&changeto=" + amnt.ToString());
 		yield return bitem;
 		if (!String.IsNullOrEmpty(bitem.error) || !bitem.text.Contains("updated")) {
 			Debug.Log("Failed sending " + amnt.ToString() + " credits!");
 			yield return new WaitForSeconds(5);
-			getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+			getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 			yield return getKey;
-			bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider) + "&changeto=" + amnt.ToString());
+			bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider) + "&changeto=" + amnt.ToString());
 			yield return bitem;
 			if (!String.IsNullOrEmpty(bitem.error) || !bitem.text.Contains("updated")) {
 				Debug.Log("Complete and utter failure in sending " + amnt.ToString() + " credits.. will try again");
@@ -1270,7 +1270,7 @@ public class EndofRound : Photon.MonoBehaviour {
 	virtual public IEnumerator  addFriend (String u){
 		gameObject.SendMessage("showStatus", "Friending...");
 		int randomnumber = Random.Range(0, 99999);
-		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=addFriend&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + AuthGameObject.username + "&friend=" + u);
+		WWW friends = new WWW("http://203.0.113.10/rankingsManager.php?request=addFriend&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + AuthGameObject.username + "&friend=" + u);
 		yield return friends;
 		if (String.IsNullOrEmpty(friends.error)) {
 			Friend newF = new Friend(u, false);

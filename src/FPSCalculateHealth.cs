@@ -589,7 +589,7 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 			if (PhotonNetwork.isMasterClient && !deaduser.Contains("guest_"))
 			{
 				randomnumber = UnityEngine.Random.Range(0, 99999);
-				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(deaduser) + "&score=" + (-3).ToString() + "&random=" + randomnumber.ToString());
+				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(deaduser) + "&score=" + (-3).ToString() + "&random=" + randomnumber.ToString());
 				yield return rankings;
 			}
 
@@ -610,12 +610,12 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 				}
 				else CalculateHealth.bonus = Mathf.Clamp(CalculateHealth.bonus - 0.2F, 0.5F, (float)2);
 				randomnumber = UnityEngine.Random.Range(0, 99999);
-				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + WWW.EscapeURL(deaduser));
+				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + WWW.EscapeURL(deaduser));
 				yield return rankings;
 				int killedscore = 500;
 				int myscore = 500;
 				if (string.IsNullOrEmpty(rankings.error)) killedscore = UnityBuiltins.parseInt(rankings.text);
-				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + WWW.EscapeURL(AuthGameObject.username));
+				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&random=" + randomnumber.ToString() + "&user=" + WWW.EscapeURL(AuthGameObject.username));
 				yield return rankings;
 				if (string.IsNullOrEmpty(rankings.error)) myscore = UnityBuiltins.parseInt(rankings.text);
 				randomnumber = UnityEngine.Random.Range(0, 99999);
@@ -629,12 +629,12 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 
 				CalculateHealth.totalXPEarned = (int) (CalculateHealth.totalXPEarned + calcscore);
 				if (!isownteam) CalculateHealth.totalCKills++;
-				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(AuthGameObject.username) + "&score=" + calcscore.ToString() + "&random=" + randomnumber.ToString());
+				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(AuthGameObject.username) + "&score=" + calcscore.ToString() + "&random=" + randomnumber.ToString());
 				yield return rankings;
 				if (!deaduser.Contains("guest_") && !isownteam)
 				{
 					randomnumber = UnityEngine.Random.Range(0, 99999);
-					rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(deaduser) + "&score=" + (-0.5F * calcscore).ToString() + "&random=" + randomnumber.ToString());
+					rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(deaduser) + "&score=" + (-0.5F * calcscore).ToString() + "&random=" + randomnumber.ToString());
 					yield return rankings;
 				}
 			}

@@ -454,7 +454,7 @@ public class FireGun : Photon.MonoBehaviour
             {
                 if (!HealthBar.isdead && !PlayerCar_Script.empdisable)
                 {
-                    if (!AuthGameObject.showTutorial || TutorialManager.curCArr[2])
+                    if (!AuthGameObject.showTutorial || (bool)TutorialManager.curCArr[2])
                     {
                         if (ToggleGuns.curmode == 1 && ChatScript.primaryweapon == "missile" && rocketammoleft != 4)
                             missilespots[(int)(4 - (rocketammoleft + 1))].active = false;

@@ -8,7 +8,7 @@ public class FlagCapture : Photon.MonoBehaviour
     public ParticleEmitter emitterobj;
     public string team = string.Empty;
 
-    public override void OnTriggerEnter(Collider objenter)
+    public virtual void OnTriggerEnter(Collider objenter)
     {
         if (objenter.gameObject.name == "MainBoxCol")
         {
@@ -16,7 +16,7 @@ public class FlagCapture : Photon.MonoBehaviour
         }
     }
 
-    public override void yeshide(string t)
+    public virtual void yeshide(string t)
     {
         if (t == team)
         {
@@ -25,7 +25,7 @@ public class FlagCapture : Photon.MonoBehaviour
     }
 
     [RPC]
-    public override IEnumerator hideflag()
+    public virtual IEnumerator hideflag()
     {
         flagobj.SetActiveRecursively(false);
         emitterobj.emit = true;

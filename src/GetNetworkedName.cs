@@ -8,7 +8,7 @@ public class GetNetworkedName : Photon.MonoBehaviour
     public HeadlesssDedServer headless;
     public MasterServerScript mserver;
 
-    public override IEnumerator Start()
+    public virtual IEnumerator Start()
     {
         if (photonView.isMine)
         {
@@ -35,13 +35,13 @@ public class GetNetworkedName : Photon.MonoBehaviour
     }
 
     [RPC]
-    public override void returnname(string u)
+    public virtual void returnname(string u)
     {
         gameObject.name = u;
     }
 
     [RPC]
-    public override void secgetname(PhotonMessageInfo info)
+    public virtual void secgetname(PhotonMessageInfo info)
     {
         gameObject.GetComponent<PhotonView>().RPC("returnname", info.sender, gameObject.name);
     }

@@ -32,7 +32,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	public Behaviour loginwindow;
 	public LoginWindow logscript;
 	public AuthGameObject authsrc;
-	public WhirldWindow wwin;
+	public WorldWindow wwin;
 	public WorldWindow worldwindowsrc;
 	public CWFLoader cwf;
 	public PreloaderExplosion pex;
@@ -102,7 +102,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	float peerstateDebug = 5;
 	string findServerWithUser = string.Empty;
 
-	public override void Awake()
+	public virtual void Awake()
 	{
 		connectedToDed = false;
 		joinedAIServer = false;
@@ -263,7 +263,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override void OnGUI()
+	public virtual void OnGUI()
 	{
 		bool disableGUIFirst = true;
 		//GUI Server Section.
@@ -936,7 +936,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// <summary>
 	/// Only stores the name; the match and connect happen in the next OnGUI pass.
 	/// </summary>
-	public override void joinFriendServer(string u)
+	public virtual void joinFriendServer(string u)
 	{
 		findServerWithUser = u;
 	}
@@ -944,7 +944,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// <summary>
 	/// Quick join starts only once the overlay is fully opaque, using the list captured in qjData.
 	/// </summary>
-	public override IEnumerator fadeInJoinMode()
+	public virtual IEnumerator fadeInJoinMode()
 	{
 		while (joinAlpha < 1)
 		{
@@ -956,7 +956,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		StartCoroutine(quickJoin(qjData));
 	}
 
-	public override IEnumerator fadeOutJoinMode()
+	public virtual IEnumerator fadeOutJoinMode()
 	{
 		while (joinAlpha > 0)
 		{
@@ -969,7 +969,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Two frames pass before enabling WhirldIn, so the newly instantiated prefab has finished its
 	/// own setup.
 	/// </summary>
-	public override IEnumerator Start()
+	public virtual IEnumerator Start()
 	{
 		if (PhotonNetwork.room != null)
 			PhotonNetwork.LeaveRoom();
@@ -988,7 +988,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Replaces the bracketed suffix of the first five world names, e.g. "Battle Island (Sunny)"
 	/// with n " (Night)" gives "Battle Island (Night)"; each of those names must contain "(".
 	/// </summary>
-	public override void setworldname(string n)
+	public virtual void setworldname(string n)
 	{
 		int counterer = 0;
 		foreach (string worldr in worlds)
@@ -1003,7 +1003,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		gamenamestring = worlds[curworld];
 	}
 
-	public override IEnumerator fadeInDed()
+	public virtual IEnumerator fadeInDed()
 	{
 		while (alphaded < 1)
 		{
@@ -1014,7 +1014,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		alphaded = 1;
 	}
 
-	public override IEnumerator fadeOutDed()
+	public virtual IEnumerator fadeOutDed()
 	{
 		while (alphaded > 0)
 		{
@@ -1025,7 +1025,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		alphaded = 0;
 	}
 
-	public override void OnLeftRoom()
+	public virtual void OnLeftRoom()
 	{
 		leftRoom = true;
 	}
@@ -1034,7 +1034,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Leaves any room, waits for the lobby, then creates the room; worldloading starts only if
 	/// OnCreatedRoom arrives before the 5-second host timer in Update runs out.
 	/// </summary>
-	public override IEnumerator remotestartserver()
+	public virtual IEnumerator remotestartserver()
 	{
 		if (PlayerPrefs.HasKey("tutorialKey"))
 		{
@@ -1076,7 +1076,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override IEnumerator connectToTutorial()
+	public virtual IEnumerator connectToTutorial()
 	{
 		// Setting the key first means later connects skip the tutorial even if this one is
 		// abandoned.
@@ -1123,7 +1123,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 			worldloading.enabled = true;
 	}
 
-	public override IEnumerator connectdelegate(HostData element)
+	public virtual IEnumerator connectdelegate(HostData element)
 	{
 		// Name, skybox and world index are taken from the room name, so the local world and sky
 		// match the host's.
@@ -1249,7 +1249,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Incoming messages and sending on groups 0, 8, 9 and 10 pause in game rooms until the world
 	/// has loaded; the chat room is exempt.
 	/// </summary>
-	public override void OnJoinedRoom()
+	public virtual void OnJoinedRoom()
 	{
 		leftRoom = false;
 		if (PhotonNetwork.room.name != "chatRoom2")
@@ -1262,7 +1262,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override IEnumerator goloadworld(HostData i, string m, bool iw)
+	public virtual IEnumerator goloadworld(HostData i, string m, bool iw)
 	{
 		bool b = true;
 		PhotonNetwork.isMessageQueueRunning = true;
@@ -1293,12 +1293,12 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override void setconobj(bool t)
+	public virtual void setconobj(bool t)
 	{
 		conobj = t;
 	}
 
-	public override IEnumerator connectTest(HostData hostdata)
+	public virtual IEnumerator connectTest(HostData hostdata)
 	{
 		bool iswhirld = false;
 		string murl = null;
@@ -1465,7 +1465,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Shuffles in place, swapping each slot with a random earlier one. The shown code never calls
 	/// it.
 	/// </summary>
-	public override object[] RandomizeBuiltinArray(object[] arr)
+	public virtual object[] RandomizeBuiltinArray(object[] arr)
 	{
 		for (int i = arr.Length - 1; i > 0; i--)
 		{
@@ -1481,7 +1481,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Tries real rooms with space first, one test at a time, then the simulated rooms; it stops
 	/// once a room is joined or quick join is cancelled.
 	/// </summary>
-	public override IEnumerator quickJoin(HostData[] hd)
+	public virtual IEnumerator quickJoin(HostData[] hd)
 	{
 		joinCount = 0;
 		quickJoining = true;
@@ -1531,7 +1531,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		quickJoining = false;
 	}
 
-	public override void OnDisconnectedFromPhoton()
+	public virtual void OnDisconnectedFromPhoton()
 	{
 		if (!attemptToReconnect)
 		{
@@ -1545,7 +1545,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 	/// Repeats the full disconnect–reconnect cycle every 11 seconds while still disconnected;
 	/// attemptToReconnect keeps a second loop from starting.
 	/// </summary>
-	public override IEnumerator tryToReconnect()
+	public virtual IEnumerator tryToReconnect()
 	{
 		while (PhotonNetwork.connectionStateDetailed == PeerState.Disconnected || PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated ||
 		       PhotonNetwork.connectionStateDetailed == PeerState.Uninitialized)
@@ -1561,7 +1561,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		attemptToReconnect = false;
 	}
 
-	public override void Update()
+	public virtual void Update()
 	{
 		if (PhotonNetwork.connectionStateDetailed == PeerState.PeerCreated ||
 		    PhotonNetwork.connectionStateDetailed == PeerState.Uninitialized ||
@@ -1606,7 +1606,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override void OnFailedToConnectToPhoton()
+	public virtual void OnFailedToConnectToPhoton()
 	{
 		Debug.Log("Failed to connect to Photon! Trying to reconnect...");
 		if (!attemptToReconnect)
@@ -1616,12 +1616,12 @@ public class MasterServerScript : Photon.MonoBehaviour
 		}
 	}
 
-	public override void OnCreatedRoom()
+	public virtual void OnCreatedRoom()
 	{
 		continuehost = true;
 	}
 
-	public override void Main()
+	public virtual void Main()
 	{
 		hostHashtable = new Hashtable();
 	}

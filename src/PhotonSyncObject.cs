@@ -42,6 +42,7 @@ public class PhotonSyncObject : Photon.MonoBehaviour
     
     [RPC]
     void updateStates (Vector3 pos, Quaternion rot, PhotonMessageInfo info) {
-    	((PlayerRemote)theObject.GetComponent("PlayerRemote")).updateStates(pos, rot, info.timestamp);
+    	PlayerRemote remote = (PlayerRemote)theObject.GetComponent("PlayerRemote");
+    	remote.stateUpdate(pos, rot, remote.posY.localPosition.y, remote.rotY.localEulerAngles.y, remote.rotX.localEulerAngles.x, 0, info);
  	}
 }

@@ -1134,7 +1134,7 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 				bubble2.emit = false;
 				if (!HoverCar.maincardisdrag)
 				{
-					if (!gliderControllerScript.glideState || BackLeftWheel.isGrounded)
+					if (!gliderControllerScript.gliderState || BackLeftWheel.isGrounded)
 					{
 						if ( dragen )
 							((Component)this).rigidbody.drag = ((Component)this).rigidbody.velocity.magnitude / (285 - (((Component)this).rigidbody.mass - 926) / 2.5f) * ((!FireGun.isboosting) ? 1 : 0.5f);

@@ -15,111 +15,6 @@ public partial class ShopGUI : MonoBehaviour {
 		sellcounter = 5.0f;
 	}
 
-	public virtual IEnumerator sellItem(int i, string[] inventory) {
-		startsell = true;
-
-		string[] oldgolds = AuthGameObject.inventory[2].Split("#"[0]);
-		var goldsenc = returnGoldEncrypted();
-
-		int newgold = 0;
-		string newgoldstring = "0";
-
-		int sellitembaseamt = returnBaseCost(i);
-		int lvlsellitembaseamt = 0;
-		bool sellitembase = false;
-
-		if (int.Parse(AuthGameObject.inventory[i].Replace("-","|").Split("|"[0])[1]) > 0) {
-			sellitembase = true;
-			lvlsellitembaseamt = sellitembaseamt * (int.Parse(AuthGameObject.inventory[i].Replace("+","|").Split("|"[0])[1]) + 1) * 6000;
-		}
-
-		newgold = int.Parse(AuthGameObject.inventory[2].Split("#"[0])[1]) + (int.Parse(AuthGameObject.inventory[i]) / 4) + lvlsellitembaseamt;
-
-		if (newgold > 99999999 || int.Parse(AuthGameObject.inventory[i]) <= 0 )
-			yield return null;
-
-		if (sellitembase == true )
-			sellitembaseamt = sellitembaseamt + ((int.Parse(AuthGameObject.inventory[i].Replace("+","|").Split("|"[0])[1]) + 1) * (sellitembaseamt / 4));
-
-		sellitembaseamt = (sellitembaseamt / 4);
-
-		string postdata = "username="+ AuthGameObject.username;
-		WWW getKey = new WWW(keyGen + postdata +";");
-		yield return getKey;
-
-		oldgolds[1] = newgold.ToString();
-
-		string oldgoldsstring = oldgolds[0].ToString();
-		int uaa = 1;
-
-		for (uaa = 1; uaa <7 ; uaa++) {
-
-			oldgoldsstring = oldgoldsstring + "#" + oldgolds[uaa];
-		}
-
-		AuthGameObject.inventory[2] = oldgoldsstring;
-
-		var escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit);
-
-		if (AuthGameObject.chestmode == true)
-			escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit2);
-
-		postdata = "username=" + AuthGameObject.username + "&request=addcreds&serverkey=" + escapedkey + "&changeto=";
-
-		WWW bestitem = new WWW(storeInterface + postdata + sellitembaseamt.ToString());
-
-		yield return bestitem;
-
-		if (string.IsNullOrEmpty(bestitem.error))
-			if (bestitem.text.Contains("updated"))
-				AuthGameObject.inventory[i] = "0";
-
-		int uab = 0;
-		List<string> itemarr = new List<string>();
-
-		foreach (string inventoryitem in inventory) {
-
-			itemarr.Add(autharraytoformat[uab]);
-
-			if (int.Parse(inventoryitem) > 0)
-				itemarr.Add(returnItemName(i)+"-0+0");
-
-			uab++;
-		}
-		string resultString = itemarr.Aggregate("", (result, s) => result + "#" + s);
-
-		postdata = "username="+AuthGameObject.username;
-		getKey = new WWW(keyGen + postdata + ";");
-		yield return getKey;
-
-		if (AuthGameObject.chestmode == true) {
-			persistentHandler.openChest(resultString.ToString());
-		}else{
-			escapedkey = WWW.EscapeURL("#"+AuthGameObject.serverip+"#"+resultString.ToString()+";");
-			escapedkey = Md5Sum.chq(getKey.text + escapedkey);
-			postdata = "username="+AuthGameObject.username+"&request=updateGNI&serverkey="+escapedkey+"&serverip="+AuthGameObject.serverip+"&themain="+WWW.EscapeURL(resultString.ToString()+";");
-			WWW result = new WWW(storeInterface + postdata);
-			yield return result;
-		}
-
-		postdata = "username="+AuthGameObject.username;
-		getKey = new WWW(keyGen + postdata + ";");
-		yield return getKey;
-
-		escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit);
-
-		if (AuthGameObject.chestmode == true)
-			escapedkey = Md5Sum.chq(getKey.text + AuthGameObject.stringToEdit2);
-
-		postdata = "username=" + AuthGameObject.username + "&request=changevalue&serverkey=" + escapedkey + "&field=goldcoins&changeto=" + newgold.ToString();
-		WWW result2 = new WWW(storeInterface + postdata);
-		yield return result2;
-
-		isbuying = false;
-		yield return new WaitForSeconds(1);
-		StartCoroutine(startcountDown());
-	}
-
 	public virtual int returnBaseCost(int i) {
 		foreach (string d in cat1) {
 			string[] spl = d.Split("|"[0]);
@@ -156,14 +51,14 @@ public partial class ShopGUI : MonoBehaviour {
 	isbuying = true;
 	gameObject.SendMessage("showStatus", "Equipping Item...");
 
-	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	WWW getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
 	string themy = "#"+p+"#"+s+"#"+a+"#"+i+"#"+LoginWindow.curday+"#"+v;
 	string escaped = WWW.EscapeURL(themy);
 
-	postdata = "username="+AuthGameObject.username+"&request=changeequip&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+escaped;
+	postdata = "username="+AuthGameObject.username+"&request=changeequip&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&changeto="+escaped;
 	WWW bitem = new WWW(storeInterface + postdata);
 	yield return bitem;
 	if (string.IsNullOrEmpty(bitem.error))
@@ -185,22 +80,22 @@ public partial class ShopGUI : MonoBehaviour {
 	isbuying = true;
 	gameObject.SendMessage("showStatus", "Upgrading Item...");
 
-	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	WWW getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	postdata = "username="+AuthGameObject.username+"&request=changevalue&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+s+"&changeto="+i.ToString();
+	postdata = "username="+AuthGameObject.username+"&request=changevalue&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&field="+s+"&changeto="+i.ToString();
 	WWW item = new WWW(storeInterface + postdata);
 	yield return item;
 	if (string.IsNullOrEmpty(item.error))
       if (item.text.Contains("updated"))
 		AuthGameObject.inventory[index] = i.ToString();
 
-	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+(c * -1).ToString();
+	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&changeto="+(c * -1).ToString();
 	WWW bitem = new WWW(storeInterface + postdata);
 	yield return bitem;
 	if (string.IsNullOrEmpty(bitem.error))
@@ -224,24 +119,24 @@ public partial class ShopGUI : MonoBehaviour {
 	isbuying = true;
 	gameObject.SendMessage("showStatus", "Renewing Item...");
 
-	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	WWW getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=renewitem"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&ex="+rtime.ToString());
+	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=renewitem"+"&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&ex="+rtime.ToString());
 	yield return bitem;
 	if (string.IsNullOrEmpty(bitem.error))
       if (bitem.text.Contains("updated")) {
 
-	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&changeto="+(-1 * c).ToString();
+	postdata = "username="+AuthGameObject.username+"&request=addcreds&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&changeto="+(-1 * c).ToString();
 	bitem = new WWW(storeInterface + postdata);
 	yield return bitem;
 
@@ -267,26 +162,26 @@ public partial class ShopGUI : MonoBehaviour {
 	isbuying = true;
 	gameObject.SendMessage("showStatus", "Buying Item...");
 
-	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	string postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	WWW getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
 	string escaped = WWW.EscapeURL("#"+AuthGameObject.inventory[2].Split("#"[0])[1]+"#"+AuthGameObject.inventory[2].Split("#"[0])[2] + "#"+AuthGameObject.inventory[2].Split("#"[0])[3] + "#"+AuthGameObject.inventory[2].Split("#"[0])[4] + "#"+LoginWindow.curday);
 
-	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&changeto=1"+"&ex="+rtime.ToString());
+	WWW bitem = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&field="+getFieldFor(i)+"&changeto=1"+"&ex="+rtime.ToString());
 	yield return bitem;
 	if (string.IsNullOrEmpty(bitem.error))
       if (bitem.text.Contains("updated")) {
 
-	postdata = "username="+Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider);
+	postdata = "username="+Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider);
 	getKey = new WWW(keyGen + postdata);
 	yield return getKey;
 
-	bitem = new WWW(storeInterface+"username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)+"&field=premiumcredits"+"&changeto="+(int.Parse(returnGoldPrem()) - c).ToString());
+	bitem = new WWW(storeInterface+"username=" + AuthGameObject.username + "&request=changevalue"+"&serverkey="+Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)+"&field=premiumcredits"+"&changeto="+(int.Parse(returnGoldPrem()) - c).ToString());
 	yield return bitem;
 
 		AuthGameObject.inventory[45] = ((int.Parse(returnGoldPrem()) - c).ToString());

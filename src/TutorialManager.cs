@@ -351,10 +351,10 @@ public class TutorialManager : Photon.MonoBehaviour
 	
 	public virtual IEnumerator sendCredits()
 	{
-		WWW getKey = new WWW((keyGen + "username=") + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		WWW getKey = new WWW((keyGen + "username=") + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		yield return (WWW) getKey;
 		
-		WWW bitem = new WWW((((((storeInterface + "username=") + AuthGameObject.username) + "&request=addcreds") + "&serverkey=") + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)) + "&changeto=50");
+		WWW bitem = new WWW((((((storeInterface + "username=") + AuthGameObject.username) + "&request=addcreds") + "&serverkey=") + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)) + "&changeto=50");
 		yield return (WWW) bitem;
 		
 		if (string.IsNullOrEmpty(bitem.error)) {
@@ -365,10 +365,10 @@ public class TutorialManager : Photon.MonoBehaviour
 		}
 		
 		yield return new WaitForSeconds((float) 5);
-		getKey = new WWW((keyGen + "username=") + Md5Sum.chq(AuthGameObject.username + DontDestroyOnLoad.hitcollider));
+		getKey = new WWW((keyGen + "username=") + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		yield return (WWW) getKey;
 		
-		bitem = new WWW((((((storeInterface + "username=") + AuthGameObject.username) + "&request=addcreds") + "&serverkey=") + Md5Sum.chq(getKey.text + DontDestroyOnLoad.hitcollider)) + "&changeto=50");
+		bitem = new WWW((((((storeInterface + "username=") + AuthGameObject.username) + "&request=addcreds") + "&serverkey=") + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider)) + "&changeto=50");
 		yield return (WWW) bitem;
 		
 		if (string.IsNullOrEmpty(bitem.error)) {

@@ -15,7 +15,7 @@ public class WaveMeshAdjustment : MonoBehaviour
         RaycastHit hit = default(RaycastHit);
         // Vertices are taken in pairs (i-1, i). The loop steps by two and only moves the even
         // vertex of each pair.
-        for (int i = 1; i < Extensions.get_length((Array) verts) - 1; i += 2)
+        for (int i = 1; i < Extensions.get_length((System.Array) verts) - 1; i += 2)
         {
             Vector3 diff = verts[i - 1] - verts[i];
             // Casts from the odd vertex toward its partner, up to 30 units. A zero direction would

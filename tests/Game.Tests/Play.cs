@@ -1,0 +1,25 @@
+using System;
+using System.IO;
+using UnityEngine.Hosting;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A Player game in this process with its printed output, started afresh for each test.</summary>
+public sealed class Play
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Game Game;
+
+    public Play(string scene)
+    {
+        Host.Reset();
+        Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
+        UnityEngine.PlayerPrefs.DeleteAll();
+        Game = new Game(Output);
+        Game.Start(scene);
+    }
+
+    public Play Run(params string[] lines) { Game.Run(lines); return this; }
+    public string Text { get { return Output.ToString(); } }
+}
