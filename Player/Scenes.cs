@@ -21,6 +21,12 @@ public static partial class Scenes
         builders["Preloader"] = Preloader;
         builders["SplashScreen"] = SplashScreen;
         builders["Menu"] = Menu;
+        foreach (string map in new[] { "MainScene", "NuclearSilo", "NewIsland", "Sanctum", "ChokePoint", "CCWhirldScene" })
+        {
+            string name = map;
+            builders[name] = () => Map(name);
+        }
+        builders["Forge_Scene"] = Forge;
     }
 
     static void Build(string name)
@@ -53,7 +59,7 @@ public static partial class Scenes
         return go;
     }
 
-    static Camera MainCamera(Vector3 position)
+    public static Camera MainCamera(Vector3 position)
     {
         GameObject go = Obj("Main Camera", null, position);
         go.tag = "MainCamera";
@@ -61,14 +67,14 @@ public static partial class Scenes
         return Add<Camera>(go);
     }
 
-    static Texture2D Blank() { return new Texture2D(1, 1); }
+    public static Texture2D Blank() { return new Texture2D(1, 1); }
 
-    static GameObject Effect(string name, float life)
+    public static GameObject Effect(string name, float life)
     {
         return Prefab(name, go => Add<AutoDestroy>(go).time = life);
     }
 
-    static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, bool trigger = false)
+    public static GameObject Box(string name, Transform parent, Vector3 position, Vector3 size, bool trigger = false)
     {
         GameObject go = Obj(name, parent, position);
         BoxCollider box = Add<BoxCollider>(go);
@@ -122,11 +128,5 @@ public static partial class Scenes
         Camera cam = MainCamera(new Vector3(0, 1, -10));
         SplashScreenLoadMenu splash = Add<SplashScreenLoadMenu>(cam.gameObject);
         splash.standalone = Blank();
-    }
-
-    // ---------- Menu ----------
-    static void Menu()
-    {
-        MainCamera(new Vector3(0, 1, -10));
     }
 }

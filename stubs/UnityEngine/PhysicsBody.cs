@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class Rigidbody : Component
     {
-        [NonSerialized] internal static readonly List<Rigidbody> all = new List<Rigidbody>();
+        internal static readonly List<Rigidbody> all = new List<Rigidbody>();
         Vector3 linear, angular;
         float massValue = 1f, dragValue, angularDragValue = 0.05f;
         bool gravity = true, kinematic, freeze;
@@ -79,7 +79,7 @@ namespace UnityEngine
     [RequireComponent(typeof(Rigidbody))]
     public class SpringJoint : Joint
     {
-        [NonSerialized] internal static readonly List<SpringJoint> all = new List<SpringJoint>();
+        internal static readonly List<SpringJoint> all = new List<SpringJoint>();
         float springValue = 2f, damperValue = 0.2f, min, max;
         [NonSerialized] internal Vector3? worldAnchor;
 

@@ -19,7 +19,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        [NonSerialized] internal static readonly List<Collider> all = new List<Collider>();
+        internal static readonly List<Collider> all = new List<Collider>();
         bool enabledValue = true;
         bool trigger;
 
