@@ -462,6 +462,18 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	
 	private int lastScreenSize;
 	
+	public virtual void OnGUI() //the account's credits slide in once logged in; the daily gold window
+	{
+		if(AuthGameObject.username != "")
+			GUI.Label(new Rect(Screen.width-260,creditsoffset+5,250,25),AuthGameObject.username+(AuthGameObject.shop ? " - "+returnGold()+" credits" : ""),credwindow);
+		if(goldalpha > 0)
+		{
+			GUI.color = new Color(1,1,1,goldalpha);
+			GUI.Box(new Rect(Screen.width/2-150,Screen.height/2-40,300,80),"Daily Login Bonus!\nCredits have been added for your first login today.",credwindow);
+			GUI.color = Color.white;
+		}
+	}
+	
 	public virtual IEnumerator startDragEvent()  //drag to rotate the main car
 	{
 		isdragging = true;

@@ -136,6 +136,7 @@ namespace GameServer
                 case "/worldRating.php": return WorldRating(a);
                 case "/creator.php": return Create(a);
                 case "/kredsPost.php": return Kreds(a);
+                case "/login.php": return Login(a);
                 case "/changelog.php": return Ok(State.Version);
                 case "/safetyFirst.php": return Ok(ip + "|" + (State.BannedIPs.Contains(ip) ? "fail" : "pass"));
                 case "/WhirldList.txt": return Ok(string.Join("\n", State.WhirldList));
@@ -227,6 +228,32 @@ namespace GameServer
         static string RankRow(List<User> ranked, int i)
         {
             return ranked[i].Name + "|" + ranked[i].Points + "|" + i;
+        }
+
+        // login.php, POST username, password: "0" unless both match; else the days since the last
+        // login, then a "field|value|rental days" line for each store field the account holds (tokens is
+        // "credits#p#s#a-b#i#day#v"; 9999 days = permanent). The first login of a day pays DailyCredits.
+        public const int DailyCredits = 50;
+
+        (int, string) Login(Dictionary<string, string> a)
+        {
+            User u = State.FindUser(Arg(a, "username"));
+            if (u == null || u.Password != Arg(a, "password")) return Ok("0");
+            DateTime today = DateTime.UtcNow.Date;
+            int days = (int)(today - u.LastLogin.Date).TotalDays;
+            if (days > 0) u.Credits += DailyCredits;
+            u.LastLogin = today;
+            var sb = new StringBuilder(days.ToString(CultureInfo.InvariantCulture));
+            sb.Append("\nid|").Append(State.Users.Values.ToList().IndexOf(u) + 1).Append("|0");
+            sb.Append("\ntokens|").Append(u.Credits).Append('#').Append(string.Join("#", u.Equip)).Append("|0");
+            sb.Append("\npremiumcredits|").Append(u.Premium).Append("|0");
+            foreach (var kv in u.Items)
+            {
+                DateTime until;
+                int left = u.RentedUntil.TryGetValue(kv.Key, out until) ? Math.Max(0, (int)(until - today).TotalDays) : 9999;
+                sb.Append('\n').Append(kv.Key).Append('|').Append(kv.Value).Append('|').Append(left);
+            }
+            return Ok(sb.ToString());
         }
 
         // storeInterface.php?username=U&request=R&serverkey=K[&field=F][&changeto=V][&ex=days]

@@ -7,17 +7,20 @@ using UnityEngine.Hosting;
 
 namespace UnityEngine
 {
+    [Serializable]
     public class GUIStyleState
     {
         public Color textColor = Color.black;
         public Texture2D background;
     }
 
+    [Serializable]
     public class RectOffset
     {
         public int left, right, top, bottom;
     }
 
+    [Serializable]
     public class GUIStyle
     {
         public GUIStyleState normal = new GUIStyleState();
@@ -26,6 +29,7 @@ namespace UnityEngine
         public RectOffset padding = new RectOffset();
     }
 
+    [Serializable]
     public class GUIContent
     {
         public string text = "";
@@ -95,6 +99,14 @@ namespace UnityEngine
 
         public static string TextField(Rect position, string text) { return HostGUI.TextField(position, text, -1); }
         public static string TextField(Rect position, string text, int maxLength) { return HostGUI.TextField(position, text, maxLength); }
+
+        // A text field that shows only the mask character, once for each typed one.
+        public static string PasswordField(Rect position, string password, char maskChar)
+        {
+            string text = HostGUI.TextField(position, password, -1);
+            HostGUI.Controls[HostGUI.Controls.Count - 1].text = new string(maskChar, text.Length);
+            return text;
+        }
 
         // A click on the slider moves the value to the clicked point, as dragging the thumb there would.
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
