@@ -20,6 +20,7 @@ public class Game
     {
         this.output = output;
         Scenes.Install();
+        HostPage.Install();
         Host.LogHandler = (type, text) => output.WriteLine(Prefix(type) + text);
         Scenes.Loaded = name => output.WriteLine("LoadLevel " + name);
     }

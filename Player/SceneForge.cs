@@ -3,8 +3,104 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+    const int GizmoLayer = 8, GroundLayer = 9, TerrainLayer = 15;
+
     static void Forge()
     {
-        MainCamera(new Vector3(0, 20, -20));
+        Camera cam = MainCamera(new Vector3(0, 125, -30));
+        GameObject plane = Box("Plane", null, new Vector3(0, 99.5f, 0), new Vector3(2000, 1, 2000));
+        plane.layer = GroundLayer;
+        Add<MeshRenderer>(plane).material = new Material(Shader.Find("Diffuse"));
+        Box("RedSpawn(Clone)", null, new Vector3(20, 101, 0), new Vector3(4, 2, 4));
+        Box("BlueSpawn(Clone)", null, new Vector3(-20, 101, 0), new Vector3(4, 2, 4));
+        Add<Projector>(Obj("TerrainBrush", null, new Vector3(0, 700, 0))).enabled = false;
+
+        GameObject[] pieces = ForgePieces();
+        ForgeGUI gui = Add<ForgeGUI>(cam.gameObject);
+        Add<ForgeCubePrimativeTile>(cam.gameObject);
+        gui.itemObjects = pieces;
+        // The palette's names: the pieces' own names as the export code lists them.
+        gui.items = new[] { "Terrain", "Cube", "Barricade", "Crate", "Canister", "Health", "Invisibility", "Scots Pine", "Mimosa", "Willow", "Custom Mesh" };
+        gui.icons = new Texture[pieces.Length];
+        for (int i = 0; i < pieces.Length; i++) gui.icons[i] = Blank();
+        gui.chairlist = new Texture[] { Blank(), Blank(), Blank() };
+        gui.overlayTex = Blank();
+        gui.blueColor = new Color(0.5f, 0.7f, 1, 1);
+        gui.customMeshObject = pieces[10];
+
+        GameObject rig = Obj("ForgeCam", null, cam.transform.position);
+        rig.transform.rotation = cam.transform.rotation = Quaternion.Euler(40, 0, 0);
+        ForgeCam fcam = Add<ForgeCam>(rig);
+        Add<ForgeAboveTerrain>(rig);
+        gui.fcam = fcam;
+        fcam.fgui = gui;
+        fcam.itemPrefab = pieces;
+        fcam.layerMask = (1 << GroundLayer) | (1 << TerrainLayer);
+        fcam.myLayerMask = ~((1 << GizmoLayer) | (1 << 2));
+        fcam.myMoveLayerMask = 1 << GizmoLayer;
+        fcam.undoOrig = Obj("UndoOrig").transform;
+        fcam.origMoveRotObj = Obj("RotateOrig").transform;
+        fcam.objectTool = Gizmo();
+    }
+
+    // The move/rotate/scale handles, on their own layer, kept off the object's centre lines.
+    static Transform Gizmo()
+    {
+        GameObject tool = Obj("ObjectTool");
+        Transform arrows = Obj("ArrowParent", tool.transform).transform;
+        string[] axes = { "X", "Y", "Z" };
+        Vector3[] dirs = { Vector3.right, Vector3.up, Vector3.forward };
+        for (int i = 0; i < 3; i++)
+        {
+            Box("Arrow" + axes[i], arrows, dirs[i] * 9, Vector3.one + dirs[i] * 3).layer = GizmoLayer;
+            Box("Ring" + axes[i], tool.transform, (Vector3.one - dirs[i]) * 7, Vector3.one).layer = GizmoLayer;
+            Box("DragCube" + axes[i], tool.transform, dirs[i] * 6, Vector3.one).layer = GizmoLayer;
+            Box("DragCube" + axes[i] + "2", tool.transform, -dirs[i] * 6, Vector3.one).layer = GizmoLayer;
+        }
+        tool.SetActive(false);
+        return tool.transform;
+    }
+
+    // The palette in ForgeCam/ForgeGUI order: slot 0 the terrain tool, export code N at N+1, the custom mesh at 10.
+    static GameObject[] ForgePieces()
+    {
+        TerrainData data = new TerrainData();
+        data.heightmapResolution = 65;
+        data.size = new Vector3(2000, 100, 2000);
+        data.alphamapResolution = 64;
+        data.splatPrototypes = new[] { new SplatPrototype(), new SplatPrototype() };
+        GameObject terrain = Prefab("ForgeTerrainObject", go => Add<TerrainDeform>(go).initTerrainAsset = data);
+        GameObject cube = Prefab("ForgeCubePrimative", go =>
+        {
+            go.tag = "AutoTile";
+            Add<BoxCollider>(go);
+            Add<MeshRenderer>(go).material = new Material(Shader.Find("Diffuse"));
+            Add<ForgeCubePrimColor>(go).colorArr = new[] { Color.red, Color.green, Color.blue, Color.yellow, new Color(0, 1, 1, 1), new Color(1, 0, 1, 1), Color.white, Color.black };
+            GameObject corners = Obj("Parent", go.transform);
+            foreach (Vector3 at in new[] { new Vector3(-0.5f, 0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f) })
+            {
+                GameObject corner = Obj("Corner", corners.transform, at);
+                Add<MeshRenderer>(corner);
+                Add<ForgeCubePrimative>(corner);
+            }
+            corners.SetActive(false);
+            go.transform.localScale = new Vector3(10, 1, 10);
+        });
+        return new[]
+        {
+            terrain, cube, Piece("Barracade", new Vector3(6, 2, 1)), Piece("CratePrefab", new Vector3(2, 2, 2)),
+            Piece("CanisterPrefab", new Vector3(1, 2, 1)), Piece("ForgeHealthItem", Vector3.one), Piece("ForgeInvisItem", Vector3.one),
+            Piece("ScotsPineTypeB (With Collider)", new Vector3(1, 8, 1)), Piece("Mimosa (With Collider)", new Vector3(1, 6, 1)),
+            Piece("Willow (With Collider)", new Vector3(1, 7, 1)), Prefab("CustomMeshPrefab", go => Add<OBJ>(go)),
+        };
+    }
+
+    static GameObject Piece(string name, Vector3 size)
+    {
+        return Prefab(name, go =>
+        {
+            Add<BoxCollider>(go).size = size;
+            Add<MeshRenderer>(go);
+        });
     }
 }

@@ -5,21 +5,26 @@ using UnityEngine;
 public static partial class Scenes
 {
     // The store's inventory slots, by index: the database field (ShopGUI.dbindex) and the shown name
-    // (ShopGUI.autharraytoformat). Slots 0-2 and 45 are the account's own fields; names follow the
-    // code's own item texts (ChatScript's loadout checks, ShopGUI's paint keywords).
+    // (ShopGUI.autharraytoformat). Slots 0-2 and 45 are the account's own fields (the code's "tokens" and
+    // "premiumcredits"); the rest as the code reads them: ChatScript's loadout checks (weapons, armour
+    // 14-17/27/28/39/41, bodies, items 25/36/40, vehicles 37/50/52), FireGun's mines (8 on), ShopGUI's
+    // slot tests (names with "Armor", "Plating", "Body", "Item", the deployable and vehicle names) and
+    // the default vehicle 49. Nothing reads slot 29.
     static readonly string[] InventorySlots =
     {
         "id|", "username|", "tokens|", "rocketlauncher|Rocket Launcher", "grenadelauncher|Grenade Launcher",
-        "flamethrower|Flamethrower", "minigun|Minigun", "plasmablaster|Plasma Blaster", "item8|Item 8", "item9|Item 9",
-        "item10|Item 10", "item11|Item 11", "item12|Item 12", "item13|Item 13", "armor1|Armor 1", "armor2|Armor 2",
-        "armor3|Armor 3", "armor4|Armor 4", "missile|Missile Launcher", "gold|Gold Paint", "platinum|Platinum Paint",
-        "carbon|Carbon Fiber Paint", "crystal|Crystal Paint", "camo|Camouflage Paint", "rust|Rust Paint", "shield|Shield",
-        "melee|Melee Ramming Blade Body", "armor5|Armor 5", "armor6|Armor 6", "item29|Item 29",
-        "emplauncher|EMP Grenade Launcher", "railgun|Railgun", "neon|Neon Paint", "lasercannon|Laser Cannon",
-        "aqua|Aqua Paint", "grappling|Grappling Hook", "boost|Boost", "item37|Item 37", "ghost|Ghost Paint",
-        "armor7|Armor 7", "invincibility|Invincibility", "armor8|Armor 8", "item42|Item 42", "item43|Item 43",
-        "rainbow|Rainbow Paint", "premiumcredits|", "rapidfire|Rapid Fire", "offroad|Off-Road", "glider|Glider",
-        "item49|Item 49", "item50|Item 50", "shotgun|Shotgun", "item52|Item 52",
+        "flamethrower|Flamethrower", "minigun|Minigun", "plasmablaster|Plasma Blaster", "liberator|Liberator",
+        "ur12mine|UR-12 Concussion Mine", "incapacitator|Incapacitator", "emp1|EMP1", "minibarmine|Mini Bar Mine",
+        "antitankmine|Anti-Tank Bar Mine", "armor1|Armor 1", "armor2|Armor 2", "armor3|Armor 3", "armor4|Armor 4",
+        "missile|Missile Launcher", "gold|Gold Plating", "platinum|Platinum Plating", "fiber|Carbon Fiber Plating",
+        "crystal|Crystal Plating", "camo|Camouflage Plating", "rust|Rust Plating", "shield|Shield Item",
+        "melee|Melee Ramming Blade Body", "armor5|Armor 5", "armor6|Armor 6", "item29|",
+        "emplauncher|EMP Grenade Launcher", "railgun|Railgun", "neon|Neon Plating", "lasercannon|Laser Cannon",
+        "aqua|Aqua Plating", "grappling|Grappling Hook", "boost|Boost Item", "racer|Racer", "ghost|Ghost Body",
+        "armor7|Armor 7", "invincibility|Invincibility Item", "armor8|Armor 8", "greenribbon|Green Ribbon Body",
+        "redribbon|Red Ribbon Body", "rainbow|Rainbow Body", "premiumcredits|", "rapidfire|Rapid Fire Body",
+        "offroad|Offroad Body", "glider|Glider Body", "combatcar|Combat Car", "sprinter|Sprinter", "shotgun|Shotgun",
+        "devastator|Devastator",
     };
 
     // The five built-in worlds (WorldLoadingBar's curworld 0-4) with their weather, then the Whirld slot.
@@ -36,10 +41,13 @@ public static partial class Scenes
         ShopGUI shop = MenuShop(car);
         adjust.shopScript = shop;
         MasterServerScript master = MenuLogin(shop, auth);
+        MenuStore(shop, car);
         MenuWorldWindows(master, auth);
+        MenuLoadMap(master, auth.GetComponent<AuthGameObject>());
         DisplayTopPlayers top = Add<DisplayTopPlayers>(Obj("DisplayTopPlayers"));
         top.authobj = auth.GetComponent<AuthGameObject>();
         top.mserver = master;
+        MenuSocial(adjust, auth, top, master);
     }
 
     // The camera's three stops: the title, the server list behind it, the store to the right.
@@ -62,7 +70,7 @@ public static partial class Scenes
     static ShopGUI MenuShop(GameObject car)
     {
         GameObject go = Obj("Shop");
-        ShopGUI shop = Add<ShopGUI>(go);
+        ShopGUI shop = Add<ShopGUI>(Camera.main.gameObject); // beside AdjustCamDistance, whose status toast it sends to
         shop.dbindex = InventorySlots.Select(s => s.Split('|')[0]).ToArray();
         shop.autharraytoformat = InventorySlots.Select(s => s.Split('|')[1]).ToArray();
         shop.maincar = shop.previewCarMesh = car;
@@ -118,5 +126,19 @@ public static partial class Scenes
         ConnectionObject connection = Add<ConnectionObject>(Obj("ConnectionObject"));
         connection.msc = master.gameObject;
         connection.mscsrc = master;
+    }
+
+    // Create Game's window opens the options dialog; the loading bar loads the level itself ("LoadLevel"), and
+    // the auth object (kept into the map) dresses each map for the six weathers.
+    static void MenuLoadMap(MasterServerScript master, AuthGameObject auth)
+    {
+        WorldLoadingBar loading = (WorldLoadingBar)master.worldloading;
+        loading.levelloader = loading.gameObject;
+        loading.mserver = master;
+        loading.fadeouttex = Blank();
+        master.worldwindow.GetComponent<WorldWindow>().gameoptions = master.gameoptions;
+        auth.skyboxes = auth.skyboxes2 = auth.skyboxes3 = auth.skyboxes4 = auth.skyboxes5 = new Material[6];
+        auth.fogcolors = auth.fogcolors2 = auth.fogcolors3 = auth.fogcolors4 = auth.fogcolors5 = new Color[6];
+        auth.flares = auth.flares2 = auth.flares3 = auth.flares4 = auth.flares5 = new Flare[6];
     }
 }

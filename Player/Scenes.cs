@@ -7,7 +7,8 @@ using UnityEngine.Hosting;
 
 public static partial class Scenes
 {
-    public static readonly string[] Levels = { "Preloader", "SplashScreen", "Menu", "MainScene", "NuclearSilo", "NewIsland", "Sanctum", "ChokePoint", "CCWhirldScene", "Forge_Scene" };
+    // Build order: WorldLoadingBar loads the maps by index (world 0..5 → 5, 6, 7, 3, 8, 4).
+    public static readonly string[] Levels = { "Preloader", "SplashScreen", "Menu", "ChokePoint", "CCWhirldScene", "MainScene", "NuclearSilo", "NewIsland", "Sanctum", "Forge_Scene" };
     public static Action<string> Loaded;
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
     static bool installed;

@@ -66,7 +66,7 @@ public class AccountSettings : MonoBehaviour{
 						// achGot and achDescStat are read by the same index as achStat, so both
 						// must hold at least as many entries as achStat; an entry of exactly "1"
 						// marks the achievement as earned.
-						if(AuthGameObject.achGot[i] == "1"){
+						if(object.Equals(AuthGameObject.achGot[i], "1")){
 							GUI.color = greenColor;
 							guiColor = GUI.color;
 							guiColor.a = alpha;
@@ -82,7 +82,7 @@ public class AccountSettings : MonoBehaviour{
 						GUILayout.Label(str,labelStyle);
 						GUILayout.FlexibleSpace();
 					
-						if(AuthGameObject.achGot[i] == "1"){
+						if(object.Equals(AuthGameObject.achGot[i], "1")){
 							GUILayout.Label(AuthGameObject.achDescStat[i],labelStyle);
 							}else{
 							GUILayout.Label("(Description Hidden)",labelStyle);

@@ -333,10 +333,10 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	{
 		WWW worlds = new WWW("http://203.0.113.10/listWorlds.php?search="+u); //worlds uploaded by this user
 		yield return worlds;
+		DisplayTopPlayers.myWorldsArr.Clear(); //a user with no worlds gets an empty answer
+		DisplayTopPlayers.myWorldsURL.Clear();
 		if(string.IsNullOrEmpty(worlds.error) && worlds.text.Contains("|"))
 		{
-			DisplayTopPlayers.myWorldsArr.Clear();
-			DisplayTopPlayers.myWorldsURL.Clear();
 			string[] worldsArr = worlds.text.Split("|"[0]);
 			
 			foreach(string ln in worldsArr)
@@ -466,11 +466,143 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	{
 		if(AuthGameObject.username != "")
 			GUI.Label(new Rect(Screen.width-260,creditsoffset+5,250,25),AuthGameObject.username+(AuthGameObject.shop ? " - "+returnGold()+" credits" : ""),credwindow);
+		if(AuthGameObject.shop && camstate == 2 && GUI.Button(new Rect(Screen.width-260,creditsoffset+32,120,25),"Game Store",buttonstyle)) //to the store on the right (camstate 3); its "Reload Store" comes back
+		{
+			lerptimeout = false;
+			lerpcounter = 3;
+			camstate = 3;
+		}
 		if(goldalpha > 0)
 		{
 			GUI.color = new Color(1,1,1,goldalpha);
 			GUI.Box(new Rect(Screen.width/2-150,Screen.height/2-40,300,80),"Daily Login Bonus!\nCredits have been added for your first login today.",credwindow);
 			GUI.color = Color.white;
+		}
+		GUI.Box(new Rect(Screen.width/2-150,loadingoffset,300,60),statustext,loading); //the status toast slides down from above
+		
+		if(AuthGameObject.username != "" && camstate == 2) //the menu bar over the server list
+		{
+			int sel = GUI.SelectionGrid(new Rect(10,5,600,25),menuSel,menuStrings,menuStrings.Length,menuStyle);
+			if(sel != menuSel)
+			{
+				menuSel = sel;
+				if(sel == 1 && !AuthGameObject.username.Contains("guest_"))
+				{
+					showRankWindow = true;
+					dplayer.SendMessage("fadein");
+				}
+				if(sel == 2)
+				{
+					mscript.accountsettings.active = true;
+					mscript.accountsettings.SendMessage("fadein");
+				}
+				if(sel == 1 || sel == 2) //windows, not tabs
+					menuSel = lastSel;
+				if(sel == 3)
+				{
+					showSide = true;
+					StartCoroutine(fadeSideOffset());
+					StartCoroutine(loadMyWorlds(AuthGameObject.username));
+				}
+				if(sel == 4)
+				{
+					menuSel = lastSel;
+					openProfileTab();
+					StartCoroutine(fetchProfileData(profileUsername)); //its world count may hold my worlds by now
+				}
+				if(sel == 5)
+					doChatSwitch();
+				lastSel = menuSel;
+			}
+		}
+		
+		if(side1Cull) //the world browser: top rated and newest, five a page, and my worlds
+		{
+			GUI.BeginGroup(new Rect(Screen.width/2-300,40+sideOffset,600,420));
+			GUI.Box(new Rect(0,0,600,420),"Worlds",chatBackgroundStyle);
+			GUI.Label(new Rect(10,30,190,20),"Top Rated",titleText);
+			for(int i = curin2-5; i < Mathf.Min(curin2,DisplayTopPlayers.topWorldsArr.length); i++)
+				GUI.Label(new Rect(10,55+(i-curin2+5)*25,190,20),DisplayTopPlayers.topWorldsArr[i]+" - "+DisplayTopPlayers.topWorldsR[i],labelStyle);
+			if(GUI.Button(new Rect(10,190,90,25),"Previous Top",buttonStyle) && curin2 > 5)
+				curin2 -= 5;
+			if(GUI.Button(new Rect(110,190,90,25),"Next Top",buttonStyle) && curin2 < DisplayTopPlayers.topWorldsArr.length)
+			{
+				curin2 += 5;
+				StartCoroutine(fadeSideOffset());
+			}
+			GUI.Label(new Rect(205,30,190,20),"Newest",titleText);
+			for(int i = curin-5; i < Mathf.Min(curin,DisplayTopPlayers.newWorldsArr.length); i++)
+				GUI.Label(new Rect(205,55+(i-curin+5)*25,190,20),(string)DisplayTopPlayers.newWorldsArr[i],labelStyle);
+			if(GUI.Button(new Rect(205,190,90,25),"Previous New",buttonStyle) && curin > 5)
+				curin -= 5;
+			if(GUI.Button(new Rect(305,190,90,25),"Next New",buttonStyle) && curin < DisplayTopPlayers.newWorldsArr.length)
+			{
+				curin += 5;
+				StartCoroutine(fadeSideOffset());
+			}
+			GUI.Label(new Rect(400,30,190,20),"My Worlds",titleText);
+			for(int i = 0; i < DisplayTopPlayers.myWorldsArr.length; i++)
+				GUI.Label(new Rect(400,55+i*25,190,20),(string)DisplayTopPlayers.myWorldsArr[i],labelStyle);
+			GUI.EndGroup();
+		}
+		
+		if(side2Cull) //the profile of any user, with the friend button
+		{
+			GUI.BeginGroup(new Rect(Screen.width/2-300,40+sideOffset2,600,420));
+			GUI.Box(new Rect(0,0,600,420),"Profile",chatBackgroundStyle);
+			searchText = GUI.TextField(new Rect(10,30,200,22),searchText);
+			if(GUI.Button(new Rect(215,30,100,22),"View Profile",buttonStyle))
+				StartCoroutine(fetchProfileData(searchText));
+			GUI.Label(new Rect(10,60,580,30),profileUsername,titleTextLeft);
+			GUI.Label(new Rect(10,95,300,200),"Ranking: "+profileRanking+"\nCredits: "+profileCredits+"\nXP: "+profileXP+"\nItems: "+profileItems+"\nLast Login: "+profileLogin+
+				"\nLoadout: "+profileEquipped+"\nWorlds: "+DisplayTopPlayers.myWorldsArr.length+"\nAchievements: "+userAchGotCount+"/"+AuthGameObject.achStat.Length,labelStyle);
+			for(int i = 0; statsDesc != null && i < statsDesc.Length; i++)
+				GUI.Label(new Rect(320,95+i*22,270,20),statsDesc[i]+" "+statsValue[i],labelStyleAlt);
+			if(profileUsername != AuthGameObject.username && !AuthGameObject.username.Contains("guest_"))
+			{
+				bool isFriend = false;
+				foreach(Friend f in AuthGameObject.friendsArr)
+					if(f.username == profileUsername)
+						isFriend = true;
+				if(GUI.Button(new Rect(10,380,150,25),isFriend ? "Unfriend" : "Add Friend",buttonStyle))
+					StartCoroutine(isFriend ? unfriend(profileUsername) : addfriend(profileUsername));
+			}
+			GUI.EndGroup();
+		}
+		
+		if(chatCull) //the lobby chat and the friends list
+		{
+			GUI.BeginGroup(new Rect(Screen.width/2-300,40+chatOffset,600,420));
+			GUI.Box(new Rect(0,0,600,420),"Lobby Chat",chatBackgroundStyle);
+			GUI.skin = scrollBarSkin;
+			scrollPos = GUI.BeginScrollView(new Rect(10,30,420,340),scrollPos,new Rect(0,0,400,messageArray.length*22));
+			for(int i = 0; i < messageArray.length; i++)
+				GUI.Label(new Rect(0,i*22,400,22),(string)messageArray[i],i%2 == 0 ? chatTextStyle : chatTextStyleAlt);
+			GUI.EndScrollView();
+			chatText = GUI.TextField(new Rect(10,380,420,25),chatText);
+			if(Event.current.isKey && Event.current.keyCode == KeyCode.Return)
+			{
+				if(!DisplayTopPlayers.canChat)
+					StartCoroutine(errorChatMessage());
+				else if(chatText.Replace(" ","") != "") //an empty line is not sent
+				{
+					photonView.RPC("sendChat",PhotonTargets.All,chatText,AuthGameObject.username);
+					chatText = "";
+				}
+			}
+			GUI.Label(new Rect(440,30,150,20),"Friends",titleText);
+			for(int i = 0; i < AuthGameObject.friendsArr.length; i++)
+			{
+				Friend f = (Friend)AuthGameObject.friendsArr[i];
+				if(GUI.Button(new Rect(440,55+i*50,150,22),f.username+(f.online ? " (online)" : " (offline)"),f.online ? friendButton : friendButtonOffline))
+				{
+					StartCoroutine(fetchProfileData(f.username));
+					openProfileTab();
+				}
+				if(GUI.Button(new Rect(440,77+i*50,150,20),"Message "+f.username,friendButtonSub))
+					StartCoroutine(setPM(f.username));
+			}
+			GUI.EndGroup();
 		}
 	}
 	
@@ -558,6 +690,14 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 		{
 			profileUsername = AuthGameObject.username;
 			StartCoroutine(fetchProfileData(AuthGameObject.username));
+			dplayer.SendMessage("enableFunction"); //my rank, points and friends
+			authobj.SendMessage("grabAch");
+		}
+		
+		if(AuthGameObject.isBanned && !wasWarned)
+		{
+			wasWarned = true;
+			showStatus("You were banned from online play.");
 		}
 		
 		if(fadetool)
@@ -883,7 +1023,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 			calcLength++;
 		}
 		if(calcLength < curin2)
-			StartCoroutine(loadTopMaps(curin2-5,curin));
+			StartCoroutine(loadTopMaps(curin2-5,curin2));
 		while(!(sideOffset >= 0) && showSide)
 		{
 			sideOffset = Mathf.Min(0,sideOffset + 2000*Time.deltaTime);

@@ -1042,6 +1042,21 @@ public class AuthGameObject : Photon.MonoBehaviour
 		}
 	}
 
+	public virtual void OnGUI()
+	{
+		GUI.depth = -2;
+		GUI.color = new Color(1f, 1f, 1f, this.alertAlpha);
+		GUI.Label(new Rect((float)(Screen.width / 2 - 250), 60f, 500f, 30f), this.alertText, this.alertStyle);
+		GUI.color = new Color(1f, 1f, 1f, this.alpha);
+		GUI.Label(new Rect((float)(Screen.width / 2 - 250), 100f, 500f, 30f), "You were evicted from the server.", this.evictStyle);
+		GUI.color = new Color(1f, 1f, 1f, this.alphadc);
+		GUI.Label(new Rect((float)(Screen.width / 2 - 250), 100f, 500f, 30f), "We lost connection to the server.", this.evictStyle);
+		GUI.color = new Color(1f, 1f, 1f, this.alphav);
+		GUI.Label(new Rect((float)(Screen.width / 2 - 250), 140f, 500f, 30f), "A newer version of the game is out! Refresh the page to update.", this.textStyle);
+		GUI.color = new Color(1f, 1f, 1f, this.gametypealpha);
+		GUI.Label(new Rect((float)(Screen.width / 2 - 250), 180f, 500f, 30f), this.gameModeText, this.gameModeStyle);
+	}
+
 	public virtual void Main()
 	{
 	}

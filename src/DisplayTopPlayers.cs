@@ -193,6 +193,33 @@ public class DisplayTopPlayers : Photon.MonoBehaviour {
 		AdjustCamDistance.showRankWindow = false;
 	}
 	
+	public void OnGUI () {
+		if (AdjustCamDistance.showRankWindow && userarr != null) {
+			GUI.color = new Color(1, 1, 1, alpha);
+			GUI.depth = -1;
+			GUI.skin = scrollstyle;
+			GUI.BeginGroup(new Rect(Screen.width/2-200, Screen.height/2-220, 400, 440));
+			GUI.Box(new Rect(0, 0, 400, 440), "Player Rankings", loginstyle);
+			GUI.Label(new Rect(20, 30, 360, 20), "Your rank: #"+myrank+" with "+mypoints+" points", textstyle);
+			scrollPosition = GUI.BeginScrollView(new Rect(20, 55, 360, 330), scrollPosition, new Rect(0, 0, 340, userarr.Length*22));
+			for (int i = 0; i < userarr.Length; i++) {
+				if (GUI.Button(new Rect(0, i*22, 340, 20), "#"+(i+1)+" "+userarr[i].Replace("|", " - "), i == myrank-1 ? rankingstyle2 : rankingstyleButton)) {
+					Camera.main.SendMessage("openProfileTab");		//a row opens that player's profile
+					Camera.main.SendMessage("fetchProfileData", userarr[i].Split('|')[0]);
+					StartCoroutine(fadeOut());
+				}
+			}
+			GUI.EndScrollView();
+			if (currentindex < userarr.Length && GUI.Button(new Rect(20, 395, 170, 30), "Load More", buttonstyle)) {
+				StartCoroutine(fetchRankings(currentindex, Mathf.Min(currentindex+11, userarr.Length-1)));
+				currentindex += 12;
+			}
+			if (GUI.Button(new Rect(210, 395, 170, 30), "Close", buttonstyle))
+				StartCoroutine(fadeOut());
+			GUI.EndGroup();
+		}
+	}
+	
 	//////CHAT SYSTEM//////
 	
 	public void OnJoinedRoom () {

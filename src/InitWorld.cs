@@ -144,7 +144,8 @@ public class InitWorld : Photon.MonoBehaviour {
 		}
 		if(Input.GetKeyDown("b"))
 			StartCoroutine(ExitScene());
-		if(!finaldone) {
+		// After a failure (once) the status keeps "Map Loading Failed!".
+		if(!finaldone && !once) {
 			if(!doneloading) {
 				// Average of the loader fractions, as a percent; with loadCount 0 the value is not
 				// a number.

@@ -22,6 +22,7 @@ public class LoginWindow : Photon.MonoBehaviour
 	private string password = string.Empty;
 	private string error = string.Empty;
 	private bool islogging;
+	private bool reloading;
 
 	public virtual void Start()
 	{
@@ -130,6 +131,13 @@ public class LoginWindow : Photon.MonoBehaviour
 
 	public virtual IEnumerator fadeOut()		//the panel fades out and the camera goes on to the server list
 	{
+		if(pubalpha == 0 && AuthGameObject.shop && !reloading)		//"Reload Store" (AdjustCamDistance.backToMenuReload): the account's store fields afresh first
+		{
+			reloading = true;
+			yield return StartCoroutine(login());
+			reloading = false;
+			yield break;
+		}
 		while(pubalpha > 0)
 		{
 			pubalpha = Mathf.Max(0, pubalpha - 4*Time.deltaTime);

@@ -389,6 +389,9 @@ public class MasterServerScript : Photon.MonoBehaviour
 			GUI.Box(new Rect(235, 415, 560, 62), string.Empty, underTabStyle);
 			if (GUI.Button(new Rect(577, 425, 200, 35), new GUIContent("Create Game", "Create a new server for others to join."), largebuttonskin))
 				worldwindow.SendMessage("fadein");
+			// Quick Play joins the first fitting room for the player (fadeInJoinMode runs quickJoin).
+			if (GUI.Button(new Rect(18, 425, 200, 35), "Quick Play", largebuttonskin))
+				StartCoroutine(fadeInJoinMode());
 
 			if (worldloading.enabled == disableGUIFirst ||
 			    isconnecting ||

@@ -15,6 +15,7 @@ public class WorldLoadingBar : UnityEngine.MonoBehaviour
 	public WhirldIn win;
 	public MasterServerScript mserver;
 	private float loadperLerp;
+	private int a;
 	/// <summary>
 	/// Starts disabled so OnGUI draws nothing until another script enables this component.
 	/// </summary>
@@ -26,7 +27,6 @@ public class WorldLoadingBar : UnityEngine.MonoBehaviour
 	{
 		bool antibuggingswitch = true;
 		UnityEngine.GUI.depth = 0;
-		int a;
 		string lerper;
 		UnityEngine.Color barColor = UnityEngine.GUI.@color;
 		barColor.a = alpha;
@@ -127,6 +127,11 @@ public class WorldLoadingBar : UnityEngine.MonoBehaviour
 		alpha2 = 1f;
 		// The receiver must handle LoadLevel, or Unity logs an error.
 		levelloader.SendMessage ( "LoadLevel" );
+	}
+	// The "LoadLevel" receiver: loads the level index picked from the world in OnGUI.
+	public virtual void LoadLevel (  )
+	{
+		UnityEngine.Application.LoadLevel ( a );
 	}
 	public virtual void  Main (  ) {}
 }

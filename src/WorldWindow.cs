@@ -423,5 +423,96 @@ public class WorldWindow : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Sends the picked weather as Start sends the rolled one: the world name's suffix and the skybox.
+	/// Only Overcast and Night can be rainy.
+	/// </summary>
+	public virtual void setweather ()
+	{
+		string kj = list[listEntry].text;
+		bool rain = toggleImg && (kj == "Overcast" || kj == "Night");
+		masterserverscript.SendMessage("setworldname", " (" + kj + ")" + (rain ? "[rainy]" : ""));
+		authgameobj.SendMessage("setskybox", kj == "Sunny" ? 0 : kj == "Sunset" ? 3 : kj == "Overcast" ? (rain ? 2 : 1) : (rain ? 5 : 4));
+	}
+	
+	/// <summary>
+	/// Start Server: the picks go to the auth object; the window fades out (for More Maps that picks the
+	/// Whirld) before the server starts, so the room lists the world. A world opened from outside is a
+	/// world file: startLoadingCWF downloads it and starts the server.
+	/// </summary>
+	public virtual System.Collections.IEnumerator startServer ()
+	{
+		authgameobj.SendMessage("Gametype", list0[listEntry0].text);
+		authgameobj.SendMessage("Maxplayers", list2[listEntry2].text);
+		authgameobj.SendMessage("Timelimit", list3[listEntry3].text);
+		authgameobj.SendMessage("FF", ff);
+		authgameobj.SendMessage("FPSen", fpsenabled);
+		AuthGameObject.cDam = cDam;
+		if(toggleImg2)
+			yield return StartCoroutine(startLoadingCWF(wurl2));
+		else {
+			yield return StartCoroutine(fadeOut());
+			masterserver.SendMessage("remotestartserver");
+		}
+	}
+	
+	/// <summary>
+	/// The window (Create Game): one toggle a world (tog, in fadein's order), the community world or a
+	/// typed Whirld URL for More Maps, weather, game type, players, time and the options; Game Options
+	/// swaps in the older options dialog, as its World Options button swaps back.
+	/// </summary>
+	public virtual void OnGUI ()
+	{
+		if(alpha <= 0 || list0 == null)
+			return;
+		GUI.enabled = true;
+		GUI.depth = 0;
+		Color c = GUI.color;
+		c.a = alpha;
+		GUI.color = c;
+		GUI.BeginGroup(new Rect(Screen.width/2-250, Screen.height/2-200, 500, 400));
+		GUI.Box(new Rect(0,0,500,400), "Create Game", windowstyle);
+		int[] worldOfTog = {0,1,2,3,5,4};
+		for(int i = 0; i < tog.Length; i++) {
+			if(GUI.Toggle(new Rect(20,30+i*25,200,20), tog[i], mscript.worlds[worldOfTog[i]].Replace("[rainy]", ""), checkboxstyle) && !tog[i]) {
+				MasterServerScript.curworld = worldOfTog[i];
+				MasterServerScript.gamenamestring = mscript.worlds[worldOfTog[i]];
+				StartCoroutine(fadein());
+			}
+		}
+		if(MasterServerScript.curworld == 5) {
+			Popup.List(new Rect(20,185,200,20), ref showList9, ref listEntry9, list9[listEntry9], list9, buttonStyle2, boxStyle1, listStyle9);
+			toggleImg1 = GUI.Toggle(new Rect(20,210,200,20), toggleImg1, "Custom World URL", checkboxstyle);
+			if(toggleImg1)
+				wurl = GUI.TextField(new Rect(20,235,200,20), wurl);
+		}
+		int weather = listEntry;
+		bool rain = toggleImg;
+		GUI.Label(new Rect(240,30,80,20), "Weather:", labelstyle);
+		Popup.List(new Rect(320,30,150,20), ref showList, ref listEntry, list[listEntry], list, buttonStyle, boxStyle, listStyle);
+		toggleImg = GUI.Toggle(new Rect(320,55,150,20), toggleImg, "Rain", checkboxstyle);
+		if(weather != listEntry || rain != toggleImg)
+			setweather();
+		GUI.Label(new Rect(240,85,80,20), "Game Type:", labelstyle);
+		Popup.List(new Rect(320,85,150,20), ref showList0, ref listEntry0, list0[listEntry0], list0, buttonStyle1, boxStyle1, listStyle1);
+		GUI.Label(new Rect(240,110,80,20), "Max Players:", labelstyle);
+		Popup.List(new Rect(320,110,150,20), ref showList2, ref listEntry2, list2[listEntry2], list2, buttonStyle1, boxStyle1, listStyle1);
+		GUI.Label(new Rect(240,135,80,20), "Time Limit:", labelstyle);
+		Popup.List(new Rect(320,135,150,20), ref showList3, ref listEntry3, list3[listEntry3], list3, buttonStyle1, boxStyle1, listStyle1);
+		ff = GUI.Toggle(new Rect(240,185,200,20), ff, "Friendly Fire", checkboxstyle);
+		fpsenabled = GUI.Toggle(new Rect(240,210,200,20), fpsenabled, "On Foot", checkboxstyle);
+		cDam = GUI.Toggle(new Rect(240,235,200,20), cDam, "Crash Damage", checkboxstyle);
+		if(GUI.Button(new Rect(20,350,120,30), "Close", buttonskin))
+			StartCoroutine(fadeOut());
+		if(GUI.Button(new Rect(190,350,120,30), "Game Options", buttonskin)) {
+			gameoptions.active = true;
+			gameoptions.SendMessage("fadein");
+			StartCoroutine(fadeOut());
+		}
+		if(GUI.Button(new Rect(360,350,120,30), "Start Server", buttonskin))
+			StartCoroutine(startServer());
+		GUI.EndGroup();
+	}
+	
 	public virtual void Main () {}
 }

@@ -76,6 +76,9 @@ public static class PhotonLoopback
     /// <summary>The values the view's observed script wrote at its last OnPhotonSerializeView (null if none yet).</summary>
     public static object[] LastSerialized(PhotonView view) { return view.lastSerialized; }
 
+    /// <summary>Back to a fresh cloud, as a new run of the game finds it: disconnected, no rooms, nothing queued.</summary>
+    public static void Reset() { PhotonNetwork.Reset(); }
+
     /// <summary>The RPCs buffered on a view (method name and arguments), oldest first.</summary>
     public static KeyValuePair<string, object[]>[] BufferedRPCs(PhotonView view)
     {

@@ -391,6 +391,20 @@ public static class PhotonNetwork
         return true;
     }
 
+    /// <summary>A fresh cloud and client (PhotonLoopback.Reset): not connected, no rooms, nothing queued.</summary>
+    internal static void Reset()
+    {
+        state = PeerState.PeerCreated;
+        current = null;
+        local.ChangeID(-1);
+        rooms.Clear();
+        queue.Clear();
+        instantiated.Clear();
+        blockedSendGroups.Clear();
+        blockedReceiveGroups.Clear();
+        isMessageQueueRunning = true;
+    }
+
     // ---------- the handler's part ----------
     static void EnsureHandler()
     {

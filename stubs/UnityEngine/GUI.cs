@@ -144,9 +144,12 @@ namespace UnityEngine
         public static void BeginGroup(Rect position) { HostGUI.PushClip(position, Vector2.zero, false); }
         public static void EndGroup() { HostGUI.PopClip(); }
 
-        // Nothing scrolls by itself: the position comes back as given.
+        // Nothing scrolls by itself: the position comes back as given, kept within the view's content
+        // as Unity does (a "scroll to the bottom" of 1000000 shows the last rows).
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
         {
+            scrollPosition.x = Mathf.Clamp(scrollPosition.x, 0f, Math.Max(0f, viewRect.width - position.width));
+            scrollPosition.y = Mathf.Clamp(scrollPosition.y, 0f, Math.Max(0f, viewRect.height - position.height));
             HostGUI.PushClip(position, scrollPosition, true);
             return scrollPosition;
         }

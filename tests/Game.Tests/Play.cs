@@ -14,6 +14,7 @@ public sealed class Play
     public Play(string scene)
     {
         Host.Reset();
+        PhotonLoopback.Reset();
         Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
         UnityEngine.PlayerPrefs.DeleteAll();
         Game = new Game(Output);
