@@ -1,5 +1,6 @@
-// The prefabs the maps need: the car ("CarPrefab", one for each team) and the player on foot ("HumanPrefab").
-// Art is a blank placeholder; the names, children and inspector references are those the scripts look up.
+// The prefabs the maps need: the car ("CarPrefab", one for each team), the player on foot ("HumanPrefab"), the
+// car guns' rocket and laser shots and the killer drones. Art is a blank placeholder; the names, children and
+// inspector references are those the scripts look up.
 using System.Linq;
 using UnityEngine;
 
@@ -20,7 +21,9 @@ public static partial class Scenes
 
     static Renderer R(GameObject go) { return go.GetComponent<MeshRenderer>(); }
 
-    static T Emitter<T>(string name, Transform parent) where T : Component { return Add<T>(Obj(name, parent)); }
+    static ParticleEmitter Emitter(string name, Transform parent) { return Add<ParticleEmitter>(Obj(name, parent)); }
+
+    static GameObject Sound(string name, Transform parent) { return Add<AudioSource>(Obj(name, parent)).gameObject; }
 
     // Every PhotonView of a prefab, in tree order, for ReturnOriginalReferences (SpawningScript gives each a view id).
     static void ListViews(GameObject root)
@@ -133,10 +136,10 @@ public static partial class Scenes
             pcar.GearRatio = new[] { 4f, 3.5f, 2.5f, 2f, 1.5f, 1f };
             pcar.light1 = hover.blight1 = Add<Light>(Obj("Light1", backLights.transform, new Vector3(-0.6f, 0.6f, -2.2f)));
             pcar.light2 = hover.blight2 = Add<Light>(Obj("Light2", backLights.transform, new Vector3(0.6f, 0.6f, -2.2f)));
-            pcar.flame = Emitter<ParticleEmitter>("Flame", fx);
-            pcar.bubble1 = Emitter<ParticleEmitter>("Bubbles1", fx);
-            pcar.bubble2 = Emitter<ParticleEmitter>("Bubbles2", fx);
-            pcar.enginesmoke = health.enginesmoke = Emitter<ParticleEmitter>("EngineSmoke", fx);
+            pcar.flame = Emitter("Flame", fx);
+            pcar.bubble1 = Emitter("Bubbles1", fx);
+            pcar.bubble2 = Emitter("Bubbles2", fx);
+            pcar.enginesmoke = health.enginesmoke = Emitter("EngineSmoke", fx);
             pcar.playernameobj = cloak.playernameobj = health.carnameobj = rname.nameobject = nameObj;
             pcar.playerhealth = cloak.playerhealth = ai.localHealthObj = healthObj;
             pcar.otherdot = otherDot;
@@ -177,14 +180,14 @@ public static partial class Scenes
             pcar.humanSpawnPointParent = humanSpawns;
             pcar.ignoreTrigger = trigger.GetComponent<BoxCollider>();
 
-            hover.flame1 = Emitter<ParticleEmitter>("Flame1", fx);
-            hover.flame2 = Emitter<ParticleEmitter>("Flame2", fx);
-            hover.flame3 = Emitter<ParticleEmitter>("Flame3", fx);
-            hover.flame4 = Emitter<ParticleEmitter>("Flame4", fx);
-            hover.spark1 = Emitter<ParticleEmitter>("Spark1", fx);
-            hover.spark2 = Emitter<ParticleEmitter>("Spark2", fx);
-            hover.spark3 = Emitter<ParticleEmitter>("Spark3", fx);
-            hover.spark4 = Emitter<ParticleEmitter>("Spark4", fx);
+            hover.flame1 = Emitter("Flame1", fx);
+            hover.flame2 = Emitter("Flame2", fx);
+            hover.flame3 = Emitter("Flame3", fx);
+            hover.flame4 = Emitter("Flame4", fx);
+            hover.spark1 = Emitter("Spark1", fx);
+            hover.spark2 = Emitter("Spark2", fx);
+            hover.spark3 = Emitter("Spark3", fx);
+            hover.spark4 = Emitter("Spark4", fx);
             hover.wheelcolparent = wheelCols.gameObject;
             hover.wheelFL = tyres[0].transform; hover.wheelFR = tyres[1].transform; hover.wheelBL = tyres[2].transform; hover.wheelBR = tyres[3].transform;
             hover.maincar = health.maincar = fire.maincar = body;
@@ -203,12 +206,12 @@ public static partial class Scenes
 
             health.serialize = remote.healthObj = healthObj;
             health.firegun = fire;
-            health.healthglow = Emitter<ParticleEmitter>("HealthGlow", fx);
-            health.burnflames = Emitter<ParticleEmitter>("BurnFlames", fx);
+            health.healthglow = Emitter("HealthGlow", fx);
+            health.burnflames = Emitter("BurnFlames", fx);
             health.glowObjs = new[] { health.healthglow.gameObject };
 
             impact.maincollider = mainCol;
-            impact.crashaudio = Add<AudioSource>(Obj("CrashAudio", fx)).gameObject;
+            impact.crashaudio = Sound("CrashAudio", fx);
 
             gcon.guntrans = guns.transform;
             gcon.maingun = gt;
@@ -238,11 +241,11 @@ public static partial class Scenes
             fire.flameparent = fire.minigunfirepoint = fire.casingspawn = fire.minigunrotator = fire.shotgunfirepoint = fire.launcherfirepoint = fire.grapplefirepoint = muzzle;
             fire.railgunfirepoint = muzzle.gameObject;
             fire.laserpointer = Add<LineRenderer>(muzzle.gameObject);
-            fire.rocketaud = Add<AudioSource>(Obj("RocketAudio", fx)).gameObject;
-            fire.laseraud = Add<AudioSource>(Obj("LaserAudio", fx)).gameObject;
-            fire.launcheraud = Add<AudioSource>(Obj("LauncherAudio", fx)).gameObject;
-            fire.shotgunAudio = Add<AudioSource>(Obj("ShotgunAudio", fx)).gameObject;
-            fire.laserlargeaud = new[] { Add<AudioSource>(Obj("LaserCannonAudio", fx)).gameObject };
+            fire.rocketaud = Sound("RocketAudio", fx);
+            fire.laseraud = Sound("LaserAudio", fx);
+            fire.launcheraud = Sound("LauncherAudio", fx);
+            fire.shotgunAudio = Sound("ShotgunAudio", fx);
+            fire.laserlargeaud = new[] { Sound("LaserCannonAudio", fx) };
             fire.regCarMesh = fire.regCarMeshGTR = R(mesh);
             fire.invincCarMesh = fire.invincCarMeshGTR = R(Part("InvincibleMesh", t));
             fire.regMeshes = new[] { R(mesh) };
@@ -335,6 +338,7 @@ public static partial class Scenes
         });
     }
 
+    // The driver on foot; PlayerCar_Script counts its views when the car wakes.
     static GameObject Human()
     {
         return Prefab("HumanPrefab", human =>

@@ -17,7 +17,7 @@ public static partial class Scenes
         Add<Light>(Obj("Sun", Obj("LightSources").transform, new Vector3(0, 500, 0))).type = LightType.Directional;
         Transform water = Obj("Water").transform;
         foreach (string w in new[] { "NightWater", "Daylight Water", "Daylight Water1" }) Add<MeshRenderer>(Obj(w, water, new Vector3(0, 11.5f, 0)));
-        Add<BattleFieldBorderDel>(Box("BattlefieldBounds", null, Vector3.zero, new Vector3(3900, 2000, 3900), true));
+        BattleFieldBorderDel bounds = Add<BattleFieldBorderDel>(Obj("BattlefieldBounds"));
 
         GameObject minimap = Obj("MinimapCam", null, new Vector3(0, 300, 0));
         minimap.tag = "minimap";
@@ -121,7 +121,9 @@ public static partial class Scenes
         spawn.refreshmserver = refresh;
         chat.spawnpoint = spawnObj.transform;
         chat.bspawner = dronesObj;
-        drones.chatobj = chatObj;
+        drones.chatobj = bounds.chatobj = chatObj;
+        bounds.spawnobj = spawn;
+        bounds.acon = acon;
         drones.refreshsrc = refresh;
         chat.spwnsrc = spawn;
         chat.refreshobj = refresh;

@@ -40,6 +40,12 @@ public partial class ShopGUI : MonoBehaviour {
 				return int.Parse(spl[spl.Length - 2]);
 			}
 		}
+		foreach (string d in cat5) {
+			string[] spl = d.Split("|"[0]);
+			if (int.Parse(spl[spl.Length - 1]) == i) {
+				return int.Parse(spl[spl.Length - 2]);
+			}
+		}
 		return 0;
 	}
 

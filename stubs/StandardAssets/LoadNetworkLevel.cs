@@ -1,4 +1,4 @@
-// Stand-in for the network level-loading script of Unity's networking examples: the code holds it only as a field type.
+// Stand-in for the network level-loading script of Unity's networking examples: the maps' SpawningScript holds it.
 using UnityEngine;
 
 public class LoadNetworkLevel : MonoBehaviour
