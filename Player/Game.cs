@@ -98,9 +98,12 @@ public class Game
                 HostInput.SetKey(w[1], false);
                 Frame();
                 break;
-            case "axis":
-                HostInput.SetAxis(w[1], F(w[2]));
-                if (w.Length > 3) { Wait(F(w[3])); HostInput.SetAxis(w[1], 0f); }
+            case "axis": // the name may hold a space ("Mouse X"): it runs up to the first number
+                int v = 2;
+                while (!float.TryParse(w[v], NumberStyles.Float, CultureInfo.InvariantCulture, out _)) v++;
+                string axis = string.Join(" ", w, 1, v - 1);
+                HostInput.SetAxis(axis, F(w[v]));
+                if (w.Length > v + 1) { Wait(F(w[v + 1])); HostInput.SetAxis(axis, 0f); }
                 break;
             case "mouse": HostInput.SetMousePosition(F(w[1]), F(w[2])); break;
             case "send":
@@ -110,6 +113,8 @@ public class Game
                 else target.SendMessage(w[2]);
                 Frame();
                 break;
+            case "join": PhotonLoopback.PlayerJoins(rest); Frame(); break;
+            case "leave": PhotonLoopback.PlayerLeaves(PhotonNetwork.playerList.First(p => p.name == rest)); Frame(); break;
             case "print": PrintTree(); break;
             default: output.WriteLine("(unknown action: " + line + ")"); break;
         }

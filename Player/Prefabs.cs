@@ -41,10 +41,12 @@ public static partial class Scenes
             Add<AudioSource>(car);
             Add<PhotonView>(car);
             PlayerCar_Script pcar = Add<PlayerCar_Script>(car);
-            HoverCar hover = Add<HoverCar>(car);
+            // The hover script sits on its own object: PlayerCar_Script relays setcontrol to it by SendMessage.
+            GameObject hoverObj = Obj("Hover", t);
+            Add<PhotonView>(hoverObj);
+            HoverCar hover = Add<HoverCar>(hoverObj);
             AIManager ai = Add<AIManager>(car);
             HardImpactSend impact = Add<HardImpactSend>(car);
-            CloakPickup cloak = Add<CloakPickup>(car);
             Add<PlayerLocal>(car);
             PlayerRemote remote = Add<PlayerRemote>(car);
             Add<NetworkMode>(car);
@@ -57,8 +59,11 @@ public static partial class Scenes
             Add<PhotonView>(mainCol);
             CalculateHealth health = Add<CalculateHealth>(mainCol);
             CTFDelegate ctf = Add<CTFDelegate>(mainCol);
+            CloakPickup cloak = Add<CloakPickup>(mainCol); // the cloak RPCs and messages all go to MainBoxCol
+            ReturnName colName = Add<ReturnName>(mainCol); // the pickups ask MainBoxCol whose car it is
             GameObject gunCol = Box("GunCollider", cols, new Vector3(0, 1.4f, 0), new Vector3(1, 0.6f, 1.6f));
             GameObject trigger = Box("IgnoreTrigger", cols, new Vector3(0, 0.6f, 0), new Vector3(3, 2, 5), true);
+            trigger.layer = IgnoreRaycast; // shots and the drones' sight pass through it to MainBoxCol
             Add<CheckIfSpaceIsClear>(trigger);
 
             // Wheels: colliders under "Wheel Colliders" (FL, FR, BL, BR), their meshes and shocks, and the other
@@ -90,7 +95,8 @@ public static partial class Scenes
             GameObject guns = Obj("Guns", t, new Vector3(0, 1.4f, 0));
             Add<PhotonView>(guns);
             GunController gcon = Add<GunController>(guns);
-            GameObject mount = Obj("GunMount", guns.transform);
+            Transform turret = Obj("Turret", guns.transform).transform; // turns (yaw); the mount under it tilts (pitch)
+            GameObject mount = Obj("GunMount", turret);
             Add<PhotonView>(mount);
             ToggleGuns toggle = Add<ToggleGuns>(mount);
             Transform gt = mount.transform;
@@ -104,7 +110,12 @@ public static partial class Scenes
                 Part("FlagClamp", ctfgunred.transform), Part("FlagPole", ctfgunred.transform), Part("Flag", ctfgunred.transform) };
             GameObject[] rockets = Parts("Rocket", rocketGun.transform, 2), lasers = Parts("LaserTube", laserGun.transform, 2);
             GameObject[] missileSpots = Parts("MissileSpot", missile.transform, 4);
-            GameObject firePoint = Obj("FirePoint", gt, new Vector3(0, 0, 2));
+            // FireGun holds the fire point at local z -3 of a pivot that faces back (the gun model's axes), so it sits
+            // ahead of the car; the point itself faces forward again.
+            Transform pivot = Obj("FirePivot", gt).transform;
+            pivot.localRotation = Quaternion.Euler(0, 180, 0);
+            GameObject firePoint = Obj("FirePoint", pivot, new Vector3(0, 0, -3));
+            firePoint.transform.localRotation = Quaternion.Euler(0, 180, 0);
             Add<PhotonView>(firePoint);
             FireGun fire = Add<FireGun>(firePoint);
             Transform muzzle = Obj("Muzzle", firePoint.transform).transform;
@@ -121,12 +132,13 @@ public static partial class Scenes
             Add<ParticleEmitter>(rain);
             GameObject backLights = Obj("BackLights", t);
             Transform flares = Obj("LensFlaresBack", t).transform;
-            Add<LensFlare>(Obj("Flare", flares));
+            Add<LensFlareController>(Add<LensFlare>(Obj("Flare", flares)).gameObject);
             GameObject camLoc = Obj("CamLoc", t, new Vector3(0, 3, -8));
             Obj("CamObj", camLoc.transform);
             Transform humanSpawns = Obj("HumanSpawnPoints", t).transform;
-            Obj("HumanSpawn", humanSpawns, new Vector3(-2, 1, 0));
+            RoomCheck("HumanSpawn", humanSpawns, new Vector3(-2.5f, 1.2f, 0), new Vector3(1, 1.8f, 1));
             Transform fx = Obj("Effects", t).transform;
+            Add<SwitchWheelLOD>(car).invisglow = Emitter("InvisGlow", fx); // the cloak glow (CloakPickup sends it setcloak)
 
             pcar.FrontLeftWheel = pcar.wheelhit1 = hover.FrontLeftWheel = wheels[0];
             pcar.FrontRightWheel = pcar.wheelhit2 = hover.FrontRightWheel = wheels[1];
@@ -136,15 +148,15 @@ public static partial class Scenes
             pcar.GearRatio = new[] { 4f, 3.5f, 2.5f, 2f, 1.5f, 1f };
             pcar.light1 = hover.blight1 = Add<Light>(Obj("Light1", backLights.transform, new Vector3(-0.6f, 0.6f, -2.2f)));
             pcar.light2 = hover.blight2 = Add<Light>(Obj("Light2", backLights.transform, new Vector3(0.6f, 0.6f, -2.2f)));
-            pcar.flame = Emitter("Flame", fx);
+            pcar.flame = hover.flame1 = Emitter("Flame1", fx); // the hover flame: while it burns, the wheels give no drive
             pcar.bubble1 = Emitter("Bubbles1", fx);
             pcar.bubble2 = Emitter("Bubbles2", fx);
             pcar.enginesmoke = health.enginesmoke = Emitter("EngineSmoke", fx);
-            pcar.playernameobj = cloak.playernameobj = health.carnameobj = rname.nameobject = nameObj;
+            pcar.playernameobj = cloak.playernameobj = health.carnameobj = rname.nameobject = colName.nameobject = nameObj;
             pcar.playerhealth = cloak.playerhealth = ai.localHealthObj = healthObj;
             pcar.otherdot = otherDot;
             pcar.mydot = myDot;
-            pcar.hoverscript = car;
+            pcar.hoverscript = hoverObj;
             pcar.teamobj = cloak.teamobj = teamObj;
             pcar.rainobj = rain;
             pcar.rainno = rainNo;
@@ -175,12 +187,11 @@ public static partial class Scenes
             pcar.wheelMeshTrans = tyres.Select(w => w.transform).ToArray();
             pcar.armors = new Renderer[0];
             pcar.armorScripts = new Behaviour[0];
-            pcar.aimanager = hover.aimanager = health.aimanager = impact.aimanager = rname.aimanager = gcon.aimanager = toggle.aimanager = fire.aimanager = ctf.aimanager = ai;
+            pcar.aimanager = hover.aimanager = health.aimanager = impact.aimanager = rname.aimanager = colName.aimanager = gcon.aimanager = toggle.aimanager = fire.aimanager = ctf.aimanager = ai;
             pcar.humanPrefab = human;
             pcar.humanSpawnPointParent = humanSpawns;
             pcar.ignoreTrigger = trigger.GetComponent<BoxCollider>();
 
-            hover.flame1 = Emitter("Flame1", fx);
             hover.flame2 = Emitter("Flame2", fx);
             hover.flame3 = Emitter("Flame3", fx);
             hover.flame4 = Emitter("Flame4", fx);
@@ -213,13 +224,13 @@ public static partial class Scenes
             impact.maincollider = mainCol;
             impact.crashaudio = Sound("CrashAudio", fx);
 
-            gcon.guntrans = guns.transform;
-            gcon.maingun = gt;
+            gcon.guntrans = gt;
+            gcon.maingun = turret;
             gcon.playerT = t;
             gcon.firePointObj = firePoint.transform;
 
-            toggle.maintransform = gt;
-            toggle.main2 = gt;
+            toggle.maintransform = guns.transform; // lowered while the weapons swap; it holds GunController (Starter)
+            toggle.main2 = turret;
             toggle.pcscript = pcar;
             toggle.fgun = fire;
             toggle.fpspoint = toggle.minigunpoint = toggle.railgunpoint = muzzle;
@@ -280,6 +291,8 @@ public static partial class Scenes
             ai.wheels = wheels;
             ai.rayPoints = new[] { muzzle };
 
+            DriveParts(car, wheels, ai);
+            Weapons(car, fire, health);
             ListViews(car);
         });
     }
@@ -287,7 +300,7 @@ public static partial class Scenes
     // The car guns' rocket and laser shots, with their own blast and splash.
     static Rigidbody Rocket(GameObject explosion, GameObject splash)
     {
-        return Prefab("Rocket", go =>
+        return Prefab("RocketPrefab", go =>
         {
             Add<Rigidbody>(go).useGravity = false;
             Add<BoxCollider>(go).size = new Vector3(0.3f, 0.3f, 1);
@@ -302,7 +315,7 @@ public static partial class Scenes
 
     static GameObject Laser(GameObject explosion, GameObject splash)
     {
-        return Prefab("Laser", go =>
+        return Prefab("LaserPrefab", go =>
         {
             Add<Rigidbody>(go).useGravity = false;
             Add<BoxCollider>(go).size = new Vector3(0.2f, 0.2f, 1);
@@ -313,22 +326,27 @@ public static partial class Scenes
     }
 
     // A single-player killer drone (BotSpawner), firing the car guns' shots.
-    static GameObject Drone(string team, GameObject explosion, Rigidbody rocket, GameObject laser, GameObject audio)
+    static GameObject Drone(string team, GameObject explosion, Rigidbody rocket, GameObject laser, GameObject audio, string kind = "")
     {
-        return Prefab(team + "KillerDrone", go =>
+        return Prefab("Bot" + team + kind, go => // the names FireGun's aim and GunController's badges test for
         {
             go.tag = "Bot";
-            Add<Rigidbody>(go).useGravity = false;
+            Rigidbody body = Add<Rigidbody>(go);
+            body.useGravity = false;
+            body.mass = 100; // BotAI's thrusts are sized for a heavy, damped body
+            body.drag = 2;
             Add<SphereCollider>(go);
             Add<PhotonView>(go);
             Add<InterpNetTrans>(go);
             BotAI bot = Add<BotAI>(go);
+            bot.layermask = ~(1 << IgnoreRaycast);
             Part("Mesh", go.transform);
             GameObject look = Obj("LookAt", go.transform);
             BotLookAt lookAt = Add<BotLookAt>(look);
             lookAt.mainsrc = bot;
             bot.lookatobj = look.transform;
-            bot.aimer = Obj("Aimer", look.transform).transform;
+            bot.aimer = Obj("Aimer", go.transform).transform;
+            Add<BotOffAim>(bot.aimer.gameObject); // aims the shots at the target, scattered
             bot.firepoint = Obj("FirePoint", bot.aimer, new Vector3(0, 0, 1.5f)).transform;
             bot.laserprefab = laser;
             bot.rocketprefab = rocket.gameObject;
@@ -344,6 +362,7 @@ public static partial class Scenes
         return Prefab("HumanPrefab", human =>
         {
             Add<PhotonView>(human);
+            Soldier(human);
             ListViews(human);
         });
     }

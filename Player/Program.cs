@@ -1,4 +1,4 @@
-// The program's start: dotnet run --project Player -- [--scene NAME] [--frames N] [--input FILE]
+// The program's start: dotnet run --project Player -- [--scene NAME] [--frames N] [--input FILE] [--server]
 using System;
 using System.IO;
 using UnityEngine.Hosting;
@@ -16,7 +16,8 @@ public static class Program
                 case "--scene": scene = args[++i]; break;
                 case "--frames": frames = int.Parse(args[++i]); break;
                 case "--input": input = args[++i]; break;
-                default: Console.Error.WriteLine("usage: Player [--scene NAME] [--frames N] [--input FILE]"); return 2;
+                case "--server": HeadlesssDedServer.isServerHost = true; break; // a dedicated (headless) host
+                default: Console.Error.WriteLine("usage: Player [--scene NAME] [--frames N] [--input FILE] [--server]"); return 2;
             }
         }
         Game game = new Game(Console.Out);

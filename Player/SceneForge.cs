@@ -104,3 +104,57 @@ public static partial class Scenes
         });
     }
 }
+
+public static partial class Scenes
+{
+    // A custom world's part of CCWhirldScene, for the map's builder to call: CWFLoader with the pieces it builds
+    // (as the editor's palette, the pickups' stand-ins replaced by SpawningScript's pickups), the plane and the
+    // spawn roots it moves, the statics' parent. Only a custom map holds the loader: its Start reads the world text.
+    public static void CustomWorld(SpawningScript spawn)
+    {
+        if (CWFLoader.worldData == "") return;
+        GameObject loaderObj = Obj("CWFLoader");
+        Add<PhotonView>(loaderObj);
+        CWFLoader loader = Add<CWFLoader>(loaderObj);
+        loader.items = ForgePieces();
+        loader.items[5] = Piece("HealthPickup Prefab", Vector3.one);
+        loader.items[6] = Piece("CloakPickupPrefab", Vector3.one);
+        loader.planeTex = new Texture[] { Blank(), Blank(), Blank() };
+        loader.spwnsrc = spawn;
+        loader.statparent = Obj("StaticObjectsParent").transform;
+        Add<MeshRenderer>(Box("Plane", null, new Vector3(0, 99.5f, 0), new Vector3(2000, 1, 2000))).material = new Material(Shader.Find("Diffuse"));
+        SpawnRoot("BlueSpawn", spawn.spawn1, spawn.spawn2, spawn.spawn3, spawn.spawn4, spawn.spawn5, spawn.spawn6);
+        SpawnRoot("RedSpawn", spawn.redspawn1, spawn.redspawn2, spawn.redspawn3, spawn.redspawn4, spawn.redspawn5, spawn.redspawn6);
+        Obj("BotSpectator");
+        Add<ForgeCubePrimativeTile>(Camera.main.gameObject);
+        spawn.pickups = new[]
+        {
+            Pickup("HealthPickup", (go, glow) => { HealthItem h = Add<HealthItem>(go); h.glow = glow; h.crate = Add<MeshRenderer>(Obj("Crate", go.transform)); }),
+            Pickup("CloakPickup", (go, glow) => Add<CloakItem>(go).glow = glow),
+        };
+        PhotonLoopback.AssignSceneViewIDs();
+    }
+
+    // The root the loader moves, holding a team's spawn spots around it.
+    static void SpawnRoot(string name, params GameObject[] spots)
+    {
+        Vector3 centre = Vector3.zero;
+        foreach (GameObject s in spots) centre += s.transform.position / spots.Length;
+        Transform root = Obj(name, null, centre).transform;
+        foreach (GameObject s in spots) s.transform.parent = root;
+    }
+
+    static GameObject Pickup(string name, System.Action<GameObject, ParticleEmitter> item)
+    {
+        return Prefab(name, go =>
+        {
+            BoxCollider box = Add<BoxCollider>(go);
+            box.size = new Vector3(2, 2, 2);
+            box.isTrigger = true;
+            Add<MeshRenderer>(go);
+            Add<PhotonView>(go);
+            item(go, Add<ParticleEmitter>(Obj("Glow", go.transform)));
+            Add<ReturnOriginalReferences>(go);
+        });
+    }
+}

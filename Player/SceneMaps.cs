@@ -1,14 +1,18 @@
 // The host's part of the map scenes (MainScene, NuclearSilo, NewIsland, Sanctum, ChokePoint, CCWhirldScene): one
 // builder for all, with the objects and names the game scripts look up. The car prefabs are in Prefabs.cs.
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
 {
     static void Map(string name)
     {
+        GameObject[] before = UnityEngine.Hosting.Host.SceneObjects().ToArray(); // what the map adds is lifted below (Lift)
         Camera cam = MainCamera(new Vector3(0, 20, -30));
         smoothfollow follow = Add<smoothfollow>(cam.gameObject);
+        Add<PhotonView>(cam.gameObject); // FPMode asks its view whether it is this client's
         Add<FPMode>(cam.gameObject);
+        SoldierCamera(cam);
         Add<ParticleEmitter>(Obj("Rain", cam.transform));
         Obj("Rain");
 
@@ -75,7 +79,7 @@ public static partial class Scenes
         // Killer drones for a player alone in a room.
         GameObject dronesObj = Obj("BotSpawner");
         BotSpawner drones = Add<BotSpawner>(dronesObj);
-        GameObject shotAudio = Prefab("ShotAudio", go => { Add<AudioSource>(go); Add<AutoDestroy>(go).time = 2; });
+        GameObject shotAudio = Prefab("ShotAudio", go => { Add<AudioSource>(go); Add<AutoDestroy>(go).time = 2; Add<AudStick>(go); });
         drones.redbot = Drone("Red", explosion, rocket, laser, shotAudio);
         drones.bluebot = Drone("Blue", explosion, rocket, laser, shotAudio);
         drones.redspawn = Obj("RedDroneSpawn", null, new Vector3(150, 30, 0)).transform;
@@ -159,6 +163,8 @@ public static partial class Scenes
         ammo.endofround = end;
         ammo.acon = acon;
         ammo.pobj = pause;
+        Bots(blueCar, redCar, explosion, rocket, laser, shotAudio, chatObj);
+        Ctf(name, spawn, chatObj, scoresObj, blueCar, redCar);
         pause.spawnpoint = spawnObj;
         pause.spwnsrc = spawn;
         follow.pobj = pause;
@@ -173,6 +179,12 @@ public static partial class Scenes
             team.iw = init;
             scores.iw = init;
         }
+        DriveMap();
+        Pickups(explosion);
+        MapOptions(pause, acon);
+        Round(health, ammo, end, bounds, team); // the HUD art, the spectator camera and the border triggers (SceneRound.cs)
+        if (name == "ChokePoint") Tutorial(); // the tutorial is played here (SceneTutorial.cs)
+        Lift(name, before);
         PhotonLoopback.AssignSceneViewIDs();
     }
 }

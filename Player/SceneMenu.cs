@@ -48,6 +48,7 @@ public static partial class Scenes
         top.authobj = auth.GetComponent<AuthGameObject>();
         top.mserver = master;
         MenuSocial(adjust, auth, top, master);
+        Add<ReconnecttoServer>(Obj("ReconnecttoServer")); // the legacy host-list poll (its starter comes from outside)
     }
 
     // The camera's three stops: the title, the server list behind it, the store to the right.

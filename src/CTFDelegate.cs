@@ -623,6 +623,16 @@ public class CTFDelegate : Photon.MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// FlagCapture's question to a car entering it: a car showing a flag gun answers with that flag's team, and the
+    /// FlagCapture of that team hides its flag.
+    /// </summary>
+    public virtual void FlagEnabled(GameObject t)
+    {
+        if ((ctfgun.active == true)||(ctfgunred.active == true))
+            t.SendMessage("yeshide", flagteam);
+    }
+
     public virtual void dropflagdel(Vector3 t)
     {
         StartCoroutine(dropflag(t,""));

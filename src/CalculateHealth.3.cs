@@ -188,7 +188,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 			killedby.Add(killer, 75 + datkiller / 2);
 			killerarr.Add(killer);
 			}else{
-			killedby[killer] = (int)killedby[killer] + (75 + datkiller / 2);
+			killedby[killer] = System.Convert.ToSingle(killedby[killer]) + (75 + datkiller / 2);
 			}
 			gameObject.GetComponent<PhotonView>().RPC("setsmoke", PhotonTargets.All, currenthealth);
 			if(!aimanager.isAI){
@@ -290,7 +290,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 			killedby.Add(killer, Time.deltaTime);
 			killerarr.Add(killer);
 			}else{
-			killedby[killer] = (float)killedby[killer] + Time.deltaTime;
+			killedby[killer] = System.Convert.ToSingle(killedby[killer]) + Time.deltaTime;
 			}
 			gameObject.GetComponent<PhotonView>().RPC("setsmoke", PhotonTargets.All, currenthealth);
 			if(!aimanager.isAI){

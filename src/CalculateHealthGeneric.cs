@@ -193,7 +193,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 					if (AuthGameObject.username != a[0]) if (!killedby.ContainsKey(a[0])) {
 						killedby.Add(a[0], int.Parse(a[1]));
 						killerarr.Add(a[0]);
-					} else killedby[a[0]] = (int) killedby[a[0]] + int.Parse(a[1]);
+					} else killedby[a[0]] = System.Convert.ToSingle(killedby[a[0]]) + int.Parse(a[1]);
 					((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("setsmoke",PhotonTargets.All,	new object[] { currenthealth });
 					// At 15 health or less the screen is held at a fixed fade; above that the fade
 					// grows as health drops, e.g. 48 health gives (100-48)/1.3 = 40.
@@ -290,7 +290,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 						// actually applied.
 						killedby.Add(b + "",  10 + ksjr / 2);
 						killerarr.Add(b);
-					} else killedby[b+""] = (int) killedby[b+""] + (10 + ksjr / 2);
+					} else killedby[b+""] = System.Convert.ToSingle(killedby[b+""]) + (10 + ksjr / 2);
 					((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("setsmoke",PhotonTargets.All,	new object[] { currenthealth });
 					if (!aimanager.isAI) if (currenthealth <= 15) {
 						GameObject.Find("HealthEffect").SendMessage("FadeAt", 65f);
@@ -379,7 +379,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 					if (AuthGameObject.username != b) if (!killedby.ContainsKey(b)) {
 						killedby.Add(b, 5 + ksjr / 2);
 						killerarr.Add(b);
-					} else killedby[b] = (int) killedby[b] + (5 + ksjr / 2);
+					} else killedby[b] = System.Convert.ToSingle(killedby[b]) + (5 + ksjr / 2);
 					((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("setsmoke",PhotonTargets.All,	new object[] { currenthealth });
 					if (!aimanager.isAI) if (currenthealth <= 15) {
 						GameObject.Find("HealthEffect").SendMessage("FadeAt", 65f);

@@ -1088,6 +1088,14 @@ public class ChatScript : Photon.MonoBehaviour
 			ChatScript.minimized = false;
 			base.StartCoroutine_Auto(this.unhideAndExpand());
 		}
+		else if (Input.GetKeyDown(KeyCode.Return))
+		{
+			// The chat key opens the field; pressed again it sends what was typed.
+			if (ChatScript.chatting)
+				this.sendline();
+			else
+				this.forcefocuschat = true;
+		}
 		if (RefreshMasterServer.personjoined && PhotonNetwork.isMasterClient && this.disablebotsonce)
 		{
 			this.disablebotsonce = false;
@@ -1360,6 +1368,147 @@ public class ChatScript : Photon.MonoBehaviour
 		this.unread++;
 		yield return null;
 		this.scrollpos.y = 1000000f;
+	}
+	// The sidebar at the upper left: the list kept above (system lines and each team's colour), the field and the
+	// "x" that folds it away. Idle, it shows the last lines; with the mouse on it or while typing it opens fully.
+	public virtual void OnGUI()
+	{
+		ChatScript.pubheight = this.mainheight;
+		ChatScript.pubalpha = (!ChatScript.minimized) ? 1f : 0f;
+		if (AudioController.hideGUI)
+		{
+			return;
+		}
+		if (this.showbutton && GUI.Button(new Rect(this.xval + 18f, 100f, 30f, 30f), this.unread.ToString(), this.colbutton))
+		{
+			base.StartCoroutine_Auto(this.expand());
+		}
+		float h = Mathf.Min(this.mainheight, (ChatScript.alpha <= 0.5f) ? 105f : 346f);
+		GUI.BeginGroup(new Rect(this.xval + 18f, 100f, (float)this.mainwidth, h));
+		Color color = GUI.color;
+		color.a = ChatScript.alpha;
+		GUI.color = color;
+		GUI.Box(new Rect(0f, 0f, (float)this.mainwidth, h), string.Empty, this.chatskin);
+		if (GUI.Button(new Rect(2f, 2f, 14f, 14f), "x", this.minbutton))
+		{
+			base.StartCoroutine_Auto(this.collapse());
+		}
+		color.a = 1f;
+		GUI.color = color;
+		GUI.skin = this.scrollstyle;
+		this.scrollpos = GUI.BeginScrollView(new Rect(5f, 18f, 256f, h - 48f), this.scrollpos, new Rect(0f, 0f, 240f, (float)this.chatlist.length * 20f));
+		for (int i = 0; i < this.chatlist.length; i++)
+		{
+			string kind = (string)this.secchatlist[i];
+			GUI.Label(new Rect(0f, (float)i * 20f, 240f, 20f), (string)this.chatlist[i], (kind == "2") ? this.systext : ((kind == "3") ? this.redother : this.chattext));
+		}
+		GUI.EndScrollView();
+		GUI.SetNextControlName("chatfield");
+		this.chatfield = GUI.TextField(new Rect(5f, h - 27f, (float)this.fieldwidth, 22f), this.chatfield);
+		GUI.EndGroup();
+		if (this.forcefocuschat)
+		{
+			this.forcefocuschat = false;
+			GUI.FocusControl("chatfield");
+			if (!ChatScript.chatting)
+			{
+				ChatScript.chatting = true;
+				this.chatfield = string.Empty;
+				this.spawnpoint.gameObject.SendMessage("chatsetcontrol", false);
+			}
+		}
+		if (this.resetchat)
+		{
+			this.resetchat = false;
+			this.chatfield = "(Press enter to chat)";
+			if (ChatScript.chatting)
+			{
+				this.spawnpoint.gameObject.SendMessage("chatsetcontrol", true);
+			}
+			ChatScript.chatting = false;
+			this.forceunfocuschat = true;
+		}
+		if (this.forceunfocuschat)
+		{
+			this.forceunfocuschat = false;
+			GUI.FocusControl(string.Empty);
+		}
+	}
+	// A typed line: SubChatGUI's commands, a moderator's commands, then a team, private or public line with the
+	// player's name (swear words starred). An empty line is not sent. The field closes after.
+	public virtual void sendline()
+	{
+		string text = this.chatfield;
+		foreach (string swear in this.swearlist)
+		{
+			text = text.Replace(swear, new string('*', swear.Length));
+		}
+		string[] w = text.Split(new char[] { ' ' }, 2);
+		string rest = (w.Length <= 1) ? string.Empty : w[1];
+		bool mod = this.username == "ModAlpha" || this.username == "modbravo" || this.username == "modcharlie" || this.username == "ModDelta" || this.username == "Modbravo" || this.username == "ModEcho";
+		int t = (this.team == "blue") ? 1 : 0;
+		PhotonView view = (PhotonView)base.gameObject.GetComponent(typeof(PhotonView));
+		string compact = this.chatfield.Replace(" ", string.Empty);
+		if (compact == string.Empty || compact == "(Pressentertochat)")
+		{
+			this.resetchat = true;
+			return;
+		}
+		if (text == "/r" || text == "respawn")
+		{
+			this.spawnpoint.gameObject.SendMessage("Respawn", 5f);
+		}
+		else if (w[0] == "/e" && (PhotonNetwork.isMasterClient || MasterServerScript.connectedToDed || mod))
+		{
+			view.RPC("checkname", PhotonTargets.All, new object[] { rest });
+		}
+		else if (w[0] == "/bots")
+		{
+			if (PhotonNetwork.isMasterClient)
+			{
+				this.bspawner.SendMessage("chatSpawnBots", UnityBuiltins.parseInt(rest));
+			}
+		}
+		else if (mod && w[0] == "/ban")
+		{
+			view.RPC("checknameBan", PhotonTargets.All, new object[] { rest });
+		}
+		else if (mod && w[0] == "/mute")
+		{
+			view.RPC("checknameMute", PhotonTargets.All, new object[] { rest });
+		}
+		else if (mod && w[0] == "/ip")
+		{
+			view.RPC("checknameIP", PhotonTargets.All, new object[] { rest });
+		}
+		else if (mod && w[0] == "/evictall")
+		{
+			view.RPC("evictAll", PhotonTargets.Others, new object[0]);
+		}
+		else if (mod && w[0] == "/debug")
+		{
+			view.RPC("toggleDebug", PhotonTargets.All, new object[] { rest == "on" });
+		}
+		else if (mod && w[0] == "/sendrate")
+		{
+			view.RPC("adjustSendrate", PhotonTargets.All, new object[] { UnityBuiltins.parseInt(rest) });
+		}
+		else if (!this.isMuted)
+		{
+			if (w[0] == "/t")
+			{
+				view.RPC("teammessage", PhotonTargets.All, new object[] { this.username + ": " + rest, t });
+			}
+			else if (w[0].StartsWith("/") && rest != string.Empty)
+			{
+				view.RPC("privatemessage", PhotonTargets.All, new object[] { w[0].Substring(1), this.username + ": " + rest, t });
+			}
+			else
+			{
+				view.RPC("sendchat", PhotonTargets.All, new object[] { this.username + ": " + text, t });
+			}
+		}
+		this.resetchat = true;
 	}
 	public virtual void mainCamNoParent()
 	{

@@ -216,6 +216,7 @@ public class EndofRound : Photon.MonoBehaviour {
 			if (InGameScores.redpoints < InGameScores.bluepoints && SpawningScript.team2 == "blue") StartCoroutine(sendCredits(30));
 		}
 		CalculateHealth.goldearned = "a";
+		lastGoldEarned = 0;
 		CalculateHealth.bonus = 1;
 	}
 	virtual public IEnumerator  sendInCredits (){
@@ -259,6 +260,7 @@ public class EndofRound : Photon.MonoBehaviour {
 		}
 		alpha = 0.0f;
 		CalculateHealth.goldearned = "a";
+		lastGoldEarned = 0;
 		CalculateHealth.bonus = 1;
 		GameObject.Find("/GUI/Chat").SendMessage("endOfRoundExit");
 		redusr1 = new Array("--","--","--","--","--","--","--","--","--","--");
@@ -726,7 +728,7 @@ public class EndofRound : Photon.MonoBehaviour {
 	virtual public void  Update (){
 		bool wantstoquit = true;
 		goldearned = UnityBuiltins.parseInt(returnGoldEarned());
-		int goldcap = (int)Mathf.Round(700 * (AuthGameObject.timelimit / 10));
+		int goldcap = (int)Mathf.Round(700 * (AuthGameObject.timelimit / 10f));
 		if (Mathf.Min(goldearned, goldcap) > lastGoldEarned) {
 			StartCoroutine(sendCredits(Mathf.Max(Mathf.Min(goldearned, goldcap) - lastGoldEarned, 0)));
 			lastGoldEarned = goldearned;

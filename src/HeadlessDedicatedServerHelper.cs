@@ -16,6 +16,9 @@ public class HeadlessDedicatedServerHelper : Photon.MonoBehaviour
 
     public GUIStyle labelStyle;
 
+    // Set once anyone besides the host has been in the room.
+    private bool hadPlayers;
+
     public virtual IEnumerator Start()
     {
         if (HeadlesssDedServer.isServerHost)
@@ -70,13 +73,15 @@ public class HeadlessDedicatedServerHelper : Photon.MonoBehaviour
             else
             {
                 Application.targetFrameRate = 22;
+                hadPlayers = true;
             }
-            // An empty room makes the host leave, unregister and return to the menu.
-            if (RuntimeServices.ToBool(
+            // A room emptied of players (the host, always in playerList, is left alone) makes the
+            // host leave, unregister and return to the menu.
+            if (hadPlayers && RuntimeServices.ToBool(
                 RuntimeServices.InvokeBinaryOperator(
                     "op_LessThanOrEqual",
                     UnityRuntimeServices.GetProperty(PhotonNetwork.playerList, "Count"),
-                    0)))
+                    1)))
             {
                 PhotonNetwork.LeaveRoom();
                 MasterServer.UnregisterHost();

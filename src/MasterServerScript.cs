@@ -1146,7 +1146,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		else
 		{
 			if (editname.Contains("Sunny"))
-				authobj.SendMessage("setskybox", 0);
+				authobj.SendMessage("setskybox", (object)0);
 			if (editname.Contains("Overcast"))
 				authobj.SendMessage("setskybox", 1);
 			if (editname.Contains("Sunset"))

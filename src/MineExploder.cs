@@ -16,9 +16,9 @@ public class MineExploder : Photon.MonoBehaviour
 	
 	public  void OnCollisionEnter (Collision col)
 	{
-		// Hitting the terrain or static geometry does not trigger the mine. wentboom makes sure it
-		// detonates only once.
-		if(col.gameObject!=Terrain.activeTerrain.gameObject && !col.gameObject.isStatic && !wentboom)
+		// Hitting the terrain (where the world has one) or static geometry does not trigger the mine.
+		// wentboom makes sure it detonates only once.
+		if((!Terrain.activeTerrain || col.gameObject!=Terrain.activeTerrain.gameObject) && !col.gameObject.isStatic && !wentboom)
 		{
 			wentboom = true;
 			Collider[] hitcollly = Physics.OverlapSphere(transform.position, radius);

@@ -21,7 +21,7 @@ public class ProjectileReferenceManager : Photon.MonoBehaviour
 	{
 		if (itemHashtable.ContainsKey(id) && (GameObject)itemHashtable[id])
 		{
-			((GameObject)itemHashtable[id]).GetComponent<LowPolyBulletExplode>().bulletHit(pos,rot,user,id);
+			StartCoroutine(((GameObject)itemHashtable[id]).GetComponent<LowPolyBulletExplode>().bulletHit(pos,rot,user,id));
 		}
 		else
 		{
@@ -34,7 +34,7 @@ public class ProjectileReferenceManager : Photon.MonoBehaviour
 	{
 		if (itemHashtable.ContainsKey(id) && (GameObject)itemHashtable[id])
 		{
-			((GameObject)itemHashtable[id]).GetComponent<LowPolyBulletExplode>().bulletHit(pos,rot,user,id);
+			StartCoroutine(((GameObject)itemHashtable[id]).GetComponent<LowPolyBulletExplode>().bulletHit(pos,rot,user,id));
 		}
 		else
 		{
@@ -47,7 +47,7 @@ public class ProjectileReferenceManager : Photon.MonoBehaviour
 	{
 		if (itemHashtable.ContainsKey(id) && (GameObject)itemHashtable[id])
 		{
-			((GameObject)itemHashtable[id]).GetComponent<LaserSplat>().laserhit(pos,rot,user);
+			StartCoroutine(((GameObject)itemHashtable[id]).GetComponent<LaserSplat>().laserhit(pos,rot,user));
 		}
 		else
 		{
@@ -60,7 +60,7 @@ public class ProjectileReferenceManager : Photon.MonoBehaviour
 	{
 		if (itemHashtable.ContainsKey(id) && (GameObject)itemHashtable[id])
 		{
-			((GameObject)itemHashtable[id]).GetComponent<RocketBlowup>().rocketblowup(pos,rot,user);
+			StartCoroutine(((GameObject)itemHashtable[id]).GetComponent<RocketBlowup>().rocketblowup(pos,rot,user));
 		}
 		else
 		{
@@ -73,7 +73,7 @@ public class ProjectileReferenceManager : Photon.MonoBehaviour
 	{
 		if (itemHashtable.ContainsKey(id) && (GameObject)itemHashtable[id])
 		{
-			((GameObject)itemHashtable[id]).GetComponent<GrenadeExploder>().networkExplode(pos,rot,user);
+			StartCoroutine(((GameObject)itemHashtable[id]).GetComponent<GrenadeExploder>().networkExplode(pos,rot,user));
 		}
 		else
 		{

@@ -204,7 +204,7 @@ public class TeamGUI : Photon.MonoBehaviour
 			// than once.
 			if (AuthGameObject.isAIserver && PhotonNetwork.isMasterClient)
 			{
-				spawnpoint.SendMessage("spawnAI", 0);
+				spawnpoint.SendMessage("spawnAI", (object)0);
 			}
 			int i = 0;
 			GameObject[] array = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));

@@ -217,7 +217,7 @@ public class TerrainDeform : MonoBehaviour {
 		terrainObject.GetComponent<Terrain>().Flush();
 		tData.RefreshPrototypes();
 		
-		if (Application.loadedLevelName == "Forge_Scene") enabled = false;
+		if (Application.loadedLevelName != "Forge_Scene") enabled = false;
 		else mode = Mode.Create;
 	}
 	

@@ -485,6 +485,10 @@ public class WorldWindow : MonoBehaviour
 			toggleImg1 = GUI.Toggle(new Rect(20,210,200,20), toggleImg1, "Custom World URL", checkboxstyle);
 			if(toggleImg1)
 				wurl = GUI.TextField(new Rect(20,235,200,20), wurl);
+			// The CWF slot: the link the level editor's export gives; Start Server loads it as a world file.
+			GUI.Label(new Rect(20,260,200,20), "CWF", labelstyle);
+			wurl2 = GUI.TextField(new Rect(20,280,200,20), wurl2);
+			toggleImg2 = wurl2 != String.Empty;
 		}
 		int weather = listEntry;
 		bool rain = toggleImg;

@@ -406,14 +406,14 @@ namespace GameServer
         }
 
         // creator.php, POST username, data (the editor's '$' world text): stores a new world and
-        // answers its URL.
+        // answers its URL, the file named "<username>_…" (CWFLoader reads the creator from it).
         (int, string) Create(Dictionary<string, string> a)
         {
-            string data = Arg(a, "data");
+            string data = Arg(a, "data"), author = Arg(a, "username") ?? "NO_NAME";
             if (string.IsNullOrEmpty(data) || !data.Contains('$') || !data.Split('$')[0].Contains('*')) return Bad("bad world data");
             int n = State.Worlds.Count + 1;
-            while (State.FindWorld("w" + n + ".cwf") != null) n++;
-            var w = new World { File = "w" + n + ".cwf", Author = Arg(a, "username") ?? "NO_NAME", Data = data, Name = Store.WorldName(data) };
+            while (State.FindWorld(author + "_w" + n + ".cwf") != null) n++;
+            var w = new World { File = author + "_w" + n + ".cwf", Author = author, Data = data, Name = Store.WorldName(data) };
             State.Worlds.Add(w);
             return Ok(State.WorldBase + w.File);
         }

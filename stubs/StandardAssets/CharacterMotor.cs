@@ -1,5 +1,6 @@
 // Stand-in for the Standard Assets CharacterMotor script: walks the character through its CharacterController
-// by inputMoveDirection within the speed limits, pulls it down by gravity, and jumps from the ground.
+// by inputMoveDirection within the speed limits, pulls it down by gravity, jumps from the ground and, with jump
+// held in the air, lifts by jetpack.
 using System;
 using UnityEngine;
 
@@ -50,7 +51,11 @@ public class CharacterMotor : MonoBehaviour
         velocity += change;
 
         // Gravity pulls even on the ground, so the controller keeps the feet on it (and finds it gone at an edge).
-        if (grounded && canControl && inputJump) velocity.y = Mathf.Sqrt(2f * jumping.baseHeight * movement.gravity);
+        // Held in the air, jump is the game's jetpack (FPSInputController holds it while fuel lasts): it lifts
+        // against gravity, rising no faster than the take-off speed.
+        float takeOff = Mathf.Sqrt(2f * jumping.baseHeight * movement.gravity);
+        if (grounded && canControl && inputJump) velocity.y = takeOff;
+        else if (canControl && inputJump) velocity.y = Mathf.Min(velocity.y + movement.gravity * dt, takeOff);
         else velocity.y = Mathf.Max((grounded ? 0f : velocity.y) - movement.gravity * dt, -movement.maxFallSpeed);
 
         CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));

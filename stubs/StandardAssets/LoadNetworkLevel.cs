@@ -3,7 +3,11 @@ using UnityEngine;
 
 public class LoadNetworkLevel : MonoBehaviour
 {
-    // Joining a game room pauses Photon's message queue until the level is loaded; this script sits in the loaded
-    // level, so it lets the queue run again, as PUN asks.
-    void Awake() { PhotonNetwork.isMessageQueueRunning = true; }
+    // Joining a game room pauses Photon's message queue and sending on group 0 until the level is loaded; this
+    // script sits in the loaded level, so it lets both run again, as the example's loader does.
+    void Awake()
+    {
+        PhotonNetwork.isMessageQueueRunning = true;
+        PhotonNetwork.SetSendingEnabled(0, true);
+    }
 }

@@ -1,5 +1,6 @@
-// Stand-in for Unity's Rigidbody and SpringJoint (UnityEngine): bodies that the plain physics step moves by
-// gravity, forces, torques and drag; a spring joint pulls its two bodies together past maxDistance.
+// Stand-in for Unity's Rigidbody, ConstantForce and SpringJoint (UnityEngine): bodies that the plain physics step moves by
+// gravity, forces, torques and drag; a constant force pushes its body every step; a spring joint pulls its two
+// bodies together past maxDistance.
 using System;
 using System.Collections.Generic;
 
@@ -65,6 +66,13 @@ namespace UnityEngine
             if (dir == Vector3.zero) dir = Vector3.up;
             AddForce(dir * explosionForce * scale);
         }
+    }
+
+    /// <summary>Adds force (world) and relativeForce (the body's own axes) to its rigidbody every physics step.</summary>
+    [RequireComponent(typeof(Rigidbody))]
+    public class ConstantForce : Behaviour
+    {
+        public Vector3 force, relativeForce;
     }
 
     public class Joint : Component

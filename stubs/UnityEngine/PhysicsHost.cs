@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics simulation step (UnityEngine): each frame, after FixedUpdate, springs pull, wheels
-// drive, bodies integrate gravity, forces and drag and move; bodies stand on static ground under them (no solver);
+// drive, bodies integrate gravity, forces and drag and move; bodies stand on static ground under them, which stops
+// their tipping spin and lays them on their face nearest the ground (no solver);
 // then touching collider pairs send OnTrigger*/OnCollision* Enter, Stay and Exit.
 using System;
 using System.Collections.Generic;
@@ -69,6 +70,8 @@ namespace UnityEngine
                 body.impactVelocity = body.velocity;
                 return;
             }
+            ConstantForce push = body.GetComponent<ConstantForce>();
+            if (push != null && push.enabled) body.AddForce(push.force + body.transform.TransformDirection(push.relativeForce));
             bool onWheels = Drive(body, own, dt);
             Transform t = body.transform;
             Vector3 v = body.velocity + (body.useGravity ? Physics.gravity * dt : Vector3.zero) + body.force * (dt / body.mass);
@@ -101,6 +104,8 @@ namespace UnityEngine
                 {
                     if (after.min.y < top) t.position += new Vector3(0f, top - after.min.y, 0f);
                     if (v.y < 0f) v.y = 0f;
+                    w = new Vector3(0f, w.y, 0f); // the ground holds it: no rolling or pitching in place
+                    if (body.useGravity) t.rotation = Flat(t.rotation);
                     if (!onWheels)
                     {
                         Vector3 slide = new Vector3(v.x, 0f, v.z);
@@ -112,6 +117,15 @@ namespace UnityEngine
             body.velocity = v;
             body.angularVelocity = w;
             body.force = body.torque = Vector3.zero;
+        }
+
+        // Turned so that the body's axis nearest straight down points straight down: it lies on that face.
+        static Quaternion Flat(Quaternion q)
+        {
+            Vector3 low = Vector3.zero;
+            foreach (Vector3 a in new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back })
+                if ((q * a).y < low.y) low = q * a;
+            return Normalize(Quaternion.FromToRotation(low, Vector3.down) * q);
         }
 
         static Quaternion Normalize(Quaternion q)

@@ -1,4 +1,6 @@
-// Stand-in for Unity's legacy ParticleEmitter and Particle (UnityEngine): particles are simulated (emitted, moved, aged out), not drawn.
+// Stand-in for Unity's legacy ParticleEmitter, Particle and WorldParticleCollider (UnityEngine): particles are simulated
+// (emitted, moved, aged out), not drawn; with a world particle collider that sends collision messages, a particle that
+// moves into a collider sends OnParticleCollision to the collider's object.
 using System;
 using System.Collections.Generic;
 
@@ -77,6 +79,7 @@ namespace UnityEngine
                 if (p.energy <= 0f) { live.RemoveAt(i); continue; }
                 p.position += p.velocity * dt;
                 live[i] = p;
+                Collide(p, dt);
             }
             if (!spawn) return;
             carry += Range(minEmission, maxEmission) * dt;
@@ -94,6 +97,28 @@ namespace UnityEngine
             }
         }
 
+        // A particle that this step moved into a collider on the collidesWith layers: the collider's object is told,
+        // with the emitter's object as the argument.
+        void Collide(Particle p, float dt)
+        {
+            WorldParticleCollider wpc = GetComponent<WorldParticleCollider>();
+            if (wpc == null || !wpc.sendCollisionMessage) return;
+            Vector3 now = useWorldSpace ? p.position : transform.TransformPoint(p.position);
+            Vector3 before = now - (useWorldSpace ? p.velocity : transform.TransformDirection(p.velocity)) * dt;
+            foreach (Collider c in Collider.all.ToArray())
+            {
+                if (!c.Live || c.isTrigger || (wpc.collidesWith & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.WorldBounds();
+                if (b.Contains(now) && !b.Contains(before)) c.gameObject.SendMessage("OnParticleCollision", gameObject, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+
         static float Range(float a, float b) { return a + (b - a) * (float)rng.NextDouble(); }
+    }
+
+    public class WorldParticleCollider : Component
+    {
+        public bool sendCollisionMessage;
+        public LayerMask collidesWith = -1;
     }
 }

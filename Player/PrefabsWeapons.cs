@@ -1,0 +1,211 @@
+// The car weapons' shots, items and drops that FireGun, CalculateHealth and the shield look up (grenades, bullets,
+// missiles, flame, grappling hook, mines, the laser cannon's beam, the dropped weapon), and the pickups a map holds
+// (health crates, a cloak, a weapon on the ground, an oil barrel). Art is a blank placeholder; the names are those
+// the scripts test for.
+using System.Linq;
+using UnityEngine;
+
+public static partial class Scenes
+{
+    // The shots fly on the Ignore Raycast layer and test every other layer, so they never hit themselves.
+    const int ShotMask = ~(1 << IgnoreRaycast);
+
+    // Called once for each car prefab: its FireGun's shot prefabs and the parts the weapons drive.
+    static void Weapons(GameObject car, FireGun fire, CalculateHealth health)
+    {
+        Transform fx = car.transform.Find("Effects");
+        GameObject explosion = health.explosion;
+        GameObject splash = fire.rocket.GetComponent<RocketBlowup>().splashprefab;
+        Shots(fire.rocket.gameObject, fire.laser, explosion);
+        if (car.GetComponent<BoxCollider>() != null) fire.maincarcol = car.GetComponent<BoxCollider>(); // the body's own box: shots and mines pass it
+        car.GetComponentInChildren<GunController>().layermask = ShotMask & ~(1 << 18); // the crosshair looks past one's own car (18)
+
+        fire.grenadeprefab = Grenade("GrenadePrefab", false, explosion, splash);
+        fire.empgrenadeprefab = Grenade("EMPGrenadePrefab", true, explosion, splash);
+        fire.bullet = Bullet("BulletPrefab", "regular", splash);
+        fire.shotgunbullet = Bullet("ShotgunBulletPrefab", "shotgun", splash);
+        fire.railbullet = Bullet("RailBulletPrefab", "railgun", splash);
+        fire.bulletcasing = Prefab("LowPolyCasingPrefab", go => { Add<Rigidbody>(go); Add<DestroyCasing>(go); });
+        fire.minigunflash = fire.shotgunflash = Effect("MuzzleFlash", 0.05f);
+        Add<AudioSource>(fire.minigunfirepoint.gameObject);
+        fire.missileprefab = fire.missileprefabsimp = new[] { Missile("MissileRed", explosion, splash), Missile("MissileBlue", explosion, splash) };
+        fire.missilelayermask = fire.somelayermask = ShotMask;
+        fire.FlamePrefab = Flame();
+        fire.grappler = Grappler();
+        fire.mines = new[] { "Liberator", "UR12Mine", "Incapacitator", "EMP1", "MiniBarMine", "AntiTankBarMine" }
+            .Select((name, i) => Mine(name, 40 + 10 * i, 12 + 2 * i, name == "Incapacitator" || name == "EMP1", explosion)).ToArray();
+
+        // The laser cannon's beam (from its muzzle, ahead of the car's own colliders) and light, its charge and blast
+        // sounds and the mark it leaves.
+        fire.lasercannonobj.transform.localPosition = new Vector3(0, 0, 2.5f);
+        Add<LineRenderer>(fire.lasercannonobj).enabled = false;
+        Add<Light>(fire.lasercannonobj).enabled = false;
+        fire.laserlargeaud = new[] { fire.laserlargeaud[0], Sound("LaserBlastAudio", fx) };
+        fire.megalaserhit = Effect("MegaLaserHit", 2);
+        fire.lc = new[] { new Color(0, 1, 1, 1), Color.blue };
+        fire.lcorig = new[] { Color.white, Color.white };
+        fire.redcolor = new[] { Color.red, Color.red };
+        fire.greencolor = new[] { Color.green, Color.green };
+        foreach (GameObject sound in new[] { fire.rocketaud, fire.laseraud, fire.launcheraud, fire.shotgunAudio, fire.laserlargeaud[0], fire.laserlargeaud[1] })
+            Add<AudStick>(sound);
+
+        car.GetComponentInChildren<CloakPickup>().disbars = new Texture[] { Blank(), Blank(), Blank() }; // the cloak's time bar
+        foreach (GameObject wheel in fire.wheels) Add<BoostFlame>(wheel).flame = Emitter("BoostFlame", wheel.transform);
+
+        // The shield the item raises, and what a wreck leaves behind.
+        Add<PhotonView>(fire.shieldobject);
+        Add<ShieldItemScript>(fire.shieldobject).aimanager = fire.aimanager;
+        health.weaponDropPrefab = Prefab("DroppedWeapon", go => WeaponOnGround(go, false, ""));
+        health.goldPrefab = Prefab("GoldPrefab", go => Add<GrabDroppedGold>(Box("Gold", go.transform, Vector3.zero, Vector3.one, true)));
+    }
+
+    // The rocket and laser shots are shared by every car and the drones: the rocket is pushed by a constant force,
+    // and both test their path against every layer.
+    static void Shots(GameObject rocket, GameObject laser, GameObject explosion)
+    {
+        if (rocket.GetComponent<ConstantForce>() != null) return;
+        rocket.layer = laser.layer = IgnoreRaycast;
+        Rigidbody body = rocket.rigidbody;
+        body.drag = 2;
+        Add<ConstantForce>(rocket).relativeForce = new Vector3(0, 0, 400);
+        rocket.GetComponent<RocketBlowup>().layermask = ShotMask;
+        laser.GetComponent<LaserSplat>().layermask = ShotMask;
+        Add<ExplosionDebrisManager>(explosion);
+    }
+
+    static GameObject Grenade(string name, bool emp, GameObject explosion, GameObject splash)
+    {
+        return Prefab(name, go =>
+        {
+            go.layer = IgnoreRaycast;
+            Add<Rigidbody>(go).mass = 40;
+            Add<SphereCollider>(go).radius = 0.3f;
+            Add<MeshRenderer>(go);
+            GrenadeExploder g = Add<GrenadeExploder>(go);
+            g.isemp = emp;
+            g.explosion = g.empexplosion = explosion;
+            g.splashprefab = splash;
+            g.layermask = ShotMask;
+        });
+    }
+
+    static GameObject Bullet(string name, string type, GameObject splash)
+    {
+        GameObject hit = Effect("BulletHit", 1);
+        GameObject decal = Prefab("BulletHole", go => { Add<MeshRenderer>(go); Add<BulletFadeAway>(go); });
+        return Prefab(name, go =>
+        {
+            LowPolyBulletExplode b = Add<LowPolyBulletExplode>(go);
+            b.bType = type;
+            b.explosion = b.explosionground = hit;
+            b.decalPrefab = decal;
+            b.splashprefab = splash;
+            b.layermask = ShotMask;
+        });
+    }
+
+    static GameObject Missile(string name, GameObject explosion, GameObject splash)
+    {
+        return Prefab(name, go =>
+        {
+            go.layer = IgnoreRaycast;
+            Add<PhotonView>(go);
+            Add<Rigidbody>(go).useGravity = false;
+            Add<BoxCollider>(go).size = new Vector3(0.3f, 0.3f, 1);
+            Add<MeshRenderer>(go);
+            MissileTrack m = Add<MissileTrack>(go);
+            m.explosion = explosion;
+            m.splashprefab = splash;
+            m.layermask = ShotMask;
+            m.flame = Emitter("Flame", go.transform);
+            m.smoke = Emitter("Smoke", go.transform);
+        });
+    }
+
+    // The flame stream: particles that fly from the nozzle and tell what they touch.
+    static GameObject Flame()
+    {
+        return Prefab("flameprefab", go =>
+        {
+            Add<PhotonView>(go);
+            ParticleEmitter e = Add<ParticleEmitter>(go);
+            e.emit = false;
+            e.minEnergy = e.maxEnergy = 2;
+            Add<WorldParticleCollider>(go).sendCollisionMessage = true;
+            Add<FlameScript>(go);
+            Add<Light>(go).intensity = 0;
+            Add<FlameLightScript>(go);
+        });
+    }
+
+    static GameObject Grappler()
+    {
+        return Prefab("GrapplePrefab", go =>
+        {
+            Add<PhotonView>(go);
+            Add<Rigidbody>(go).mass = 10;
+            Add<LineRenderer>(go);
+            Add<Grappler>(go).layermask = ShotMask;
+        });
+    }
+
+    // A mine: its pieces (each with its own view) under one parent that the blast removes; they lie on the ground.
+    static GameObject Mine(string name, int damage, int radius, bool emp, GameObject explosion)
+    {
+        return Prefab(name, go =>
+        {
+            GameObject piece = Box("Mine", go.transform, Vector3.zero, new Vector3(2, 2, 2));
+            Add<MeshRenderer>(piece);
+            Add<PhotonView>(piece);
+            Add<PlaceMinesOnGround>(piece).layermask = 1 << 9;
+            MineExploder m = Add<MineExploder>(piece);
+            m.damage = damage;
+            m.radius = radius;
+            m.isemp = emp;
+            m.emptime = 5;
+            m.explosion = explosion;
+        });
+    }
+
+    // A weapon lying on the ground: every weapon model for each team (the last of each list is the stand),
+    // touched by the car's body.
+    static void WeaponOnGround(GameObject go, bool pickup, string gun)
+    {
+        string[] names = { "rocket", "laser", "launcher", "emplauncher", "flamethrower", "minigun", "missile", "railgun", "grappling", "lasercannon", "shotgun", "Stand" };
+        Add<PhotonView>(go);
+        BoxCollider box = Add<BoxCollider>(go);
+        box.isTrigger = true;
+        box.size = new Vector3(3, 3, 3);
+        DroppedWeaponScript d = Add<DroppedWeaponScript>(go);
+        d.guns = names.Select(n => Part(n, go.transform)).ToArray();
+        d.guns2 = names.Select(n => Part(n, go.transform)).ToArray();
+        d.isPickup = pickup;
+        d.gunType = gun;
+    }
+
+    // The pickups a map holds, in front of the red spawn spots: a health crate, a cloak, a railgun on its stand and
+    // an oil barrel.
+    static void Pickups(GameObject explosion)
+    {
+        GameObject crate = Box("HealthCrate", null, new Vector3(160, 1, -6), new Vector3(2, 2, 2), true);
+        Add<MeshRenderer>(crate);
+        Add<PhotonView>(crate);
+        HealthItem health = Add<HealthItem>(crate);
+        health.glow = Emitter("Glow", crate.transform);
+        health.crate = R(Part("Crate", crate.transform));
+
+        GameObject cloak = Box("CloakPickupPrefab", null, new Vector3(160, 1, 6), new Vector3(2, 2, 2), true);
+        Add<MeshRenderer>(cloak);
+        Add<PhotonView>(cloak);
+        Add<CloakItem>(cloak).glow = Emitter("Glow", cloak.transform);
+
+        WeaponOnGround(Obj("WeaponPickup", null, new Vector3(160, 1, 18)), true, "railgun");
+
+        GameObject barrel = Box("OilBarrel", null, new Vector3(140, 1.5f, -30), new Vector3(1.5f, 3, 1.5f));
+        Add<MeshRenderer>(barrel);
+        BarrelExplode boom = Add<BarrelExplode>(Obj("BarrelTrigger", barrel.transform));
+        boom.mainbarrel = barrel.transform;
+        boom.explosionpoint = boom.transform;
+        boom.explosion = explosion.transform;
+    }
+}
