@@ -115,6 +115,13 @@ public class Game
                 break;
             case "join": PhotonLoopback.PlayerJoins(rest); Frame(); break;
             case "leave": PhotonLoopback.PlayerLeaves(PhotonNetwork.playerList.First(p => p.name == rest)); Frame(); break;
+            case "remote": // NAME joins; your car plays NAME's on their client, and their car here is its copy
+                PhotonPlayer other = PhotonLoopback.PlayerJoins(rest);
+                while (!PhotonNetwork.playerList.Contains(other)) Frame();
+                SpawningScript spawn = (SpawningScript)UnityEngine.Object.FindObjectOfType(typeof(SpawningScript));
+                PhotonLoopback.RemoteCopy(SpawningScript.playertrans.gameObject, (SpawningScript.team2 == "blue" ? spawn.pPrefabsB : spawn.pPrefabsR)[0], other);
+                Frame();
+                break;
             case "print": PrintTree(); break;
             default: output.WriteLine("(unknown action: " + line + ")"); break;
         }

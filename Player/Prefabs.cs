@@ -285,8 +285,9 @@ public static partial class Scenes
 
             remote.wheelCols = wheels;
             remote.wheelMeshes = tyres;
-            remote.posY = remote.rotY = gt;
-            remote.rotX = rocketGun.transform;
+            remote.posY = guns.transform; // lowered while the weapons swap
+            remote.rotY = turret; // GunController turns it (yaw) and tilts the mount (pitch)
+            remote.rotX = gt;
 
             ai.wheels = wheels;
             ai.rayPoints = new[] { muzzle };

@@ -16,6 +16,10 @@ public static partial class Scenes
             ctf.flagprefabred = redFlag;
             ctf.layermask = 1 << 9; // the ground, where a dropped flag lands
         }
+        // The score box's team colours (inspector data), so the team points a capture adds show.
+        InGameScores points = scores.GetComponent<InGameScores>();
+        points.redcolor = Color.red;
+        points.bluecolor = Color.blue;
         spawn.ctfprefabblue = Prefab("FlagBaseBlue", go => FlagBase(go, "blue"));
         spawn.ctfprefabred = Prefab("FlagBaseRed", go => FlagBase(go, "red"));
         if (map == "CCWhirldScene") return; // a Whirld world brings its own bases

@@ -28,6 +28,7 @@ public static partial class Scenes
         fire.bulletcasing = Prefab("LowPolyCasingPrefab", go => { Add<Rigidbody>(go); Add<DestroyCasing>(go); });
         fire.minigunflash = fire.shotgunflash = Effect("MuzzleFlash", 0.05f);
         Add<AudioSource>(fire.minigunfirepoint.gameObject);
+        foreach (GameObject spot in fire.missilespots) spot.transform.localPosition = new Vector3(0, 0, 2.5f); // the launcher's tubes, ahead of the car
         fire.missileprefab = fire.missileprefabsimp = new[] { Missile("MissileRed", explosion, splash), Missile("MissileBlue", explosion, splash) };
         fire.missilelayermask = fire.somelayermask = ShotMask;
         fire.FlamePrefab = Flame();
@@ -57,6 +58,50 @@ public static partial class Scenes
         Add<ShieldItemScript>(fire.shieldobject).aimanager = fire.aimanager;
         health.weaponDropPrefab = Prefab("DroppedWeapon", go => WeaponOnGround(go, false, ""));
         health.goldPrefab = Prefab("GoldPrefab", go => Add<GrabDroppedGold>(Box("Gold", go.transform, Vector3.zero, Vector3.one, true)));
+        Armour(car, fire.aimanager, health);
+    }
+
+    // The eight armour pieces, each with a model for each of the four bodies (hidden until the owner's choice
+    // arrives), and what the first one also dresses: platings, ribbons, the ramming blade, the ghost body, the glider.
+    static void Armour(GameObject car, AIManager ai, CalculateHealth health)
+    {
+        PlayerCar_Script pcar = car.GetComponent<PlayerCar_Script>();
+        string[] bodies = { "Car", "GTR", "Racer", "Devastator" };
+        Behaviour[] scripts = new Behaviour[8];
+        for (int k = 1; k <= 8; k++)
+        {
+            GameObject piece = Obj("Armor0" + k, car.transform);
+            Add<PhotonView>(piece);
+            Renderer[] models = bodies.Select(body => R(Part("Armor0" + k + body, piece.transform))).ToArray();
+            foreach (Renderer model in models) model.gameObject.SetActive(model.enabled = false); // setRenderer brings the owner's one out
+            System.Type type = System.Type.GetType("EnableDisableArmor0" + k + ", Assembly-CSharp");
+            Behaviour script = scripts[k - 1] = (Behaviour)piece.AddComponent(type);
+            type.GetField("armorArr").SetValue(script, models);
+            type.GetField("aimanager").SetValue(script, ai);
+        }
+        EnableDisableArmor01 first = (EnableDisableArmor01)scripts[0];
+        first.maincar = car;
+        first.meshes = pcar.mainmeshes;
+        first.goldmat = first.platinummat = first.carbonfibermat = first.crystalmat = first.camomat = first.rustmat = first.neonmat = first.aquamat = new Material(Shader.Find("Diffuse"));
+        first.meleeblade = Part("MeleeBlade", car.transform);
+        first.ghost = Part("GhostBody", car.transform);
+        first.ghostWheels = new GameObject[0];
+        first.greenribbon = Part("GreenRibbon", car.transform);
+        first.redribbon = Part("RedRibbon", car.transform);
+        first.greenribbon.renderer.enabled = first.redribbon.renderer.enabled = false;
+        first.glider = car.transform.Find("Mesh/Glider").gameObject;
+        EnableDisableArmor05 cloaking = (EnableDisableArmor05)scripts[4];
+        EnableDisableArmor06 regen = (EnableDisableArmor06)scripts[5];
+        cloaking.pcar = regen.pcar = pcar;
+        cloaking.cpickup = regen.cpickup = health.GetComponent<CloakPickup>();
+        cloaking.mainboxcol = regen.mainboxcol = health.gameObject;
+        regen.chealth = health;
+        // The blade (07) is its own first model and hits what its trigger touches while it shows.
+        Renderer blade = Add<MeshRenderer>(scripts[6].gameObject);
+        blade.enabled = false;
+        ((EnableDisableArmor07)scripts[6]).armorArr[0] = blade;
+        Add<BoxCollider>(scripts[6].gameObject).isTrigger = true;
+        pcar.armorScripts = scripts;
     }
 
     // The rocket and laser shots are shared by every car and the drones: the rocket is pushed by a constant force,
@@ -183,23 +228,23 @@ public static partial class Scenes
         d.gunType = gun;
     }
 
-    // The pickups a map holds, in front of the red spawn spots: a health crate, a cloak, a railgun on its stand and
-    // an oil barrel.
+    // The pickups a map holds: a health crate, a cloak and a railgun on its stand in a row down the middle lane (past
+    // the red side's launch ramp); an oil barrel off to the side.
     static void Pickups(GameObject explosion)
     {
-        GameObject crate = Box("HealthCrate", null, new Vector3(160, 1, -6), new Vector3(2, 2, 2), true);
+        GameObject crate = Box("HealthCrate", null, new Vector3(-80, 1, -6), new Vector3(2, 2, 2), true);
         Add<MeshRenderer>(crate);
         Add<PhotonView>(crate);
         HealthItem health = Add<HealthItem>(crate);
         health.glow = Emitter("Glow", crate.transform);
         health.crate = R(Part("Crate", crate.transform));
 
-        GameObject cloak = Box("CloakPickupPrefab", null, new Vector3(160, 1, 6), new Vector3(2, 2, 2), true);
+        GameObject cloak = Box("CloakPickupPrefab", null, new Vector3(-110, 1, -6), new Vector3(2, 2, 2), true);
         Add<MeshRenderer>(cloak);
         Add<PhotonView>(cloak);
         Add<CloakItem>(cloak).glow = Emitter("Glow", cloak.transform);
 
-        WeaponOnGround(Obj("WeaponPickup", null, new Vector3(160, 1, 18)), true, "railgun");
+        WeaponOnGround(Obj("WeaponPickup", null, new Vector3(-140, 1, -6)), true, "railgun");
 
         GameObject barrel = Box("OilBarrel", null, new Vector3(140, 1.5f, -30), new Vector3(1.5f, 3, 1.5f));
         Add<MeshRenderer>(barrel);

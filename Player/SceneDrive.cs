@@ -8,6 +8,8 @@ public static partial class Scenes
     static void DriveParts(GameObject car, WheelCollider[] wheels, AIManager ai)
     {
         Add<BoxCollider>(car).size = new Vector3(2, 0.5f, 4.2f);
+        // Over the front half (clear of the driver's exit spot), wider than the wheels and higher than the gun, so
+        // it meets the ground when the car lies on its side or roof.
         GameObject roof = Box("RollOverCol", car.transform, new Vector3(0, 1.5f, 1.2f), new Vector3(3, 0.6f, 1.2f), true);
         Add<PhotonView>(roof);
         RollOver roll = Add<RollOver>(roof);

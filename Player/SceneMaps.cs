@@ -178,6 +178,7 @@ public static partial class Scenes
             init.fadescenetrans = fade;
             team.iw = init;
             scores.iw = init;
+            CustomWorld(spawn);
         }
         DriveMap();
         Pickups(explosion);

@@ -15,6 +15,7 @@ public static partial class Scenes
         tman.positions = new[] { Obj("BotSpot1", spots, new Vector3(160, 1, 6)).transform, Obj("BotSpot2", spots, new Vector3(-60, 1, 40)).transform, Obj("BotSpot3", spots, new Vector3(120, 1, -40)).transform };
         tman.hideBotPositions = new[] { Obj("HideSpot1", spots, new Vector3(-1500, 1, 1500)).transform, Obj("HideSpot2", spots, new Vector3(-1500, 1, -1500)).transform };
         GameObject bounds = Box("TutorialBounds", null, tman.positions[0].position, new Vector3(40, 10, 40), true);
+        bounds.layer = IgnoreRaycast; // the aim and the shots pass through this and the hoops' triggers
         Add<TutorialBounds>(bounds);
         tman.tutorialObjects = new[] { bounds };
 
@@ -24,7 +25,7 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             GameObject hoop = Part("Hoop" + (i + 1), hoops.transform, new Vector3(175, 80 - 25 * i, 6));
-            Add<TutorialHoop>(Box("HoopTrigger", hoop.transform, Vector3.zero, new Vector3(40, 6, 40), true));
+            Add<TutorialHoop>(Box("HoopTrigger", hoop.transform, Vector3.zero, new Vector3(40, 6, 40), true)).gameObject.layer = IgnoreRaycast;
         }
         GameObject.Find("LaunchRamp").transform.position += new Vector3(0, 0, 100); // out of the red lanes the tutorial starts in
         tman.nonTutorialObjects = new[] { GameObject.Find("HealthCrate"), GameObject.Find("CloakPickupPrefab"), GameObject.Find("WeaponPickup"), GameObject.Find("OilBarrel"), hoops };

@@ -82,7 +82,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 					if (PhotonNetwork.isMasterClient && !bmp.Contains("guest_"))
 					{
 						bme = Random.Range(0, 99999);
-						bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + bmp + "&score=" + (-3).ToString() + "&random=" + bme.ToString());
+						bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + bmp + "&score=" + (-3).ToString() + "&random=" + bme.ToString());
 						return Yield(2, bmf);
 					}
 				}
@@ -114,7 +114,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 					CalculateHealth.bonus = Mathf.Clamp(CalculateHealth.bonus - 0.2f, 0.5f, 2f);
 				}
 				bme = Random.Range(0, 99999);
-				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + bme.ToString()) + "&random=" + bme.ToString() + "&user=" + bmp);
+				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + bme.ToString()) + "&random=" + bme.ToString() + "&user=" + bmp);
 				return Yield(3, bmf);
 			}
 
@@ -126,7 +126,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 				{
 					bmh = UnityScript.Lang.UnityBuiltins.parseInt(bmf.text);
 				}
-				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + bme.ToString()) + "&random=" + bme.ToString() + "&user=" + AuthGameObject.username);
+				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=returnspecific&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + bme.ToString()) + "&random=" + bme.ToString() + "&user=" + AuthGameObject.username);
 				return Yield(4, bmf);
 			}
 
@@ -149,7 +149,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 				{
 					CalculateHealth.totalCKills++;
 				}
-				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + AuthGameObject.username + "&score=" + bmj.ToString() + "&random=" + bme.ToString());
+				bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + AuthGameObject.username + "&score=" + bmj.ToString() + "&random=" + bme.ToString());
 				return Yield(5, bmf);
 			}
 
@@ -158,7 +158,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 				if (!bmp.Contains("guest_") && !bmd)
 				{
 					bme = Random.Range(0, 99999);
-					bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + bmp + "&score=" + (-0.5f * bmj).ToString() + "&random=" + bme.ToString());
+					bmf = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(DontDestroyOnLoad.hitcollider + bme.ToString()) + "&user=" + bmp + "&score=" + (-0.5f * bmj).ToString() + "&random=" + bme.ToString());
 					return Yield(6, bmf);
 				}
 				return SubmitKillStat();

@@ -313,17 +313,17 @@ public class LaserSplat : Photon.MonoBehaviour
 		if (user == MasterServerScript.ainame && !gavedamage && PhotonNetwork.isMasterClient && MasterServerScript.ainame != string.Empty)
 		{
 			gavedamage = true;
-			SpawningScript.aiplayerobjs[0].SendMessage("rockethit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
+			SpawningScript.aiplayerobjs[0].SendMessage("laserhit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
 		}
 		if (user == MasterServerScript.ainame2 && !gavedamage && PhotonNetwork.isMasterClient && MasterServerScript.ainame2 != string.Empty)
 		{
 			gavedamage = true;
-			SpawningScript.aiplayerobjs[1].SendMessage("rockethit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
+			SpawningScript.aiplayerobjs[1].SendMessage("laserhit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
 		}
 		if (user == MasterServerScript.ainame3 && !gavedamage && PhotonNetwork.isMasterClient && MasterServerScript.ainame3 != string.Empty)
 		{
 			gavedamage = true;
-			SpawningScript.aiplayerobjs[2].SendMessage("rockethit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
+			SpawningScript.aiplayerobjs[2].SendMessage("laserhit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
 		}
 		if (AuthGameObject.username == user && !gavedamage && team != SpawningScript.team2)
 		{

@@ -27,8 +27,10 @@ public class LoginWindow : Photon.MonoBehaviour
 	public virtual void Start()
 	{
 		curday = System.DateTime.Now.DayOfYear.ToString();
-		if(AuthGameObject.username == string.Empty)		//back from a game the account is still logged in
+		if(AuthGameObject.username == string.Empty)
 			StartCoroutine(fadein());
+		else		//back from a game the player is still logged in: on to the server list
+			Camera.main.SendMessage("goToServerList");
 	}
 
 	public virtual void OnGUI()

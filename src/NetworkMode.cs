@@ -54,15 +54,14 @@ public class NetworkMode : Photon.MonoBehaviour
 
     public virtual void OnPhotonPlayerConnected()
     {
-        // Adding one to the list length makes the threshold 11 or more: ten plus one joining gives
-        // 11, which switches.
-        if (PhotonNetwork.isMasterClient && (PhotonNetwork.playerList.Length + 1) > 10)
+        // The joining player is in the list already, so the 11th player switches.
+        if (PhotonNetwork.isMasterClient && PhotonNetwork.playerList.Length > 10)
         {
             // Only the owner sends the RPC, so each change is broadcast once per owned view.
             if (photonView.isMine)
                 ((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("updateCount", PhotonTargets.All, new object[]
                 {
-                    PhotonNetwork.playerList.Length + 1
+                    PhotonNetwork.playerList.Length
                 });
         }
     }
@@ -119,8 +118,9 @@ public class NetworkMode : Photon.MonoBehaviour
                     && !gameObjects[index].GetComponent<PhotonView>().isMine)
                 {
 
+                    // Switched off, not destroyed: a PlayerRemote added back would lack its inspector references.
                     if (gameObjects[index].GetComponent("PlayerRemote") != null)
-                        Destroy(gameObjects[index].GetComponent("PlayerRemote"));
+                        ((Behaviour)gameObjects[index].GetComponent("PlayerRemote")).enabled = false;
 
                     // Checked first so that repeated RPCs never stack duplicate components.
                     if (gameObjects[index].GetComponent("NetworkRigidbody") == null)
@@ -160,6 +160,7 @@ public class NetworkMode : Photon.MonoBehaviour
                 {
                     if (gameObjects[index].GetComponent("PlayerRemote") == null)
                         gameObjects[index].AddComponent("PlayerRemote");
+                    ((Behaviour)gameObjects[index].GetComponent("PlayerRemote")).enabled = true;
 
                     if (gameObjects[index].GetComponent("NetworkRigidbody") != null)
                         Destroy(gameObjects[index].GetComponent("NetworkRigidbody"));

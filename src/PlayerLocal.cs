@@ -5,26 +5,15 @@ using Ionic.Zlib;
 public class PlayerLocal : Photon.MonoBehaviour
 {
 	
-	Vector3 p;
-	Quaternion r;
-	int m;
-	
 	public virtual void Start ()
 	{
 		//We want to stay observed, because we have no other client script to manage us (we are a player)
 		photonView.observed = this;
 	}
 	
-	public virtual void OnPhotonSerializeView(PhotonStream stream)
+	public virtual void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
 	{
-		p = rigidbody.position;
-		r = rigidbody.rotation;
-		m = 0;
-		
-		//Late-shifting
-		stream.Serialize(ref p);
-		stream.Serialize(ref r);
-		
-		stream.Serialize(ref m);
+		//Other clients read us with PlayerRemote, so send (and take) what it reads: position, rotation, turret, wheel rpm, health
+		((PlayerRemote)GetComponent(typeof(PlayerRemote))).OnPhotonSerializeView(stream, info);
 	}
 }

@@ -41,6 +41,7 @@ public class TutorialManager : Photon.MonoBehaviour
 	public virtual void Awake ()
 	{
 		TutorialManager.bots = new GameObject[(int) 3];
+		TutorialManager.AIspawned = false;
 		TutorialManager.disableBots = false;
 		TutorialManager.tutorialArr = new UnityScript.Lang.Array();
 		TutorialManager.curTutIndex = 0;

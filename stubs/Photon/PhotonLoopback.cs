@@ -1,7 +1,7 @@
 // Stand-in for the Photon cloud and other clients (host-only; not PUN API): the Player and tests use these
 // hooks to list other players' rooms, have remote players join or leave the current room, give scene
-// PhotonViews their ids (the editor's part) and read what was sent. PhotonNetwork.Instantiate loads prefabs
-// through Resources.Load (UnityEngine.Hosting.HostResources.Register).
+// PhotonViews their ids (the editor's part), read what was sent and show another client's copy of an object.
+// PhotonNetwork.Instantiate loads prefabs through Resources.Load (UnityEngine.Hosting.HostResources.Register).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +71,27 @@ public static class PhotonLoopback
             v.viewID = next;
             used.Add(next);
         }
+    }
+
+    /// <summary>A second client's object as this client shows it: prefab cloned at owned's place with owned's view ids given to
+    /// owner (so not this client's), destroyed when owner leaves. Owned plays that object on owner's client: each time a view of
+    /// owned serializes, the copy's matching view (in tree order) reads what it wrote, and their RPCs reach each other.</summary>
+    public static GameObject RemoteCopy(GameObject owned, GameObject prefab, PhotonPlayer owner)
+    {
+        Component[] from = owned.GetComponentsInChildren(typeof(PhotonView), true), pvs = prefab.GetComponentsInChildren(typeof(PhotonView), true);
+        int[] saved = pvs.Select(v => ((PhotonView)v).viewID).ToArray();
+        for (int i = 0; i < pvs.Length; i++) ((PhotonView)pvs[i]).viewID = owner.ID * PhotonNetwork.MAX_VIEW_IDS + ((PhotonView)from[i]).viewID % PhotonNetwork.MAX_VIEW_IDS;
+        GameObject copy;
+        try { copy = (GameObject)UnityEngine.Object.Instantiate(prefab, owned.transform.position, owned.transform.rotation); }
+        finally { for (int i = 0; i < pvs.Length; i++) ((PhotonView)pvs[i]).viewID = saved[i]; }
+        Component[] copies = copy.GetComponentsInChildren(typeof(PhotonView), true);
+        for (int i = 0; i < copies.Length; i++)
+        {
+            ((PhotonView)from[i]).remoteCopy = (PhotonView)copies[i];
+            ((PhotonView)copies[i]).copyOf = (PhotonView)from[i];
+        }
+        PhotonNetwork.instantiated.Add(new KeyValuePair<GameObject, int>(copy, owner.ID));
+        return copy;
     }
 
     /// <summary>The values the view's observed script wrote at its last OnPhotonSerializeView (null if none yet).</summary>

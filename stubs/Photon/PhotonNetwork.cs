@@ -36,7 +36,7 @@ public static class PhotonNetwork
     internal static readonly List<Room> rooms = new List<Room>();
     /// <summary>Awake PhotonViews.</summary>
     internal static readonly List<PhotonView> views = new List<PhotonView>();
-    static readonly List<KeyValuePair<GameObject, int>> instantiated = new List<KeyValuePair<GameObject, int>>();
+    internal static readonly List<KeyValuePair<GameObject, int>> instantiated = new List<KeyValuePair<GameObject, int>>();
     static readonly HashSet<int> blockedSendGroups = new HashSet<int>();
     static readonly HashSet<int> blockedReceiveGroups = new HashSet<int>();
 
@@ -314,7 +314,7 @@ public static class PhotonNetwork
         if (enabled) blockedSendGroups.Remove(group); else blockedSendGroups.Add(group);
     }
 
-    /// <summary>Recorded only: nothing arrives from other clients in the loopback.</summary>
+    /// <summary>Blocks (false) or allows what remote copies (PhotonLoopback.RemoteCopy) of a group receive from their views.</summary>
     public static void SetReceivingEnabled(int group, bool enabled)
     {
         if (enabled) blockedReceiveGroups.Remove(group); else blockedReceiveGroups.Add(group);
@@ -342,15 +342,22 @@ public static class PhotonNetwork
                 view.buffered.Add(new PhotonView.BufferedRpc { method = methodName, args = (object[])parameters.Clone(), sender = local });
             here = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.MasterClient && isMasterClient;
         }
-        if (here) ExecuteRpc(view, methodName, parameters);
+        if (here) ExecuteRpc(view, methodName, parameters, local);
+        // PhotonLoopback.RemoteCopy: a view and its copy are one view on two clients (the view on the copy's owner's,
+        // the copy on this one); an RPC on either also runs on the other when it would reach that client.
+        PhotonView twin = view.remoteCopy != null ? view.remoteCopy : view.copyOf;
+        if (twin == null) return;
+        PhotonPlayer there = twin == view.remoteCopy ? local : view.owner, from = twin == view.remoteCopy ? twin.owner : local;
+        if (targetPlayer != null ? targetPlayer.Equals(there) : target != PhotonTargets.MasterClient || current.masterId == there.ID)
+            ExecuteRpc(twin, methodName, parameters, from);
     }
 
     // Runs the [RPC] methods of that name on every script of the view's GameObject whose parameters fit the
     // arguments, with a PhotonMessageInfo appended when the method takes one last.
-    static void ExecuteRpc(PhotonView view, string methodName, object[] args)
+    static void ExecuteRpc(PhotonView view, string methodName, object[] args, PhotonPlayer sender)
     {
         if (view == null) return;
-        PhotonMessageInfo info = new PhotonMessageInfo(local, time);
+        PhotonMessageInfo info = new PhotonMessageInfo(sender, time);
         bool named = false;
         int receivers = 0;
         foreach (UnityEngine.MonoBehaviour mb in view.GetComponents(typeof(UnityEngine.MonoBehaviour)))
@@ -458,15 +465,32 @@ public static class PhotonNetwork
         {
             if (v == null || v.synchronization == ViewSynchronization.Off || !v.isMine) continue;
             if (!v.gameObject.activeInHierarchy || blockedSendGroups.Contains(v.group)) continue;
-            UnityEngine.MonoBehaviour observed = v.observed as UnityEngine.MonoBehaviour;
-            if (observed == null) continue;
-            MethodInfo m = SerializeMethod(observed.GetType());
-            if (m == null) continue;
             PhotonStream stream = new PhotonStream(true, null);
-            object[] args = m.GetParameters().Length == 2 ? new object[] { stream, new PhotonMessageInfo(local, time) } : new object[] { stream };
-            Host.Call(observed, m, args);
+            if (!Serialize(v.observed, stream, local)) continue;
             v.lastSerialized = stream.ToArray();
+            // The copy's client (PhotonLoopback.RemoteCopy) reads it through the copy's observed component.
+            PhotonView copy = v.remoteCopy;
+            if (copy != null && !blockedReceiveGroups.Contains(copy.group)) Serialize(copy.observed, new PhotonStream(false, v.lastSerialized), copy.owner);
         }
+    }
+
+    // The observed script's OnPhotonSerializeView; an observed Rigidbody writes or takes its velocity and angular
+    // velocity, as PUN does. False when the observed component serializes nothing.
+    static bool Serialize(Component observed, PhotonStream stream, PhotonPlayer sender)
+    {
+        Rigidbody body = observed as Rigidbody;
+        if (body != null)
+        {
+            if (stream.isWriting) { stream.SendNext(body.velocity); stream.SendNext(body.angularVelocity); }
+            else { body.velocity = (Vector3)stream.ReceiveNext(); body.angularVelocity = (Vector3)stream.ReceiveNext(); }
+            return true;
+        }
+        UnityEngine.MonoBehaviour mb = observed as UnityEngine.MonoBehaviour;
+        MethodInfo m = mb == null ? null : SerializeMethod(mb.GetType());
+        if (m == null) return false;
+        PhotonMessageInfo info = new PhotonMessageInfo(sender, time);
+        Host.Call(mb, m, m.GetParameters().Length == 2 ? new object[] { stream, info } : new object[] { stream });
+        return true;
     }
 
     static MethodInfo SerializeMethod(Type type)

@@ -23,6 +23,8 @@ public class PhotonView : Photon.MonoBehaviour
     internal struct BufferedRpc { public string method; public object[] args; public PhotonPlayer sender; }
     [NonSerialized] internal readonly List<BufferedRpc> buffered = new List<BufferedRpc>();
     [NonSerialized] internal object[] lastSerialized;
+    // PhotonLoopback.RemoteCopy: this view's copy as this client shows it, or the view this copy is fed by.
+    [NonSerialized] internal PhotonView remoteCopy, copyOf;
 
     /// <summary>The view's id: owner's actor number * 1000 + a number; 1..999 are scene views. Takes a PhotonViewID too.</summary>
     public int viewID { get { return viewIdField; } set { viewIdField = value; } }

@@ -215,6 +215,9 @@ namespace UnityEngine.Hosting
         // The button is down for the next frame and up the frame after.
         public static void ClickMouse(int button) { taps.Add(Input.KeyName("mouse " + button)); }
 
+        // Lets go of every key and axis, for a new game in the same process.
+        public static void Reset() { hostHeld.Clear(); taps.Clear(); hostAxes.Clear(); }
+
         public static void BeginFrame()
         {
             Input.previous = Input.held;

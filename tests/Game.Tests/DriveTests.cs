@@ -51,6 +51,7 @@ public class DriveTests
     public void F_in_the_air_opens_the_glider_which_flies_the_car_along_its_nose()
     {
         Enter();
+        car.GetComponentInChildren<EnableDisableArmor01>().setGlider(); // what a car whose owner bought the glider gets
         play.Run("key space 1", "key f", "wait 2");
         Assert.True(car.GetComponentInChildren<GliderController>().gliderState);
         Assert.True(Vector3.Angle(body.velocity, car.transform.forward) < 10);
@@ -61,7 +62,6 @@ public class DriveTests
     public void A_car_on_its_side_shows_the_flip_prompt_and_f_rolls_it_back_onto_its_wheels()
     {
         Enter();
-        car.GetComponentInChildren<GliderController>().gameObject.SetActive(false); // no glider bought
         car.transform.rotation = Quaternion.Euler(0, car.transform.eulerAngles.y, 90);
         car.transform.position += Vector3.up * 2;
         play.Run("wait 2.5");

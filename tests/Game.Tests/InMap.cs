@@ -12,7 +12,6 @@ public static class InMap
         if (ConduitInputReciever.ht.Count == 0) new Play("Preloader").Run("wait 0.1"); // its input table, which the maps read
         AuthGameObject.username = LoginWindow.username = "";
         MasterServerScript.curworld = 0; // the world a fresh run starts on (a test that picked More Maps leaves 5)
-        if (aiRoom) UnityEngine.Random.seed = 1; // the AI rooms listed are random
         Play play = new Play("Menu");
         PlayerPrefs.SetInt("tutorialKey", 0);
         play.Run("wait 1");

@@ -11,10 +11,15 @@ public sealed class Play
     public readonly StringWriter Output = new StringWriter();
     public readonly Game Game;
 
-    public Play(string scene)
+    // The same random numbers whatever ran before, so a test repeats alone or in the suite.
+    public Play(string scene, int seed = 1)
     {
+        UnityEngine.Random.seed = seed;
         Host.Reset();
         PhotonLoopback.Reset();
+        HostInput.Reset();
+        UnityEngine.Screen.SetResolution(1024, 768, false);
+        UnityEngine.Time.timeScale = 1f;
         Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
         UnityEngine.PlayerPrefs.DeleteAll();
         Game = new Game(Output);

@@ -11,9 +11,8 @@ public class ServerBrowserTests
     static Play Lobby()
     {
         if (ConduitInputReciever.ht.Count == 0) new Play("Preloader").Run("wait 0.1"); // its input table, which the maps read
-        UnityEngine.Random.seed = 9;
         AuthGameObject.username = LoginWindow.username = "";
-        Play play = new Play("Menu");
+        Play play = new Play("Menu", 9);
         PlayerPrefs.SetInt("tutorialKey", 0);
         return play.Run("wait 1", "click Play as Guest", "wait 6");
     }

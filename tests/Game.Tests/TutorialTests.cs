@@ -24,7 +24,7 @@ public class TutorialTests
         {
             if (ConduitInputReciever.ht.Count == 0) new Play("Preloader").Run("wait 0.1");
             AuthGameObject.username = LoginWindow.username = "";
-            UnityEngine.Random.seed = 1;
+            CloakPickup.iscloakedstat = false; // a cloak left on by an earlier game hides the player from bots
             System.IO.StringWriter log = new System.IO.StringWriter();
             b.Server.Log = log;
             Play play = new Play("Menu").Run("wait 1", "type 0 pilot", "type 1 secret", "click Login", "wait 6", "click Connect", "wait 20");
@@ -58,8 +58,12 @@ public class TutorialTests
             Step(play, 11, "Oh, before I forget", "clickat 512 400", "wait 1");
             Step(play, 12, "That's it!", "clickat 512 400", "wait 5");
             Assert.EndsWith("LoadLevel Menu", play.Text.Split('\n').Last(l => l.StartsWith("LoadLevel")));
-            play.Run("wait 3", "click Connect", "wait 20");
+            int back = play.Text.Length;
+            play.Run("wait 3", "type 0 Chokepoint", "wait 0.5", "click Connect", "wait 20"); // the tutorial's map again
+            Assert.Contains("Successfully connected! Joining the game...", play.Text.Substring(back));
+            Assert.DoesNotContain("Welcome to the Carbon Combat tutorial!", play.Text.Substring(back));
             Assert.False(AuthGameObject.showTutorial);
+            Assert.DoesNotContain("at TutorialManager", play.Text.Substring(back)); // nothing left over from the last tutorial sets it going
         }
     }
 }

@@ -11,7 +11,7 @@ public class WeaponTests
 
     /// <summary>Logged in as pilot with this loadout ("primary#secondary#armour-body#item#day#vehicle" and the store fields
     /// it owns), in an AI room on the team the game lets one join; an enemy bot parked and held 40 m in front of the car,
-    /// the other bots gone; the crosshair on the bot.</summary>
+    /// the other bots held far to the side; the crosshair on the bot.</summary>
     public static Play Armed(Backend b, string equip = "3#false#false-false#false#0#false", params string[] items)
     {
         GameServer.User pilot = b.State.Users["pilot"];
@@ -20,10 +20,12 @@ public class WeaponTests
         Play play = InMap.Enter(login: new[] { "pilot", "secret" }, aiRoom: true, team: null);
         play.Run("click " + HostGUI.Controls.First(c => c.enabled && c.text.Contains(" Team (")).text, "wait 3");
         Bot = SpawningScript.aiplayerobjs.First(t => t && t.GetComponent<AIManager>().aiteam != SpawningScript.team2);
-        foreach (Transform other in SpawningScript.aiplayerobjs) if (other && other != Bot) other.gameObject.SetActive(false);
-        AIManager ai = Bot.GetComponent<AIManager>();
-        ai.stopMoving = ai.stopFiring = true;
-        Bot.rigidbody.isKinematic = true;
+        foreach (Transform car in SpawningScript.aiplayerobjs.Where(t => t))
+        {
+            AIManager ai = car.GetComponent<AIManager>();
+            ai.stopMoving = ai.stopFiring = car.rigidbody.isKinematic = true;
+            car.position = Me.position + Me.right * 300 * System.Array.IndexOf(SpawningScript.aiplayerobjs, car);
+        }
         Bot.position = Me.position + Me.forward * 40;
         Bot.rotation = Me.rotation;
         return play.Run("mouse 520 300", "wait 0.5");
@@ -82,16 +84,15 @@ public class WeaponTests
     }
 
     [Fact]
-    public void The_flamethrower_stream_reaches_the_bot_and_sets_it_burning()
+    public void The_flamethrower_stream_flies_to_the_bot_and_burns_it_while_held()
     {
         using (Backend b = new Backend())
         {
-            Play play = Fire(Armed(b, "5#false#false-false#false#0#false", "flamethrower"), "2");
-            Assert.True(FireGun.rocketammoleft < 500);
-            int burnt = Health(Bot);
-            Assert.True(burnt < 100);
-            play.Run("wait 2");
-            Assert.True(Health(Bot) < burnt); // it goes on burning
+            Play play = Armed(b, "5#false#false-false#false#0#false", "flamethrower").Run("key mouse0 1");
+            Assert.True(Me.GetComponentInChildren<FlameScript>().particleEmitter.particles.Any(p => Vector3.Distance(p.position, Me.position) > 20));
+            play.Run("key mouse0 1", "wait 1");
+            Assert.InRange(FireGun.rocketammoleft, 300, 400);
+            Assert.InRange(100 - Health(Bot), 1, 30);
         }
     }
 
@@ -132,13 +133,13 @@ public class WeaponTests
     }
 
     [Fact]
-    public void The_laser_cannon_charges_while_held_then_its_beam_hits_the_bot()
+    public void The_laser_cannon_fires_only_after_a_full_charge_and_its_beam_hits_the_bot()
     {
         using (Backend b = new Backend())
         {
-            Play play = Armed(b, "33#false#false-false#false#0#false", "lasercannon").Run("key mouse0 1");
-            Assert.True(FireGun.isCharging);
-            play.Run("key mouse0 2", "wait 1");
+            Play play = Armed(b, "33#false#false-false#false#0#false", "lasercannon").Run("key mouse0 1", "wait 1");
+            Assert.Equal(100, Health(Bot));
+            play.Run("key mouse0 3", "wait 1");
             Assert.Equal(0, FireGun.rocketammoleft);
             Assert.InRange(100 - Health(Bot), 50, 100);
         }
@@ -179,18 +180,18 @@ public class WeaponTests
     }
 
     [Fact]
-    public void Emptying_the_rocket_clip_reloads_it_with_the_count_hidden_meanwhile()
+    public void Emptying_the_rocket_clip_reloads_it_with_the_count_replaced_by_the_reload_mark_meanwhile()
     {
         using (Backend b = new Backend())
         {
             Play play = Armed(b);
             for (int i = 0; i < 6; i++) play.Run("key mouse0", "wait 0.7");
             Assert.True(FireGun.rocketreload);
-            Assert.DoesNotContain(HostGUI.Controls, c => c.text == "0");
+            Assert.Contains("Label \" R\"", Game.Screen()); // the reload mark where the count was
             play.Run("wait 2.5");
             Assert.False(FireGun.rocketreload);
             Assert.Equal(6, FireGun.rocketammoleft);
-            Assert.Contains(HostGUI.Controls, c => c.text == "6");
+            Assert.Contains("Label \"6\"", Game.Screen());
         }
     }
 
@@ -206,6 +207,40 @@ public class WeaponTests
             play.Run("wait 0.5");
             Assert.InRange(100 - Health(Me), 1, 40);
             Assert.True(((GameObject)ProjectileReferenceManager.itemHashtable[4242]).rigidbody.isKinematic); // it blew up where it was
+        }
+    }
+
+    [Fact]
+    public void A_mine_dropped_with_m_blows_up_under_the_bot_that_drives_into_it()
+    {
+        using (Backend b = new Backend())
+        {
+            Play play = Armed(b, "3#false#false-false#9#0#false", "rocketlauncher", "ur12mine").Run("key m", "wait 1");
+            Assert.Equal(9, AmmoDisplay.minecount);
+            Transform mine = GameObject.Find("UR12Mine(Clone)").transform.GetChild(0);
+            Me.position += Me.forward * 20;
+            Bot.position = new Vector3(mine.position.x, Bot.position.y, mine.position.z) - Me.forward * 4;
+            AIManager ai = Bot.GetComponent<AIManager>();
+            ai.stopMoving = Bot.rigidbody.isKinematic = false;
+            for (int i = 0; i < 150 && GameObject.Find("UR12Mine(Clone)"); i++) { ai.verticalInput = 1; ai.horizontalInput = 0; play.Game.Frame(); } // its own wheels drive it on
+            play.Run("wait 0.5");
+            Assert.Null(GameObject.Find("UR12Mine(Clone)"));
+            Assert.InRange(100 - Health(Bot), 20, 60);
+            Assert.Equal(100, Health(Me));
+        }
+    }
+
+    [Fact]
+    public void A_plasma_bolt_reported_through_ProjectileMan_on_a_bot_does_plasma_damage()
+    {
+        using (Backend b = new Backend())
+        {
+            Play play = Armed(b);
+            FireGun gun = Me.GetComponentInChildren<FireGun>();
+            gun.photonView.RPC("firelaser", PhotonTargets.All, "pilot", gun.transform.position + Vector3.up * 4, Me.rotation, 1, 4343, SpawningScript.team2, 1f);
+            GameObject.Find("/ProjectileMan").GetComponent<PhotonView>().RPC("laserhit", PhotonTargets.All, Vector3.zero, Quaternion.identity, Bot.GetComponent<AIManager>().ainame, 4343);
+            play.Run("wait 0.5");
+            Assert.InRange(100 - Health(Bot), 1, 6); // a plasma hit, not a rocket's 30 to 40
         }
     }
 
