@@ -243,6 +243,7 @@ public static partial class Scenes
         Add<MeshRenderer>(cloak);
         Add<PhotonView>(cloak);
         Add<CloakItem>(cloak).glow = Emitter("Glow", cloak.transform);
+        crate.layer = cloak.layer = 2; // pickup triggers sit on Ignore Raycast: shots pass through them
 
         WeaponOnGround(Obj("WeaponPickup", null, new Vector3(-140, 1, -6)), true, "railgun");
 
