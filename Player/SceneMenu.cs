@@ -35,7 +35,7 @@ public static partial class Scenes
         Camera cam = MainCamera(new Vector3(0, 1, -10));
         AdjustCamDistance adjust = Add<AdjustCamDistance>(cam.gameObject);
         GameObject auth = Obj("AuthGameObject");
-        Add<AuthGameObject>(auth);
+        Add<AuthGameObject>(auth).tutorialList = Tips; // the tips a new player's first game shows
         Add<KongregateAPI>(Obj("KongregateAPI"));
         GameObject car = MenuCar(adjust);
         ShopGUI shop = MenuShop(car);

@@ -10,6 +10,8 @@ public static partial class Scenes
     // Build order: WorldLoadingBar loads the maps by index (world 0..5 → 5, 6, 7, 3, 8, 4).
     public static readonly string[] Levels = { "Preloader", "SplashScreen", "Menu", "ChokePoint", "CCWhirldScene", "MainScene", "NuclearSilo", "NewIsland", "Sanctum", "Forge_Scene" };
     public static Action<string> Loaded;
+    // Tip texts are scene data; these are taken from the game's own controls table (ControlsForIdiots).
+    public static readonly string[] Tips = { "Driving: WASD or Arrow Keys", "Flying/Hovering: Space (double-tap to lock)", "Switch Weapons: Numbers 1 and 2", "Scope (aim): Shift (double-tap to lock)" };
     static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
     static bool installed;
 
@@ -103,8 +105,7 @@ public static partial class Scenes
         pex.loadmusic = Add<LoadMusicDynamically>(music);
         pex.cInput = Add<ConduitInputReciever>(input);
         pex.under = pex.over = pex.blacktex = Blank();
-        // The tip texts are scene data; these are taken from the game's own controls table (ControlsForIdiots).
-        pex.tips = new[] { "Driving: WASD or Arrow Keys", "Flying/Hovering: Space (double-tap to lock)", "Switch Weapons: Numbers 1 and 2", "Scope (aim): Shift (double-tap to lock)" };
+        pex.tips = Tips;
     }
 
     static GameObject PreloaderCar(string name, GameObject explosion)

@@ -618,6 +618,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 	{
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		Application.RegisterLogCallback(new Application.LogCallback(this.HandleLog));
+		this.StartCoroutine_Auto(this.startTutorial());
 	}
 
 	public virtual IEnumerator grabAch()

@@ -66,4 +66,15 @@ public class TutorialTests
             Assert.DoesNotContain("at TutorialManager", play.Text.Substring(back)); // nothing left over from the last tutorial sets it going
         }
     }
+    [Fact]
+    public void A_new_players_first_game_shows_the_control_tips_once()
+    {
+        Play play = InMap.Enter().Run("wait 4");
+        Assert.Contains("Label \"" + Scenes.Tips[0], play.Text);
+        Assert.True(PlayerPrefs.HasKey("tutorial"));
+        play = InMap.Enter();
+        PlayerPrefs.SetInt("tutorial", 0); // a player who has seen them
+        play.Run("wait 4");
+        Assert.DoesNotContain(Scenes.Tips[0], play.Text);
+    }
 }
