@@ -79,6 +79,14 @@ public class RoundTests
     }
 
     [Fact]
+    public void The_hosts_evict_sends_the_named_player_to_the_menu_which_says_so()
+    {
+        Play play = InMap.Enter().Run("key Return", "type 0 /e " + AuthGameObject.username, "key Return", "wait 3");
+        Assert.Equal("Menu", Application.loadedLevelName);
+        Assert.Contains("Label \"You were evicted from the server.\"", play.Text.Substring(play.Text.LastIndexOf("LoadLevel Menu")));
+    }
+
+    [Fact]
     public void Before_picking_a_team_a_player_roams_with_the_spectator_bot_and_r_stops_it()
     {
         Play play = InMap.Enter(team: null).Run("click Click Here to Roam", "axis Vertical 1 2");
