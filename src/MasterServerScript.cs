@@ -1085,7 +1085,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 		// abandoned.
 		PlayerPrefs.SetInt("tutorialKey", 0);
 		gamenamestring = "Chokepoint (Sunny)";
-		authobj.SendMessage("setskybox", 0);
+		authobj.SendMessage("setskybox", (object)0);
 		curworld = 3;
 		authobj.SendMessage("Gametype", "Team Death-Match");
 		authobj.SendMessage("Timelimit", "99");
@@ -1327,7 +1327,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 			else
 			{
 				if (editname.Contains("Sunny"))
-					authobj.SendMessage("setskybox", 0);
+					authobj.SendMessage("setskybox", (object)0);
 				if (editname.Contains("Overcast"))
 					authobj.SendMessage("setskybox", 1);
 				if (editname.Contains("Sunset"))

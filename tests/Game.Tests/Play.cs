@@ -20,8 +20,9 @@ public sealed class Play
         HostInput.Reset();
         UnityEngine.Screen.SetResolution(1024, 768, false);
         UnityEngine.Time.timeScale = 1f;
-        SpawningScript.team2 = string.Empty; // no team and no achievements yet, as in a fresh process
+        SpawningScript.team2 = string.Empty; // no team, achievements or cloak yet, as in a fresh process
         AuthGameObject.achGot.Clear();
+        CloakPickup.iscloakedstat = false;
         Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
         UnityEngine.PlayerPrefs.DeleteAll();
         Game = new Game(Output);

@@ -24,11 +24,11 @@ public class TutorialTests
         {
             if (ConduitInputReciever.ht.Count == 0) new Play("Preloader").Run("wait 0.1");
             AuthGameObject.username = LoginWindow.username = "";
-            CloakPickup.iscloakedstat = false; // a cloak left on by an earlier game hides the player from bots
             System.IO.StringWriter log = new System.IO.StringWriter();
             b.Server.Log = log;
             Play play = new Play("Menu").Run("wait 1", "type 0 pilot", "type 1 secret", "click Login", "wait 6", "click Connect", "wait 20");
             Assert.Contains("LoadLevel ChokePoint", play.Text);
+            Assert.DoesNotContain("Failed to call function setskybox", play.Text); // its sunny sky
             Assert.True(AuthGameObject.showTutorial);
             Step(play, 0, "Welcome to the Carbon Combat tutorial!", "clickat 512 400", "wait 1");
             Step(play, 1, "Use WASD to move to that enemy car.", "axis Vertical 1 15", "key LeftControl 2");
