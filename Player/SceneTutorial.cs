@@ -32,10 +32,11 @@ public static partial class Scenes
     }
 
     // ChokePoint's and Sanctum's ground stands high: AIManager sends its bots up when they sink below 325 and 95
-    // there, and the tutorial's climbing step asks for 430. All the map put up is lifted that far but its water.
+    // there, and the tutorial's climbing step asks for 430. The other built-in maps' land stands above the sea at
+    // 11.5 (a car below 7.2 is in the water). All the map put up is lifted that far but its water.
     static void Lift(string name, GameObject[] before)
     {
-        float height = name == "ChokePoint" ? 340 : name == "Sanctum" ? 110 : 0;
+        float height = name == "ChokePoint" ? 340 : name == "Sanctum" ? 110 : name == "CCWhirldScene" ? 0 : 20;
         foreach (GameObject go in Host.SceneObjects().Except(before))
             if (height > 0 && go.transform.parent == null && go.name != "Water") go.transform.position += Vector3.up * height;
     }

@@ -23,6 +23,7 @@ public class DriveTests
         play.Run("axis Vertical 1 2");
         Assert.True(Vector3.Dot(car.transform.position - start, ahead) > 0.5f);
         Assert.True(PlayerCar_Script.mph > 0);
+        Assert.False(car.GetComponent<PlayerCar_Script>().bubble1.emit); // on land, above the sea
     }
 
     [Fact]

@@ -19,7 +19,7 @@ public class SyncTests
     public void The_copy_follows_the_cars_moves_a_smooth_step_each_frame()
     {
         Enter();
-        Assert.InRange(copy.transform.position.y, 0f, 1f);
+        Assert.InRange(copy.transform.position.y, 20f, 21f); // on the ground
         play.Run("key space 1"); // the car lifts off
         for (int i = 0; i < 25; i++)
         {
