@@ -656,7 +656,7 @@ public partial class ShopGUI : MonoBehaviour {
 							StartCoroutine(fadeOutRent());
 						}
 					}
-					GUI.Label(new Rect(290, 160, 130, 25), Mathf.Round(baseCost*.25f).ToString()+ " credits", labelstyle3);
+					GUI.Label(new Rect(290, 160, 130, 25), Mathf.Round(baseCost*.3f).ToString()+ " credits", labelstyle3);
 					if ( DisplayTopPlayers.mypointsStat >= 3000 ) GUI.enabled = true;else GUI.enabled = false;
 					if ( GUI.Button(new Rect(25, 190, 240, 25), "14 days – \"Skilled\" (lvl 4) or higher", buttonstyle)) {
 						// This tier and the 90-day tier truncate instead of rounding. For example,

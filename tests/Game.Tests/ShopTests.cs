@@ -76,12 +76,14 @@ public class ShopTests
     {
         using (Backend backend = new Backend())
         {
-            string oneDay = "click 1 day – \"Newbie\" (lvl 1) or higher";
-            Store("click Vehicles", "click Sprinter", "click Buy Item", "wait 0.5", oneDay, "wait 4", "type 0 Sprinter", "clickat 432 144", "wait 0.5", oneDay, "wait 3");
             GameServer.User pilot = backend.State.FindUser("pilot");
-            Assert.Equal(1550 - 200 - 200, pilot.Credits); // 10% of 2000, twice
-            Assert.Equal(DateTime.UtcNow.Date.AddDays(2), pilot.RentedUntil["sprinter"]);
-            Assert.Equal("2", AuthGameObject.rentarr[50]);
+            pilot.Score = 2000; // "Amateur": the 7-day tier is open
+            string oneDay = "click 1 day – \"Newbie\" (lvl 1) or higher", sevenDays = "click 7 days – \"Amateur\" (lvl 3) or higher";
+            Play play = Store("click Vehicles", "click Sprinter", "click Buy Item", "wait 0.5", oneDay, "wait 4", "type 0 Sprinter", "clickat 432 144", "wait 0.5", sevenDays, "wait 3");
+            Assert.Equal(1550 - 200 - 600, pilot.Credits); // 10% of 2000, then 30%
+            Assert.Contains("Label \"600 credits\"", play.Text); // the 7-day price shown is the one charged
+            Assert.Equal(DateTime.UtcNow.Date.AddDays(8), pilot.RentedUntil["sprinter"]);
+            Assert.Equal("8", AuthGameObject.rentarr[50]);
         }
     }
 
