@@ -34,6 +34,7 @@ public static partial class Scenes
         // Scene-wide scripts found by name.
         AudioController acon = Add<AudioController>(Obj("AudioController"));
         acon.soundlist = new Texture[] { Blank(), Blank(), Blank(), Blank() };
+        Music(1);
         PauseObject pause = Add<PauseObject>(Obj("PauseObject"));
         pause.chairlist = new Texture[] { Blank(), Blank(), Blank() };
         GameObject healthEffect = Obj("HealthEffect");

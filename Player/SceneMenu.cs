@@ -37,6 +37,8 @@ public static partial class Scenes
         GameObject auth = Obj("AuthGameObject");
         Add<AuthGameObject>(auth).tutorialList = Tips; // the tips a new player's first game shows
         Add<KongregateAPI>(Obj("KongregateAPI"));
+        Add<AudioController>(Obj("AudioController")).soundlist = new Texture[] { Blank(), Blank(), Blank(), Blank() }; // volume and fullscreen
+        Music(0);
         GameObject car = MenuCar(adjust);
         ShopGUI shop = MenuShop(car);
         adjust.shopScript = shop;
@@ -51,11 +53,12 @@ public static partial class Scenes
         Add<ReconnecttoServer>(Obj("ReconnecttoServer")); // the legacy host-list poll (its starter comes from outside)
     }
 
-    // The camera's three stops: the title, the server list behind it, the store to the right.
+    // The camera's three stops: the title, the server list behind it, the store to the right. AdjustCamDistance
+    // sets the local z of the camera, Spot1 and Spot2 from the screen height, so Spot2 hangs from Spot1 to stay behind it.
     static GameObject MenuCar(AdjustCamDistance adjust)
     {
         adjust.spot1 = Obj("Spot1", null, new Vector3(0, 1, -10)).transform;
-        adjust.spot2 = Obj("Spot2", null, new Vector3(0, 1, -14)).transform;
+        adjust.spot2 = Obj("Spot2", adjust.spot1).transform;
         adjust.spot3 = Obj("Spot3", null, new Vector3(6, 1, -6)).transform;
         GameObject sun = Obj("Sun", null, new Vector3(0, 10, 0));
         Light light = Add<Light>(sun);

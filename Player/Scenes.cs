@@ -72,6 +72,16 @@ public static partial class Scenes
 
     public static Texture2D Blank() { return new Texture2D(1, 1); }
 
+    // The scene's music: the preloader's clip in that slot (0 the menu's, 1 the maps'), if the player chose to load them.
+    static void Music(int slot)
+    {
+        GameObject go = Obj("Music");
+        AudioSource source = Add<AudioSource>(go);
+        AttachLoadedMusic attach = Add<AttachLoadedMusic>(go);
+        attach.musicindex = slot;
+        attach.audioSource = source;
+    }
+
     public static GameObject Effect(string name, float life)
     {
         return Prefab(name, go => Add<AutoDestroy>(go).time = life);

@@ -30,7 +30,7 @@ public class LoginWindow : Photon.MonoBehaviour
 		if(AuthGameObject.username == string.Empty)
 			StartCoroutine(fadein());
 		else		//back from a game the player is still logged in: on to the server list
-			Camera.main.SendMessage("goToServerList");
+			GameObject.FindWithTag("MainCamera").SendMessage("goToServerList");
 	}
 
 	public virtual void OnGUI()
@@ -146,6 +146,6 @@ public class LoginWindow : Photon.MonoBehaviour
 			yield return null;
 		}
 		enabled = false;
-		Camera.main.SendMessage("goToServerList");
+		GameObject.FindWithTag("MainCamera").SendMessage("goToServerList");		//by tag: a dedicated host turns the cameras off
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the game's web backend: answers the *.php endpoints, the Whirld list, the community
-// world files and the version file over HTTP on 127.0.0.1, in the plain-text formats the game's
+// world files, the music clips and the version file over HTTP on 127.0.0.1, in the plain-text formats the game's
 // scripts parse, from the state in Store. Salted request keys are not checked.
 using System;
 using System.Collections.Generic;
@@ -22,6 +22,9 @@ namespace GameServer
         HttpListener listener;
         Thread thread;
         int keyCount;
+
+        // Every music clip is this blank placeholder: one second of silence, Ogg Vorbis (22050 Hz, mono).
+        static readonly byte[] Music = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "silence.ogg"));
 
         public BackendServer(string seedPath = null)
         {
@@ -73,6 +76,7 @@ namespace GameServer
             string text;
             lock (State) (status, text) = Handle(path, args, req.RemoteEndPoint.Address.ToString());
             byte[] body = Encoding.UTF8.GetBytes(text);
+            if (path.StartsWith("/files/") && path.EndsWith("/blob")) (status, body) = (200, Music); // the music host's clips
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/plain; charset=utf-8";
             ctx.Response.ContentLength64 = body.Length;

@@ -157,6 +157,7 @@ namespace UnityEngine.Hosting
             GuiEnd();
             ResumeCoroutines(typeof(WaitForEndOfFrame));
             ReapDestroyed();
+            Screen.Apply();
             frameNumber++;
             Time.Advance();
             if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; PerformLoad(level); }
@@ -508,6 +509,7 @@ namespace UnityEngine.Hosting
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); doomed.Clear();
             pendingLevel = null;
             QuitRequested = false;
+            Screen.Apply();
         }
 
         // ---------- levels ----------

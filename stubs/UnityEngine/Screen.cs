@@ -1,5 +1,6 @@
 // Stand-in for Unity's Screen (UnityEngine): the game window's size and mode (1024x768, windowed, at
-// start) and the display's modes; SetResolution (the game's or the host's) changes them.
+// start) and the display's modes; SetResolution and fullScreen (the game's or the host's) change them at the
+// end of the frame, as in Unity.
 namespace UnityEngine
 {
     public static class Screen
@@ -9,7 +10,10 @@ namespace UnityEngine
 
         public static int width { get; private set; } = 1024;
         public static int height { get; private set; } = 768;
-        public static bool fullScreen { get; set; }
+        public static bool fullScreen { get { return full; } set { pendingFull = value; } }
+        static bool full;
+        static bool? pendingFull;
+        static Resolution? pendingSize;
         public static bool showCursor { get; set; } = true;
         public static bool lockCursor { get; set; }
 
@@ -33,9 +37,17 @@ namespace UnityEngine
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
+            pendingSize = Mode(width, height);
+            pendingFull = fullscreen;
+        }
+
+        // The end of the frame (Host.Frame, and Host.Reset for a new game): the last size and mode asked for.
+        internal static void Apply()
+        {
+            if (pendingSize != null) { width = pendingSize.Value.width; height = pendingSize.Value.height; }
+            if (pendingFull != null) full = pendingFull.Value;
+            pendingSize = null;
+            pendingFull = null;
         }
     }
 }

@@ -17,6 +17,7 @@ public class DedicatedTests
             play.Run("wait 1", "click Play as Guest", "wait 6", "send /AuthGameObject Gametype Team Death-Match",
                 "send /AuthGameObject Timelimit 10 minutes", "send /LoginWindow/MasterServer remotestartserver", "wait 12");
             Assert.Equal("MainScene", Application.loadedLevelName);
+            Assert.DoesNotContain("Exception", play.Text); // the login's fade, with the cameras off
             Assert.True(PhotonNetwork.isMasterClient);
             Assert.Contains("Label \"Hosting for player guest_", Game.Screen());
             Assert.True(AudioController.hideGUI);

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using Xunit;
 
 public class LoginTests
@@ -20,6 +21,8 @@ public class LoginTests
             Assert.Contains("Label \"pilot - 1550 credits\"", first.Text);
             Assert.Contains("servers hosted on Carbon Combat", first.Text);
             Assert.Equal(2, AdjustCamDistance.camstate);
+            Transform spot1 = GameObject.Find("Spot1").transform, camera = Camera.main.transform;
+            Assert.True(Vector3.Distance(camera.position, spot1.Find("Spot2").position) < 0.1f && camera.position.z < spot1.position.z - 3); // back from the title to the server list
             Assert.True(AuthGameObject.shop);
             Assert.Equal(new[] { "2", "14" }, new[] { AuthGameObject.inventory[6], AuthGameObject.rentarr[6] }); // minigun: level 2, 14 days
             Assert.Equal("20", AuthGameObject.inventory[45]);

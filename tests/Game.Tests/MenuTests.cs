@@ -18,6 +18,16 @@ public class MenuTests
     }
 
     [Fact]
+    public void The_menus_fullscreen_button_goes_fullscreen_at_the_largest_mode_and_back()
+    {
+        Play play = Menu("wait 1", "clickat 50 753", "wait 0.1");
+        Assert.True(UnityEngine.Screen.fullScreen);
+        Assert.Equal(1080, UnityEngine.Screen.height);
+        play.Run("clickat 50 1065", "wait 0.1"); // the button at the bottom of the larger screen
+        Assert.False(UnityEngine.Screen.fullScreen);
+    }
+
+    [Fact]
     public void Rankings_show_my_rank_and_points_and_the_players_around()
     {
         using (new Backend())

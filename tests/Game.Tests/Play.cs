@@ -15,14 +15,15 @@ public sealed class Play
     public Play(string scene, int seed = 1)
     {
         UnityEngine.Random.seed = seed;
+        UnityEngine.Screen.SetResolution(1024, 768, false);
         Host.Reset();
         PhotonLoopback.Reset();
         HostInput.Reset();
-        UnityEngine.Screen.SetResolution(1024, 768, false);
         UnityEngine.Time.timeScale = 1f;
         SpawningScript.team2 = string.Empty; // no team, achievements or cloak yet, as in a fresh process
         AuthGameObject.achGot.Clear();
         CloakPickup.iscloakedstat = false;
+        LoadMusicDynamically.gotconfirm = false; LoadMusicDynamically.isloading = true; // the music not chosen yet
         Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
         UnityEngine.PlayerPrefs.DeleteAll();
         Game = new Game(Output);

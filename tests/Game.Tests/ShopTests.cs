@@ -129,8 +129,7 @@ public class ShopTests
                 Play play = Store();
                 Assert.Equal("pilot", KongregateAPI.username);
                 Assert.Contains("Result of Shop: false", play.Text);
-                GameObject.Find("KongregateAPI").GetComponent<KongregateAPI>().SubmitStat("TotalKillsEver", 1);
-                Assert.Contains("Kongregate stat TotalKillsEver submitted: 1", play.Text);
+                Assert.Contains("Kongregate stat Player Rankings submitted: 1200", play.Text); // on the page it is the web player
                 GameObject.Find("Main Camera").SendMessage("useItem", "7|creds-500"); // as the page does for an item in the list
                 play.Run("wait 8");
                 Assert.Contains("kredsPost.php", play.Text);
