@@ -220,6 +220,12 @@ public static partial class Scenes
             health.healthglow = Emitter("HealthGlow", fx);
             health.burnflames = Emitter("BurnFlames", fx);
             health.glowObjs = new[] { health.healthglow.gameObject };
+            // The underside, which the sea's trigger (WaterDeath) sends killsmoke to.
+            GameObject bottom = Box("BottomMesh", cols, new Vector3(0, 0.1f, 0), new Vector3(2, 0.2f, 4.2f), true);
+            bottom.layer = IgnoreRaycast;
+            WaterDouse douse = Add<WaterDouse>(bottom);
+            douse.part1 = health.enginesmoke;
+            douse.part2 = health.burnflames;
 
             impact.maincollider = mainCol;
             impact.crashaudio = Sound("CrashAudio", fx);

@@ -36,6 +36,7 @@ public static partial class Scenes
     // A base: the flag on its pole, the burst shown when it is taken, and the area a car drives into.
     static CTFFlagSender FlagBase(GameObject go, string team)
     {
+        go.layer = IgnoreRaycast; // a trigger: shots pass through it
         BoxCollider area = Add<BoxCollider>(go);
         area.size = new Vector3(20, 10, 80);
         area.isTrigger = true;
@@ -53,6 +54,7 @@ public static partial class Scenes
         GameObject flag = Prefab("FlagPrefab" + team, go =>
         {
             go.tag = team + "Flag";
+            go.layer = IgnoreRaycast;
             Add<MeshRenderer>(go);
             CapsuleCollider pick = Add<CapsuleCollider>(go);
             pick.isTrigger = true;

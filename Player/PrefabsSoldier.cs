@@ -20,6 +20,7 @@ public static partial class Scenes
         FPSCalculateHealth health = Add<FPSCalculateHealth>(human);
         ReturnName rname = Add<ReturnName>(human);
         rname.isHuman = true;
+        Add<HumanSplash>(human).splashPrefab = Effect("Splash", 2); // the sea slows the walk
 
         GameObject nameObj = Obj("PlayerName", t, new Vector3(0, 1.3f, 0));
         Add<PhotonView>(nameObj);

@@ -57,7 +57,7 @@ public static partial class Scenes
         Add<PhotonView>(fire.shieldobject);
         Add<ShieldItemScript>(fire.shieldobject).aimanager = fire.aimanager;
         health.weaponDropPrefab = Prefab("DroppedWeapon", go => WeaponOnGround(go, false, ""));
-        health.goldPrefab = Prefab("GoldPrefab", go => Add<GrabDroppedGold>(Box("Gold", go.transform, Vector3.zero, Vector3.one, true)));
+        health.goldPrefab = Prefab("GoldPrefab", go => Add<GrabDroppedGold>(Box("Gold", go.transform, Vector3.zero, Vector3.one, true)).gameObject.layer = IgnoreRaycast);
         Armour(car, fire.aimanager, health);
     }
 
@@ -217,6 +217,7 @@ public static partial class Scenes
     static void WeaponOnGround(GameObject go, bool pickup, string gun)
     {
         string[] names = { "rocket", "laser", "launcher", "emplauncher", "flamethrower", "minigun", "missile", "railgun", "grappling", "lasercannon", "shotgun", "Stand" };
+        go.layer = IgnoreRaycast; // a pickup trigger: shots pass through it
         Add<PhotonView>(go);
         BoxCollider box = Add<BoxCollider>(go);
         box.isTrigger = true;
@@ -229,8 +230,9 @@ public static partial class Scenes
     }
 
     // The pickups a map holds: a health crate, a cloak and a railgun on its stand in a row down the middle lane (past
-    // the red side's launch ramp); an oil barrel off to the side.
-    static void Pickups(GameObject explosion)
+    // the red side's launch ramp); an oil barrel off to the side, or on ChokePoint three canisters far apart, the last
+    // of which to blow gives the "Boom!" achievement.
+    static void Pickups(string map, GameObject explosion)
     {
         GameObject crate = Box("HealthCrate", null, new Vector3(-80, 1, -6), new Vector3(2, 2, 2), true);
         Add<MeshRenderer>(crate);
@@ -243,15 +245,19 @@ public static partial class Scenes
         Add<MeshRenderer>(cloak);
         Add<PhotonView>(cloak);
         Add<CloakItem>(cloak).glow = Emitter("Glow", cloak.transform);
-        crate.layer = cloak.layer = 2; // pickup triggers sit on Ignore Raycast: shots pass through them
+        crate.layer = cloak.layer = IgnoreRaycast; // pickup triggers sit on Ignore Raycast: shots pass through them
 
         WeaponOnGround(Obj("WeaponPickup", null, new Vector3(-140, 1, -6)), true, "railgun");
 
-        GameObject barrel = Box("OilBarrel", null, new Vector3(140, 1.5f, -30), new Vector3(1.5f, 3, 1.5f));
-        Add<MeshRenderer>(barrel);
-        BarrelExplode boom = Add<BarrelExplode>(Obj("BarrelTrigger", barrel.transform));
-        boom.mainbarrel = barrel.transform;
-        boom.explosionpoint = boom.transform;
-        boom.explosion = explosion.transform;
+        bool canisters = map == "ChokePoint";
+        foreach (float x in canisters ? new[] { 140f, 0f, -140f } : new[] { 140f })
+        {
+            GameObject barrel = Box(canisters ? "CanisterPrefab" : "OilBarrel", null, new Vector3(x, 1.5f, -30), new Vector3(1.5f, 3, 1.5f));
+            Add<MeshRenderer>(barrel);
+            BarrelExplode boom = Add<BarrelExplode>(canisters ? barrel : Obj("BarrelTrigger", barrel.transform)); // shots send their hit to a canister itself
+            boom.mainbarrel = barrel.transform;
+            boom.explosionpoint = boom.transform;
+            boom.explosion = explosion.transform;
+        }
     }
 }

@@ -16,11 +16,21 @@ public static partial class Scenes
         Add<ParticleEmitter>(Obj("Rain", cam.transform));
         Obj("Rain");
 
-        // Ground, sun, water (AuthGameObject dresses them for the weather) and the map's bounds.
-        Box("Ground", null, new Vector3(0, -0.5f, 0), new Vector3(4000, 1, 4000)).layer = 9;
+        // Ground, sun, water (AuthGameObject dresses them for the weather) and the map's bounds. NewIsland's land ends
+        // 15 m behind the blue spawns (x -215), where a stretch of sea begins: its bed below the sea line 11.5 and the
+        // water trigger up to that line stand with the water, which Lift leaves at sea level.
+        bool sea = name == "NewIsland";
+        Box("Ground", null, new Vector3(sea ? 892.5f : 0, -0.5f, 0), new Vector3(sea ? 2215 : 4000, 1, 4000)).layer = 9;
         Add<Light>(Obj("Sun", Obj("LightSources").transform, new Vector3(0, 500, 0))).type = LightType.Directional;
         Transform water = Obj("Water").transform;
         foreach (string w in new[] { "NightWater", "Daylight Water", "Daylight Water1" }) Add<MeshRenderer>(Obj(w, water, new Vector3(0, 11.5f, 0)));
+        if (sea)
+        {
+            Box("SeaBed", water, new Vector3(-1107.5f, 1.5f, 0), new Vector3(1785, 1, 4000)).layer = 9;
+            GameObject waterTrigger = Box("WaterTrigger", water, new Vector3(-1107.5f, 6.75f, 0), new Vector3(1785, 9.5f, 4000), true);
+            waterTrigger.layer = IgnoreRaycast;
+            Add<WaterDeath>(waterTrigger).ripple = Effect("Ripple", 2);
+        }
         BattleFieldBorderDel bounds = Add<BattleFieldBorderDel>(Obj("BattlefieldBounds"));
 
         GameObject minimap = Obj("MinimapCam", null, new Vector3(0, 300, 0));
@@ -182,7 +192,7 @@ public static partial class Scenes
             CustomWorld(spawn);
         }
         DriveMap();
-        Pickups(explosion);
+        Pickups(name, explosion);
         MapOptions(pause, acon);
         Round(health, ammo, end, bounds, team); // the HUD art, the spectator camera and the border triggers (SceneRound.cs)
         if (name == "ChokePoint") Tutorial(); // the tutorial is played here (SceneTutorial.cs)

@@ -52,8 +52,8 @@ public static partial class Scenes
         });
         team.speccon = spec;
 
-        // The battlefield: 500 m square around the spawns (x, z within 250), up to 300 m high, above the ground.
-        Vector3[] at = { new Vector3(450, 150, 0), new Vector3(-450, 150, 0), new Vector3(0, 150, 450), new Vector3(0, 150, -450), new Vector3(0, 400, 0), new Vector3(0, -210, 0) };
+        // The battlefield: 500 m square around the spawns (x, z within 250), up to 300 m high, above the ground and NewIsland's sea bed.
+        Vector3[] at = { new Vector3(450, 150, 0), new Vector3(-450, 150, 0), new Vector3(0, 150, 450), new Vector3(0, 150, -450), new Vector3(0, 400, 0), new Vector3(0, -230, 0) };
         Vector3[] size = { new Vector3(400, 700, 1300), new Vector3(400, 700, 1300), new Vector3(1300, 700, 400), new Vector3(1300, 700, 400), new Vector3(1300, 200, 1300), new Vector3(1300, 400, 1300) };
         for (int i = 0; i < 6; i++)
         {

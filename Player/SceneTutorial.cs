@@ -28,12 +28,15 @@ public static partial class Scenes
             Add<TutorialHoop>(Box("HoopTrigger", hoop.transform, Vector3.zero, new Vector3(40, 6, 40), true)).gameObject.layer = IgnoreRaycast;
         }
         GameObject.Find("LaunchRamp").transform.position += new Vector3(0, 0, 100); // out of the red lanes the tutorial starts in
-        tman.nonTutorialObjects = new[] { GameObject.Find("HealthCrate"), GameObject.Find("CloakPickupPrefab"), GameObject.Find("WeaponPickup"), GameObject.Find("OilBarrel"), hoops };
+        GameObject[] canisters = Host.SceneObjects().Where(go => go.name == "CanisterPrefab").ToArray();
+        tman.nonTutorialObjects = new[] { GameObject.Find("HealthCrate"), GameObject.Find("CloakPickupPrefab"), GameObject.Find("WeaponPickup"), canisters[0], hoops } // the code shows 4 at its step
+            .Concat(canisters.Skip(1)).ToArray();
     }
 
     // ChokePoint's and Sanctum's ground stands high: AIManager sends its bots up when they sink below 325 and 95
     // there, and the tutorial's climbing step asks for 430. The other built-in maps' land stands above the sea at
-    // 11.5 (a car below 7.2 is in the water). All the map put up is lifted that far but its water.
+    // 11.5 (a car below 7.2 is in the water; NewIsland's sea bed lies below it). All the map put up is lifted that far
+    // but its water.
     static void Lift(string name, GameObject[] before)
     {
         float height = name == "ChokePoint" ? 340 : name == "Sanctum" ? 110 : name == "CCWhirldScene" ? 0 : 20;

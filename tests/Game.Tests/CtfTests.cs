@@ -41,6 +41,18 @@ public class CtfTests
     }
 
     [Fact]
+    public void A_rocket_down_the_middle_lane_passes_the_railgun_stand_and_the_enemy_base()
+    {
+        Play play = Ctf();
+        Transform stand = GameObject.Find("WeaponPickup").transform;
+        Car.transform.position = stand.position - Car.transform.forward * 30 - Vector3.up * 0.5f;
+        play.Run("wait 1", "mouse 512 330", "key mouse0", "wait 1.5");
+        Assert.DoesNotContain("at RocketBlowup", play.Text);
+        RocketBlowup rocket = UnityEngine.Object.FindObjectsOfType(typeof(RocketBlowup)).Cast<RocketBlowup>().Single();
+        Assert.True(rocket.transform.position.x < Base("blue").transform.position.x - 10, "the rocket at " + rocket.transform.position);
+    }
+
+    [Fact]
     public void Driving_into_the_enemy_base_steals_its_flag_and_the_car_carries_it()
     {
         Steal();

@@ -16,6 +16,19 @@ public class DriveTests
     }
 
     [Fact]
+    public void Launched_across_Unity_Island_the_car_lands_in_the_sea_past_the_blue_spawns_which_douses_its_smoke()
+    {
+        Play play = InMap.Enter(world: "Unity Island (Sunny)");
+        GameObject car = SpawningScript.playertrans.gameObject;
+        car.GetComponent<PlayerCar_Script>().enginesmoke.emit = true; // a damaged car, smoking
+        for (int i = 0; i < 25 && car.transform.position.y > 7.2f; i++) play.Run("axis Vertical 1 1"); // onto the red side's launch ramp, and over the shore at x -215
+        Assert.True(car.transform.position.x < -215 && car.transform.position.y < 7.2f, "the car at " + car.transform.position);
+        Assert.True(car.GetComponent<PlayerCar_Script>().bubble1.emit);
+        Assert.False(car.GetComponent<PlayerCar_Script>().enginesmoke.emit); // doused
+        Assert.NotNull(GameObject.Find("Ripple(Clone)"));
+    }
+
+    [Fact]
     public void Holding_Vertical_speeds_the_car_forward()
     {
         Enter();

@@ -331,6 +331,19 @@ public class WeaponTests
     }
 
     [Fact]
+    public void Boom_is_granted_when_the_last_of_ChokePoints_canisters_blows()
+    {
+        using (new Backend())
+        {
+            string hit = "send /CanisterPrefab rockethit pilot|1"; // what a rocket sends the canister it strikes
+            Play play = InMap.Enter(world: "Chokepoint (Sunny)", login: new[] { "pilot", "secret" }).Run(hit, "wait 0.5", hit, "wait 3");
+            Assert.DoesNotContain("Boom!", play.Text);
+            play.Run(hit, "wait 3");
+            Assert.Contains("Label \"Boom! - Blow up every canister on Chokepoint. (+50 credits)\"", play.Text);
+        }
+    }
+
+    [Fact]
     public void A_shot_oil_barrel_explodes_and_its_blast_hurts_the_bot_beside_it()
     {
         using (Backend b = new Backend())
