@@ -169,7 +169,7 @@ public static partial class Scenes
         pause.spwnsrc = spawn;
         follow.pobj = pause;
 
-        if (name == "CCWhirldScene")
+        if (name == "CCWhirldScene" && AuthGameObject.whirldurl != "") // the overlay the Whirld importer drives; a CWF world has none
         {
             GameObject loader = Obj("InitWorld");
             InitWorld init = Add<InitWorld>(loader);
@@ -178,8 +178,8 @@ public static partial class Scenes
             init.fadescenetrans = fade;
             team.iw = init;
             scores.iw = init;
-            CustomWorld(spawn);
         }
+        if (name == "CCWhirldScene") CustomWorld(spawn);
         DriveMap();
         Pickups(explosion);
         MapOptions(pause, acon);

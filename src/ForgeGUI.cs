@@ -404,6 +404,7 @@ public class ForgeGUI : MonoBehaviour
 							OBJ loadObj=(OBJ)obj.GetComponent("OBJ");
 							loadObj.objPath="http://"+chunks[2].Split(","[0])[counter];
 							while(!obj.GetComponent(typeof(Collider))) yield return null;
+							((storeText)obj.AddComponent("storeText")).text=chunks[2].Split(","[0])[counter];
 							meshCache.Add(chunks[2].Split(","[0])[counter], obj);
 						}
 						else {

@@ -508,11 +508,15 @@ public class WorldWindow : MonoBehaviour
 		cDam = GUI.Toggle(new Rect(240,235,200,20), cDam, "Crash Damage", checkboxstyle);
 		if(GUI.Button(new Rect(20,350,120,30), "Close", buttonskin))
 			StartCoroutine(fadeOut());
+		// The older dialog builds lists for the first four worlds only (GameOptions.setuplist), so Sanctum and More Maps
+		// grey it, as it greys World Options.
+		GUI.enabled = MasterServerScript.curworld < 4;
 		if(GUI.Button(new Rect(190,350,120,30), "Game Options", buttonskin)) {
 			gameoptions.active = true;
 			gameoptions.SendMessage("fadein");
 			StartCoroutine(fadeOut());
 		}
+		GUI.enabled = true;
 		if(GUI.Button(new Rect(360,350,120,30), "Start Server", buttonskin))
 			StartCoroutine(startServer());
 		GUI.EndGroup();

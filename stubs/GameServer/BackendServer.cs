@@ -146,6 +146,9 @@ namespace GameServer
                 World w = State.FindWorld(path.Substring("/Worlds/".Length));
                 return w == null ? NotFound("no such world") : Ok(w.Data);
             }
+            // A Whirld the list names: a placeholder world file holding its list line (the importer stand-in builds a flat world).
+            string whirld = State.WhirldList.FirstOrDefault(l => new Uri(l.Split('|')[1].Trim()).AbsolutePath == path);
+            if (whirld != null) return Ok(whirld);
             // The version file: first line the current version, then the Mac and the other download.
             if (path.EndsWith("Version.txt"))
                 return Ok(State.Version + "\n" + State.MacDownload + "\n" + State.OtherDownload);

@@ -91,6 +91,18 @@ public class EditorTests
     }
 
     [Fact]
+    public void A_loaded_world_with_a_custom_mesh_exports_the_mesh_link_again()
+    {
+        using (Backend backend = new Backend())
+        {
+            backend.State.Worlds.Add(new GameServer.World { File = "rock.obj", Data = "v 0 0 0\nv 4 0 0\nv 0 4 0\nf 1 2 3" });
+            string text = "Rock*0*-20,101,0#0,0,0*20,101,0#0,0,0$0,101,10#0,0,0#1,1,1$203.0.113.10/Worlds/rock.obj";
+            Editor().Run("key m", "wait 0.5", "click Load Map", "type 1 " + text, "click Load", "wait 0.5", "click To Text (copy 'n paste)");
+            Assert.Contains("TextField \"" + text + "\"", Game.Screen());
+        }
+    }
+
+    [Fact]
     public void Quit_Creator_asks_to_confirm_then_goes_back_to_the_menu()
     {
         Play play = Editor().Run("key m", "wait 0.5", "click Quit Creator", "wait 6", "click Quit Creator", "click Confirm (5)");
@@ -103,7 +115,6 @@ public class EditorTests
     {
         if (ConduitInputReciever.ht.Count == 0) new Play("Preloader").Run("wait 0.1"); // its input table, which the maps read
         AuthGameObject.username = LoginWindow.username = "";
-        WhirldIn.status = WhirldInStatus.Idle; // a failed Whirld of an earlier game would fail this map's loader
         Play play = new Play("Menu");
         PlayerPrefs.SetInt("tutorialKey", 0);
         return play.Run("wait 1", "click Play as Guest", "wait 6");
@@ -122,6 +133,7 @@ public class EditorTests
             Play play = Custom().Run("click Create Game", "wait 1", "click More Maps", "type 1 http://203.0.113.10/Worlds/" + world.File, "click Start Server", "wait 14");
             Assert.Contains("LoadLevel CCWhirldScene", play.Text);
             Assert.Contains("\\n\\nhttp://203.0.113.10/Worlds/" + world.File + "\"", play.Text); // the welcome in the chat
+            Assert.DoesNotContain("Loading Map Data Files", play.Text); // no Whirld overlay over a CWF world
             Assert.Equal(new[] { "setWorldURL", "setWD2" }, PhotonLoopback.BufferedRPCs(Find("CWFLoader").GetComponent<PhotonView>()).Select(r => r.Key));
             Assert.Equal(world.Data, PhotonLoopback.BufferedRPCs(Find("CWFLoader").GetComponent<PhotonView>())[1].Value[0]);
             Near(new Vector3(-20, 101, 0), Find("BlueSpawn"));

@@ -124,6 +124,31 @@ public class ServerBrowserTests
     }
 
     [Fact]
+    public void A_listed_community_world_loads_the_overlay_fades_and_a_team_is_picked()
+    {
+        using (new Backend())
+        {
+            Play play = Lobby().Run("click Create Game", "wait 1", "click More Maps");
+            Pick(play, "Game Type:", "Team Death-Match");
+            play.Run("click Start Server", "wait 16", "click Red Team (0)", "wait 1");
+            Assert.Contains("WWW GET http://maps.example/Freestyle/Whirld.utw -> 200", play.Text);
+            Assert.Contains("Box \"Map Successfully Loaded!\"", play.Text);
+            Assert.DoesNotContain("Map Successfully Loaded!", Game.Screen());
+            Assert.Contains("allied with the red team", Game.Screen());
+        }
+    }
+
+    [Fact]
+    public void Game_Options_is_greyed_for_Sanctum_whose_older_dialog_has_no_lists()
+    {
+        using (new Backend())
+        {
+            Lobby().Run("click Create Game", "wait 1", "click " + Master.worlds[4].Replace("[rainy]", ""), "wait 0.5");
+            Assert.Contains("Button (disabled) \"Game Options\"", Game.Screen());
+        }
+    }
+
+    [Fact]
     public void The_list_sorts_by_players_both_ways_and_a_search_keeps_the_matching_rooms()
     {
         using (new Backend())
