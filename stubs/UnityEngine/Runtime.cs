@@ -16,12 +16,14 @@ namespace UnityEngine
     {
         public const float Step = 0.02f;
         public static float timeScale = 1f;
-        public static float time { get; private set; }
+        // Summed in double, so that however long a run has gone, its clock keeps to its steps and a wait takes the same frames.
+        static double clock, realClock;
+        public static float time { get { return (float)clock; } }
         public static float deltaTime { get { return Step * timeScale; } }
         public static float fixedDeltaTime { get { return Step; } }
-        public static float realtimeSinceStartup { get; private set; }
+        public static float realtimeSinceStartup { get { return (float)realClock; } }
         public static int frameCount { get { return Host.FrameCount; } }
-        internal static void Advance() { time += deltaTime; realtimeSinceStartup += Step; }
+        internal static void Advance() { clock += deltaTime; realClock += Step; }
     }
 
     public static class Application
