@@ -73,10 +73,14 @@ namespace GameServer
             if (req.HasEntityBody)
                 using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) ParseForm(r.ReadToEnd(), args);
             int status;
-            string text;
-            lock (State) (status, text) = Handle(path, args, req.RemoteEndPoint.Address.ToString());
-            byte[] body = Encoding.UTF8.GetBytes(text);
+            byte[] body;
             if (path.StartsWith("/files/") && path.EndsWith("/blob")) (status, body) = (200, Music); // the music host's clips
+            else
+            {
+                string text;
+                lock (State) (status, text) = Handle(path, args, req.RemoteEndPoint.Address.ToString());
+                body = Encoding.UTF8.GetBytes(text);
+            }
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "text/plain; charset=utf-8";
             ctx.Response.ContentLength64 = body.Length;
