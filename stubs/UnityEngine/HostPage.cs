@@ -16,7 +16,7 @@ namespace UnityEngine.Hosting
         }
 
         // "userId|username|gameAuthToken", the page's kongregate.services answers.
-        static string User()
+        internal static string User()
         {
             string name = Environment.GetEnvironmentVariable("KONGREGATE_USER");
             return string.IsNullOrEmpty(name) ? null : "1|" + name + "|auth-" + name;

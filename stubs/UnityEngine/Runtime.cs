@@ -33,8 +33,8 @@ namespace UnityEngine
         public static string loadedLevelName { get; internal set; } = "";
         public static int loadedLevel { get; internal set; }
         public static int levelCount { get { return Host.Levels.Length; } }
-        // On the Kongregate page stand-in (env KONGREGATE_USER, HostPage) the game is the web player; else the standalone one.
-        public static bool isWebPlayer { get { return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("KONGREGATE_USER")); } }
+        // On the Kongregate page stand-in (a user signed in there, HostPage) the game is the web player; else the standalone one.
+        public static bool isWebPlayer { get { return HostPage.User() != null; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
