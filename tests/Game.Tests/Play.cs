@@ -23,6 +23,7 @@ public sealed class Play
         SpawningScript.team2 = string.Empty; // no team, achievements or cloak yet, as in a fresh process
         AuthGameObject.achGot.Clear();
         CloakPickup.iscloakedstat = false;
+        DamageDisplay.uiArr.Clear(); // no damage numbers left over from an earlier game
         LoadMusicDynamically.gotconfirm = false; LoadMusicDynamically.isloading = true; // the music not chosen yet
         Environment.SetEnvironmentVariable("UNITY_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Environment.ProcessId + ".txt"));
         UnityEngine.PlayerPrefs.DeleteAll();
