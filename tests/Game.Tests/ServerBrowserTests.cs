@@ -128,10 +128,10 @@ public class ServerBrowserTests
     {
         using (new Backend())
         {
-            Play play = Lobby().Run("click Create Game", "wait 1", "click More Maps");
+            Play play = Lobby().Run("click Create Game", "wait 1", "click More Maps", "click Morgan's Freestyle", "click Quinn's Sky King");
             Pick(play, "Game Type:", "Team Death-Match");
             play.Run("click Start Server", "wait 16", "click Red Team (0)", "wait 1");
-            Assert.Contains("WWW GET http://maps.example/Freestyle/Whirld.utw -> 200", play.Text);
+            Assert.Contains("WWW GET http://maps.example/QuinnsSkyKing/Whirld.utw -> 200", play.Text);
             Assert.Contains("Box \"Map Successfully Loaded!\"", play.Text);
             Assert.DoesNotContain("Map Successfully Loaded!", Game.Screen());
             Assert.Contains("allied with the red team", Game.Screen());
