@@ -108,6 +108,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 	[RPC]
 	public virtual IEnumerator sendChat(string message, string user, PhotonMessageInfo info)
 	{
+		user = info.sender.name; //name comes from the sending player, not the message
 		if(user == "ModAlpha" || user == "modbravo" || user == "modcharlie" || user == "ModDelta" || user == "ModEcho" || user == "Modbravo")
 			user = "[mod] "+user;
 		bool isPM = false;
