@@ -808,7 +808,7 @@ public class AuthGameObject : Photon.MonoBehaviour
 	public virtual void Update()
 	{
 		AuthGameObject.timePlayed += Time.deltaTime;
-		if (AuthGameObject.timePlayed >= 720000f)
+		if (AuthGameObject.timePlayed >= 7200f)
 		{
 			AuthGameObject.timePlayed = 0f;
 			this.StartCoroutine_Auto(this.gotAch("Two Hours"));
