@@ -35,6 +35,9 @@ public class BotOffAim : MonoBehaviour {
 			// Only objects whose root name contains "Attack" use their own target; all others
 			// share the wave-wide hive-mind target.
 			Transform enemyTransform = !transform.root.gameObject.name.Contains("Attack") ? BotSpawner.hiveMindTarget : ptarget;
+			if (enemyTransform == null){
+				return;
+			}
 			Vector3 forward = new Vector3((enemyTransform.position.x + offsetX), (enemyTransform.position.y + offsetY), (enemyTransform.position.z + offsetZ)) - transform.position;
 			transform.rotation = Quaternion.LookRotation(forward);
 		}
