@@ -240,7 +240,7 @@ public class CTFFlagSender : Photon.MonoBehaviour
                 }
                 else
                 {
-                    ((PhotonView)base.gameObject.GetComponent(typeof(PhotonView))).RPC("checkForAFK", PhotonTargets.Others, new object[0]);
+                    ((PhotonView)base.gameObject.GetComponent(typeof(PhotonView))).RPC("checkForAFK", PhotonTargets.MasterClient, new object[0]);
                 }
                 CTFFlagSender.gotflag = false;
                 this.othergotflag = false;
