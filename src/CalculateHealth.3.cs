@@ -208,7 +208,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
 	public virtual void burnHit(string u){
 		bool t = true;
 		string killer = u;
-		if(killer != AuthGameObject.username){
+		if(killer != AuthGameObject.username || aimanager.isAI){
 		gameObject.SendMessage("flash");
 		if((photonView.isMine || aimanager.isAI) && (ChatScript.isCar || aimanager.isAI) && currenthealth != 0 && (!isafking || aimanager.isAI) && (!aimanager.isAI ? !FireGun.isInvincible : true)){
 		float armorStat = 0;
