@@ -257,6 +257,9 @@ public class DisplayTopPlayers : Photon.MonoBehaviour {
 	[RPC]
 	public IEnumerator sendChat (string message, string user, PhotonMessageInfo info) {
 		
+		if (info.sender != null) {
+			user = info.sender.name;
+		}
 		if (user == "ModUserOne" || user == "moduser_two" || user == "moduser_three" || user == "ModUserFour" || user == "ModUserFive" || user == "Moduser_two") {
 			user = "[mod] " + user;
 		}
