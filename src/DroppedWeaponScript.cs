@@ -124,7 +124,7 @@ public class DroppedWeaponScript : Photon.MonoBehaviour {
 		}
 		if (PhotonNetwork.isMasterClient) {
 		yield return new WaitForSeconds(60);
-		GetComponent<PhotonView>().RPC("setWeapon", PhotonTargets.All, gunType, "blue");
+		GetComponent<PhotonView>().RPC("setWeapon", PhotonTargets.AllBuffered, gunType, "blue");
 		}
 	}
 	
