@@ -47,7 +47,7 @@ public class EnableDisableArmor07 : Photon.MonoBehaviour
 		if (photonView.isMine) {
 			if (!aimanager.isAI) {
 				PhotonNetwork.RemoveRPCs(photonView);
-				if (!ChatScript.hasghost) this.gameObject.GetComponent<PhotonView>().RPC("setRenderer", PhotonTargets.All, ChatScript.hasarmor7, ChatScript.vehicleType);
+				if (!ChatScript.hasghost) this.gameObject.GetComponent<PhotonView>().RPC("setRenderer", PhotonTargets.AllBuffered, ChatScript.hasarmor7, ChatScript.vehicleType);
 			}
 		}
 	}
