@@ -139,7 +139,7 @@ setBarrelPitch(rotationX);
 		if (alpha < 1){alpha += 10  * Time.deltaTime;}else{alpha = 1;}}else{
 		if (alpha > 0){alpha -= 15  * Time.deltaTime;}else{alpha = 0;}}
 		
-		if (waitforup == true && Input.GetAxis("Shift") == 0 || PauseObject.alt_scope != string.Empty && Input.GetKey((System.Enum.Parse(typeof(KeyCode), PauseObject.alt_scope) as KeyCode?) ?? KeyCode.None) == false){waitforup = false;}
+		if (waitforup == true && Input.GetAxis("Shift") == 0 && (PauseObject.alt_scope == string.Empty || Input.GetKey((System.Enum.Parse(typeof(KeyCode), PauseObject.alt_scope) as KeyCode?) ?? KeyCode.None) == false)){waitforup = false;}
 		
         // The field of view runs from 75 at alpha 0 to 50 at alpha 1. For example, alpha 0.5 gives
         // 62.5. It is assigned only when it differs.
