@@ -387,7 +387,7 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 			int level = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(theparticle.GetComponent("FlameScript"), "returnLevel", new object[]{}, typeof(UnityEngine.MonoBehaviour)));
 			object team = UnityRuntimeServices.Invoke(theparticle.GetComponent("FlameScript"), "returnTeam", new object[]{}, typeof(UnityEngine.MonoBehaviour));
 			if (!(team is string)) team = RuntimeServices.Coerce(team, typeof(string));
-			float damage = Mathf.Round(0.35F + (level / 160)) * 2f;
+			float damage = (0.35F + (level / 160)) * 2f;
 			string action = "burned";
 			string weaponUsed = "Flamethrower";
 			bool hasLevel = true;
@@ -603,7 +603,7 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 				actualGoldEarned = 0;
 				if (!isownteam)
 				{
-					CalculateHealth.goldearned = (UnityBuiltins.parseInt(returnGold()) + Mathf.Round((float)20 + ((float)10 * CalculateHealth.bonus))).ToString();
+					CalculateHealth.goldearned = (UnityBuiltins.parseInt(returnGold()) + Mathf.Round((float)20 + ((float)10 * CalculateHealth.bonus * ((RefreshMasterServer.isunderdog) ? 2 : 1)))).ToString();
 					CalculateHealth.goldearned = returnGoldEncrypted();
 					actualGoldEarned = actualGoldEarned + Mathf.RoundToInt((float)20 + ((float)10 * CalculateHealth.bonus * ((RefreshMasterServer.isunderdog) ? 2 : 1)));
 					CalculateHealth.bonus = Mathf.Clamp(CalculateHealth.bonus + 0.3F, 0.5F, (float)2);
