@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 [System.Serializable]
 public class FPSCounter : Photon.MonoBehaviour
@@ -422,7 +423,7 @@ public class FPSCounter : Photon.MonoBehaviour
 				foreach (Material mat in mats) {
 					if (mat.shader.name == "Transparent/GlassShiny") {
 						if (!exists) {
-							matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + mat.color.ToString () + "!" + "1337");
+							matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + colorString (mat.color) + "!" + "1337");
 							matgobj.Add (orend.gameObject);
 						}
 						mat.shader = Shader.Find ("Transparent/Diffuse");
@@ -430,7 +431,7 @@ public class FPSCounter : Photon.MonoBehaviour
 					}
 					if (mat.shader.name == "CarbonPaint") {
 						if (!exists) {
-							matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + mat.color.ToString () + "!" + "1337");
+							matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + colorString (mat.color) + "!" + "1337");
 							matgobj.Add (orend.gameObject);
 						}
 						mat.shader = Shader.Find ("VertexLit");
@@ -438,9 +439,9 @@ public class FPSCounter : Photon.MonoBehaviour
 					if (mat.shader.name.Contains ("Reflective/") || mat.shader.name == "FX/Diamond") {
 						if (!exists) {
 							if (mat.shader.name.Contains ("Specular"))
-								matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + mat.color.ToString () + "!" + mat.GetFloat ("_Shininess"));
+								matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + colorString (mat.color) + "!" + mat.GetFloat ("_Shininess").ToString (CultureInfo.InvariantCulture));
 							else
-								matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + mat.color.ToString () + "!" + "1337");
+								matarr.Add (orend.gameObject.name + "!" + count + "!" + mat.shader.name + "!" + colorString (mat.color) + "!" + "1337");
 							matgobj.Add (orend.gameObject);
 						}
 						if (mat.HasProperty ("_ReflectColor")) {
@@ -470,19 +471,19 @@ public class FPSCounter : Photon.MonoBehaviour
 				var mats2 = orend2.materials;
 				foreach (Material mat2 in mats2) {
 					if (mat2.shader.name == "Transparent/GlassShiny" && !exists) {
-						matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + mat2.color.ToString () + "!" + "1337");
+						matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + colorString (mat2.color) + "!" + "1337");
 						matgobj.Add (orend2.gameObject);
 					}
 					if (mat2.shader.name == "CarbonPaint" && !exists) {
-						matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + mat2.color.ToString () + "!" + "1337");
+						matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + colorString (mat2.color) + "!" + "1337");
 						matgobj.Add (orend2.gameObject);
 					}
 					if (mat2.shader.name.Contains ("Reflective/") || mat2.shader.name == "FX/Diamond") { 
 						if (!exists) {
 							if (mat2.shader.name.Contains ("Specular"))
-								matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + mat2.color.ToString () + "!" + mat2.GetFloat ("_Shininess"));
+								matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + colorString (mat2.color) + "!" + mat2.GetFloat ("_Shininess").ToString (CultureInfo.InvariantCulture));
 							else
-								matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + mat2.color.ToString () + "!" + "1337");
+								matarr.Add (orend2.gameObject.name + "!" + count + "!" + mat2.shader.name + "!" + colorString (mat2.color) + "!" + "1337");
 							matgobj.Add (orend2.gameObject);
 						}
 					}
@@ -491,6 +492,11 @@ public class FPSCounter : Photon.MonoBehaviour
 				orend2.materials = mats2;
 				count = 0;
 			}
+	}
+
+	private static string colorString (Color c)
+	{
+		return string.Format (CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", c.r, c.g, c.b, c.a);
 	}
 
 	public virtual void setAllObjectsAd ()
@@ -507,9 +513,9 @@ public class FPSCounter : Photon.MonoBehaviour
 					floater = floater.Replace ("RGBA(", "");
 					floater = floater.Replace (")", "");
 					string[] floatarr = floater.Split (","[0]);
-					mat.color = new Color (float.Parse (floatarr[0]), float.Parse (floatarr[1]), float.Parse (floatarr[2]), float.Parse (floatarr[3]));
-					if (float.Parse (inarr[4]) != 1337)
-						mat.SetFloat ("_Shininess", float.Parse (inarr[4]));
+					mat.color = new Color (float.Parse (floatarr[0], CultureInfo.InvariantCulture), float.Parse (floatarr[1], CultureInfo.InvariantCulture), float.Parse (floatarr[2], CultureInfo.InvariantCulture), float.Parse (floatarr[3], CultureInfo.InvariantCulture));
+					if (float.Parse (inarr[4], CultureInfo.InvariantCulture) != 1337)
+						mat.SetFloat ("_Shininess", float.Parse (inarr[4], CultureInfo.InvariantCulture));
 					orend.materials[int.Parse (inarr[1])] = mat;
 				}
 			count++;
