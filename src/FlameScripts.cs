@@ -83,17 +83,17 @@ public class FlameScript : Photon.MonoBehaviour {
             }
         }
         
-        if(ChatScript.primaryweapon == "flamethrower" && FireGun.guntype == "rocket" && FireGun.rocketreload && particleEmitter.emit) {
+        if(photonView.isMine && ChatScript.primaryweapon == "flamethrower" && FireGun.guntype == "rocket" && FireGun.rocketreload && particleEmitter.emit) {
             photonView.RPC("stopemitting",PhotonTargets.All);
             
         }
 
-        if(ChatScript.secondaryweapon == "flamethrower" && FireGun.guntype == "laser" && FireGun.laserreload && particleEmitter.emit) {
+        if(photonView.isMine && ChatScript.secondaryweapon == "flamethrower" && FireGun.guntype == "laser" && FireGun.laserreload && particleEmitter.emit) {
             photonView.RPC("stopemitting",PhotonTargets.All);
             
         }
 
-        if(HealthBar.isdead && particleEmitter.emit) {
+        if(photonView.isMine && HealthBar.isdead && particleEmitter.emit) {
             photonView.RPC("stopemitting",PhotonTargets.All);    
         }
 
