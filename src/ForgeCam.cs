@@ -190,19 +190,19 @@ public class ForgeCam : MonoBehaviour {
 
 			// The fields are parsed every frame into textFieldPos/textFieldRot. Update writes
 			// these to the object before anything else and reads them back at the end, so typed
-			// values and gizmo edits both end up on the object. Single.Parse throws on text it
-			// cannot read as a number, for example an empty field.
-			textFieldPos.x = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 50, 120,  20), ""+textFieldPos.x ));
+			// values and gizmo edits both end up on the object. Text that cannot be read as a
+			// number, for example an empty field, keeps the previous value.
+			textFieldPos.x = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 50, 120,  20), ""+textFieldPos.x ), textFieldPos.x);
 
 			GUI.Label(new Rect( Screen.width - 150 , 73 , 150 , 20), "Y:", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 73 , 150 , 20), "Y:", this.labelStyle);
 
-			textFieldPos.y = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 70, 120,  20), ""+textFieldPos.y ));
+			textFieldPos.y = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 70, 120,  20), ""+textFieldPos.y ), textFieldPos.y);
 
 			GUI.Label(new Rect( Screen.width - 150 , 93 , 150 , 20), "Z:", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 93 , 150 , 20), "Z:", this.labelStyle);
 
-			textFieldPos.z = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 90, 120,  20), ""+textFieldPos.z ));
+			textFieldPos.z = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 90, 120,  20), ""+textFieldPos.z ), textFieldPos.z);
 
 			GUI.Label(new Rect( Screen.width - 150 , 115 , 150 , 20), "Rotation", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 115 , 150 , 20), "Rotation", this.labelStyle);
@@ -210,17 +210,17 @@ public class ForgeCam : MonoBehaviour {
 			GUI.Label(new Rect( Screen.width - 150 , 138 , 150 , 20), "X:", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 138 , 150 , 20), "X:", this.labelStyle);
 			
-			textFieldRot.x = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 135, 120,  20), ""+textFieldRot.x ));
+			textFieldRot.x = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 135, 120,  20), ""+textFieldRot.x ), textFieldRot.x);
 
 			GUI.Label(new Rect( Screen.width - 150 , 158 , 150 , 20), "Y:", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 158 , 150 , 20), "Y:", this.labelStyle);
 
-			textFieldRot.y = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 155, 120,  20), ""+textFieldRot.y ));
+			textFieldRot.y = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 155, 120,  20), ""+textFieldRot.y ), textFieldRot.y);
 
 			GUI.Label(new Rect( Screen.width - 150 , 178 , 150 , 20), "Z:", this.labelStyleShadow);
 			GUI.Label(new Rect( Screen.width - 150 , 178 , 150 , 20), "Z:", this.labelStyle);
 
-			textFieldRot.z = System.Single.Parse(GUI.TextField(new Rect(Screen.width - 130 , 175, 120,  20), ""+textFieldRot.z ));
+			textFieldRot.z = ParseField(GUI.TextField(new Rect(Screen.width - 130 , 175, 120,  20), ""+textFieldRot.z ), textFieldRot.z);
 
 		}
 		
@@ -1758,6 +1758,11 @@ public class ForgeCam : MonoBehaviour {
 		}
 	}
 	
+	private float ParseField(string text, float current) {
+		float value;
+		return float.TryParse(text, out value) ? value : current;
+	}
+
 	/// <summary>
 	/// Folds the angle by one turn when it lies beyond ±360, then clamps it. Example: 370 becomes
 	/// 10. A value beyond ±720 is not fully folded before the clamp.
