@@ -99,9 +99,9 @@ public class GameOptions : MonoBehaviour
 		if (!www.text.Contains("<"))
 		{
 			// Each line must look like "name | x | y": the part before the first " | " becomes the
-			// label and the third field goes into mmarr. A line without " | " (a trailing blank
-			// line, say) makes Substring throw.
-			worldarr = www.text.Split("\n"[0]);
+			// label and the third field goes into mmarr. Blank lines are dropped; any other line
+			// without " | " makes Substring throw.
+			worldarr = www.text.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 			list9 = new GUIContent[worldarr.Length];
 			int index = 0;
 			foreach (string line in worldarr)
