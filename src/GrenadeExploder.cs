@@ -86,6 +86,7 @@ public class GrenadeExploder : Photon.MonoBehaviour
 			{
 				if (collision.gameObject.tag != "WorldColliders")
 				{
+					bounceonce = true;
 					string tempname = string.Empty;
 					string nm = string.Empty;
 					if (collision.gameObject.name == "CarPrefab(Clone)" || collision.gameObject.name == "MainBoxCol" || collision.gameObject.name == "HumanPrefab(Clone)")
@@ -145,7 +146,7 @@ public class GrenadeExploder : Photon.MonoBehaviour
 		if (user != string.Empty)
 		{
 			var scount = 0;
-			foreach(GameObject obj in SpawningScript.spawnedCars)
+			foreach(GameObject obj in new ArrayList(SpawningScript.spawnedCars))
 			{		
 				if (obj)
 				{
@@ -166,9 +167,9 @@ public class GrenadeExploder : Photon.MonoBehaviour
 				}
 				else
 				{
-					// Removing while iterating with foreach changes the list during enumeration,
+					// The loop walks a copy, so removing here does not disturb the enumeration,
 					// and scount only advances for live entries so that it matches the index of
-					// the null entry.
+					// the null entry in the list.
 					SpawningScript.spawnedCars.RemoveAt(scount);
 				}
 			}
@@ -401,14 +402,14 @@ public class GrenadeExploder : Photon.MonoBehaviour
 								pos = hit.transform.gameObject.transform.InverseTransformPoint(pos);
 								((PhotonView)GameObject.Find("/ProjectileMan").GetComponent(typeof(PhotonView))).RPC("networkExplode", PhotonTargets.All, pos, rot,tempname,pid);
 							}						
-							else if (tempname == AuthGameObject.username && gavedamage == false)
+							else if (tempname == AuthGameObject.username && gavedamage == false && team != SpawningScript.team2)
 							{
 								gavedamage = true;
 								SpawningScript.playertrans.gameObject.SendMessage(isemp==false?"grenadeHit":"empgrenadeHit", theowner + "|" + level + "|" + dM);
 								localExplode(pos,rot);
 							}
 						}
-						else
+						else if (gavedamage == false)
 						{
 							gavedamage = true;
 							hit.transform.gameObject.SendMessage(isemp==false?"grenadeHit":"empgrenadeHit", theowner + "|" + level + "|" + dM);
