@@ -231,7 +231,7 @@ public class GunAndCameraBob : Photon.MonoBehaviour
                         gunOffset.x,
                         (0.1f
                          * (-Mathf.Clamp(
-                             RuntimeServices.UnboxInt32(
+                             RuntimeServices.UnboxSingle(
                                  (Input.GetAxis("Mouse X") <= 0)
                                      ? RuntimeServices.InvokeBinaryOperator(
                                          "op_Division",
@@ -292,7 +292,7 @@ public class GunAndCameraBob : Photon.MonoBehaviour
                         gunOffset.y,
                         (0.1f
                          * (-Mathf.Clamp(
-                             RuntimeServices.UnboxInt32(
+                             RuntimeServices.UnboxSingle(
                                  (Input.GetAxis("Mouse Y") <= 0)
                                      ? RuntimeServices.InvokeBinaryOperator(
                                          "op_Division",
