@@ -693,7 +693,8 @@ public class GunController:Photon.MonoBehaviour
 					// the drawn crosshair, or from the mouse when useCursor is set.
 					var camraypos=Camera.main.ScreenPointToRay(((Screen.lockCursor==true)?new Vector3(Screen.width/2,Screen.height/2):((CrossHairDraw.useCursor==false)?new Vector3(CrossHairDraw.crossHairPos.x,CrossHairDraw.crossHairPos.y,0):Input.mousePosition)));
 					RaycastHit hit;
-					if(Physics.Raycast(camraypos,out hit,Mathf.Infinity,layermask)){
+					var rayhit=Physics.Raycast(camraypos,out hit,Mathf.Infinity,layermask);
+					if(rayhit){
 						Debug.DrawLine(transform.position, hit.point, Color.red);
 						// 650 is the same range the badge width formula uses, so spotting ends
 						// where the badge shrinks to its floor.
@@ -802,11 +803,17 @@ public class GunController:Photon.MonoBehaviour
 								}
 							}
 						}
+					}
 						// Enemy names and distances are rebuilt every frame in enemylist order, so
 						// they line up with the fade and timer lists.
 						enemybadgelist.Clear();
 						enemydist.Clear();
 						foreach(GameObject o in enemylist){
+							if(o==null){
+								enemybadgelist.Add(string.Empty);
+								enemydist.Add(0f);
+								continue;
+							}
 							o.SendMessage("returnpname",this.gameObject,SendMessageOptions.DontRequireReceiver);
 							if(ChatScript.nicehud){
 								distances1=(o.transform.position-transform.position).sqrMagnitude;
@@ -821,6 +828,8 @@ public class GunController:Photon.MonoBehaviour
 						// target that goes behind the camera, starts a fade-out.
 						for(var i2=0;i2<enemydelete.length;i2++){
 							var ft=(float)enemydelete[i2];
+							if(float.IsNegativeInfinity(ft) || enemylist[i2]==null)
+								continue;
 							var nupt=(float)enemydelete[i2];
 							var killit=false;
 							if(ft>0)
@@ -830,9 +839,12 @@ public class GunController:Photon.MonoBehaviour
 							p=Camera.main.WorldToScreenPoint(enemylist[i2].transform.position);
 							if(p.z<0)
 								killit=true;
-							if(killit==true)
+							if(killit==true){
 								StartCoroutine(fadeout(i2));
+								enemydelete[i2]=float.NegativeInfinity;
+							}
 						}
+					if(rayhit){
 						// The turret and gun only follow the crosshair when the ray hit something.
 						if(!fpsmode){
 							maingun.LookAt(hit.point);
