@@ -281,7 +281,7 @@ if(showvictory == true)
 	// Round results show only in team modes. Deathmatch and Survival never show the banner.
 	if(AuthGameObject.gametype != "Deathmatch" && AuthGameObject.gametype != "Survival")
 	{
-		if(victory == true || tie == true)
+		if(victory == true || tie == true || victory == false)
 		{
 			GUI.depth = -6;
 				
