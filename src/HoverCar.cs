@@ -79,6 +79,7 @@ public class HoverCar : Photon.MonoBehaviour
     {
         empdisable = true;
         hovtogstate = 0;
+        hovtog = false;
         StartCoroutine(startCountdownEmp(t));
     }
 
@@ -398,6 +399,7 @@ public class HoverCar : Photon.MonoBehaviour
                         : (object) aimanager.verticalInput)) != netVert)
                 photonView.RPC("syncInputVert", PhotonTargets.All,
                     UnityScript.Lang.UnityBuiltins.parseInt(Mathf.Round(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(
+                        aimanager.isAI ? (object) aimanager.verticalInput :
                         !Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator(
                             "op_GreaterThan",
                             Boo.Lang.Runtime.RuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs",
@@ -422,6 +424,7 @@ public class HoverCar : Photon.MonoBehaviour
                         : (object) aimanager.horizontalInput)) != netHorz)
                 photonView.RPC("syncInputHorz", PhotonTargets.All,
                     UnityScript.Lang.UnityBuiltins.parseInt(Mathf.Round(Boo.Lang.Runtime.RuntimeServices.UnboxSingle(
+                        aimanager.isAI ? (object) aimanager.horizontalInput :
                         !Boo.Lang.Runtime.RuntimeServices.ToBool(Boo.Lang.Runtime.RuntimeServices.InvokeBinaryOperator(
                             "op_GreaterThan",
                             Boo.Lang.Runtime.RuntimeServices.Invoke(typeof(UnityEngine.Mathf), "Abs",
