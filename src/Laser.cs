@@ -25,11 +25,10 @@ public class Laser : MonoBehaviour
 		if (!disableray && Physics.Raycast(transform.position, -transform.right, out hitInfo, 5000f, layermask) && hitInfo.transform.gameObject.tag != "WorldColliders")
 		{
 			float distance = hitInfo.distance;
-			// num is the time, in seconds, to reach the hit. The bolt only detonates when the hit
-			// is under 0.015 s away, which is 15 units at this speed. Farther hits wait for a
-			// later step.
+			// num is the time, in seconds, to reach the hit. The bolt detonates when the hit is
+			// within one step of travel at this speed. Farther hits wait for a later step.
 			float num = distance / 1000;
-			if (!(num >= 0.015f))
+			if (!(num > Time.deltaTime))
 			{
 				Quaternion rotation = transform.rotation;
 				Vector3 point = hitInfo.point;
