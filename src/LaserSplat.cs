@@ -206,7 +206,7 @@ public class LaserSplat : Photon.MonoBehaviour
 					position = collision.gameObject.transform.InverseTransformPoint(position);
 					((PhotonView)GameObject.Find("/ProjectileMan").GetComponent(typeof(PhotonView))).RPC("laserhit", PhotonTargets.All, new object[4] { position, rot, text, pid });
 				}
-				else if (text == AuthGameObject.username && !gavedamage)
+				else if (text == AuthGameObject.username && !gavedamage && team != SpawningScript.team2)
 				{
 					gavedamage = true;
 					SpawningScript.playertrans.gameObject.SendMessage("laserhit", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(username, "|"), level.ToString()), "|"), dM));
