@@ -80,9 +80,8 @@ public class LowPolyBulletExplode : Photon.MonoBehaviour {
                 {
                 bool handled=false;
                 // The hit counts only for objects this client owns or that have no PhotonView, or
-                // for bots and AI; a remote-owned target without an AIManager throws here because
-                // GetComponent returns null.
-                if (!((hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView) && !(hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView).isMine) || (hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView).isMine || hit.transform.gameObject.name.Contains("Bot") || hit.transform.gameObject.GetComponent<AIManager>().enabled)
+                // for bots and AI; a remote-owned target without an AIManager is ignored.
+                if (!((hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView) && !(hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView).isMine) || (hit.transform.gameObject.GetComponent(typeof(PhotonView)) as PhotonView).isMine || hit.transform.gameObject.name.Contains("Bot") || (hit.transform.gameObject.GetComponent<AIManager>() && hit.transform.gameObject.GetComponent<AIManager>().enabled))
                     if (hit.transform.gameObject!=firedFromObject)
                     {
                         Quaternion brot=Quaternion.FromToRotation(Vector3.up, hit.normal);
@@ -219,7 +218,7 @@ public class LowPolyBulletExplode : Photon.MonoBehaviour {
         if (user!=string.Empty)
         {
             int scount=0;
-            foreach (GameObject obj in SpawningScript.spawnedCars)
+            foreach (GameObject obj in new ArrayList(SpawningScript.spawnedCars))
             {
                 if(obj)
                 {
