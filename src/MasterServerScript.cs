@@ -1351,7 +1351,7 @@ public class MasterServerScript : Photon.MonoBehaviour
 			murl = string.Empty;
 			foreach (string worlder in WorldWindow.worldarr)
 			{
-				if (worlder.Replace(" | ", "|").Split('|')[0] == editname)
+				if (worlder.Replace(" | ", "|").Split('|')[0] == editname.Replace("[rainy]", string.Empty))
 				{
 					curworld = 5;
 					murl = worlder.Replace(" | ", "|").Split('|')[2];
