@@ -108,7 +108,7 @@ public class MissileTrack : Photon.MonoBehaviour
 		if (user != String.Empty)
 		{
 			int scount = 0;
-			System.Collections.IEnumerator enumerator3 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(SpawningScript.spawnedCars);
+			System.Collections.IEnumerator enumerator3 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(new System.Collections.ArrayList(SpawningScript.spawnedCars));
 			while (enumerator3.MoveNext())
 			{
 				object go_ = (object)enumerator3.Current;
