@@ -135,8 +135,10 @@ public class NetworkMode : Photon.MonoBehaviour
             isenabled = true;
             if (SpawningScript.team2 == string.Empty)
             {
-                GameObject.Find("Spawn Point").AddComponent("PlayerLocal");
-                GameObject.Find("Spawn Point").AddComponent("Rigidbody");
+                if (GameObject.Find("Spawn Point").GetComponent("PlayerLocal") == null)
+                    GameObject.Find("Spawn Point").AddComponent("PlayerLocal");
+                if (GameObject.Find("Spawn Point").GetComponent("Rigidbody") == null)
+                    GameObject.Find("Spawn Point").AddComponent("Rigidbody");
                 // A kinematic body is not moved by physics, so the re-added rigidbody leaves
                 // positioning to `PlayerLocal`.
                 GameObject.Find("Spawn Point").rigidbody.isKinematic = true;
