@@ -229,6 +229,10 @@ public class PlayerRemote : Photon.MonoBehaviour
 			State stateA = new State( p, r, ((float)info.timestamp), this.rigidbody.position, this.rigidbody.rotation ); 
 			
 			//Interp time/server time stuff ONLY!
+			if (rCounter == 0)
+			{
+				rCounter=PhotonNetwork.time;
+			}
 			smoothedInterpTime = Mathf.Lerp( (float)smoothedInterpTime, (float)(PhotonNetwork.time-rCounter), 0.15f);
 			rCounter=PhotonNetwork.time; //Count
 			
