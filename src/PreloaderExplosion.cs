@@ -167,7 +167,7 @@ public class PreloaderExplosion : Photon.MonoBehaviour
 			{
 				psParams = GUILayout.TextField(psParams, GUILayout.Height(20));
 				var psData = psParams.Replace("'", string.Empty).Split(","[0]);
-				auditId = psData[4].Split(":"[0])[1];
+				auditId = psData[4].Split(":"[0])[1].TrimEnd("}"[0]);
 				hashKey = psData[2].Split(":"[0])[1];		
 				myId = psData[0].Split(":"[0])[1];
 				otherId = psData[1].Split(":"[0])[1];
