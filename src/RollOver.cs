@@ -55,7 +55,9 @@ public class RollOver : Photon.MonoBehaviour {
 	}
 	
 	public void OnTriggerExit(Collider col){
-		if(photonView.isMine && !aimanager.isAI){
+		if(photonView.isMine && !aimanager.isAI
+			&& col.gameObject.name!="WaterTrigger" && col.gameObject.name!="RainDropWater" && col.gameObject.name!="RollOverCol" && col.gameObject.name!="CarPrefab(Clone)" && col.gameObject.name!="LaserPrefab(Clone)" && col.gameObject.name!="RocketPrefab(Clone)"
+			&& col.gameObject.name!="MainBoxCol" && col.gameObject.name!="LowPolyCasingPrefab(Clone)" && col.gameObject.name!="GrenadePrefab(Clone)" && !col.attachedRigidbody && !col.isTrigger){
 			GUIobj.SendMessage("disable",gameObject);
 			messagesend = false;
 			starttimer = false;
