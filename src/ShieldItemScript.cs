@@ -59,7 +59,7 @@ public class ShieldItemScript : Photon.MonoBehaviour
 
     public virtual void takeDamage(float i)
     {
-        health -= i * (1 - (level / 50));
+        health -= i * (1 - (level / 50f));
         if (photonView.isMine)
         {
             setColor(health);
