@@ -575,6 +575,7 @@ public partial class ShopGUI : MonoBehaviour
 					{
 						if (meshes[i].sharedMaterials[i1].name.Contains("porsche-textured-default"))
 						{
+							int paintStart = materials.Count;
 							if (item.gameObject.name.Contains("gold"))
 							materials.Add(goldmat);
 							if (item.gameObject.name.Contains("platinum"))
@@ -591,6 +592,8 @@ public partial class ShopGUI : MonoBehaviour
 							materials.Add(neonmat);
 							if (item.gameObject.name.Contains("aqua"))
 							materials.Add(aquamat);
+							if (materials.Count == paintStart)
+							materials.Add(defaultblack);
 							
 							
 							// A melee body kit then turns the paint slots on every mesh black,
