@@ -353,7 +353,7 @@ public partial class ShopGUI : MonoBehaviour {
 						if ( equipped.length > 0 ) {
 							// Equipped items cannot be sold. For the armor slot, both halves of
 							// the "a-b" pair are compared.
-							if ( currentcategory2[i22] == (string)equipped[0] || currentcategory2[i22] == (string)equipped[1] || currentcategory2[i22] == ((string)equipped[2]).Split("-"[0])[0] || currentcategory2[i22] == ((string)equipped[2]).Split("-"[0])[1] || currentcategory2[i22] == (string)equipped[3] ) { GUI.enabled = false; sellbutton = "Equipped"; }
+							if ( currentcategory2[i22] == (string)equipped[0] || currentcategory2[i22] == (string)equipped[1] || currentcategory2[i22] == ((string)equipped[2]).Split("-"[0])[0] || (((string)equipped[2]).Split("-"[0]).Length > 1 && currentcategory2[i22] == ((string)equipped[2]).Split("-"[0])[1]) || currentcategory2[i22] == (string)equipped[3] ) { GUI.enabled = false; sellbutton = "Equipped"; }
 						}
 						if ( isbuying ) GUI.enabled = false;
 						// The Sell button is drawn only when its top or bottom edge falls inside
@@ -536,7 +536,7 @@ public partial class ShopGUI : MonoBehaviour {
 							}
 							// Only the targeted half of the "a-b" pair is replaced; the other half
 							// is copied from the stored field 3.
-							if ( armoraddrmv == 0 ) StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1], AuthGameObject.inventory[2].Split("#"[0])[2], newitemindex143+"-"+AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0])[1], AuthGameObject.inventory[2].Split("#"[0])[4], AuthGameObject.inventory[2].Split("#"[0])[6]));
+							if ( armoraddrmv == 0 ) StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1], AuthGameObject.inventory[2].Split("#"[0])[2], newitemindex143+"-"+((AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0]).Length > 1) ? AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0])[1] : "false"), AuthGameObject.inventory[2].Split("#"[0])[4], AuthGameObject.inventory[2].Split("#"[0])[6]));
 							else StartCoroutine(updateEquip(AuthGameObject.inventory[2].Split("#"[0])[1], AuthGameObject.inventory[2].Split("#"[0])[2], AuthGameObject.inventory[2].Split("#"[0])[3].Split("-"[0])[0]+"-"+newitemindex143, AuthGameObject.inventory[2].Split("#"[0])[4], AuthGameObject.inventory[2].Split("#"[0])[6]));
 			
 						} else {
