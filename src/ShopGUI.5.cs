@@ -126,6 +126,13 @@ public partial class ShopGUI : MonoBehaviour
 		{
 			AuthGameObject.inventory[itemIndex] = "false";
 		}
+		else
+		{
+			gameObject.SendMessage("showStatus", "Request Failed!");
+			isbuying = false;
+			gameObject.SendMessage("hideStatus");
+			yield break;
+		}
 		getKey = new WWW(keyGen + "username=" + Md5Sum.chq(AuthGameObject.username + global::DontDestroyOnLoad.hitcollider));
 		yield return getKey;
 		WWW credits = new WWW(storeInterface + "username=" + AuthGameObject.username + "&request=addcreds" + "&serverkey=" + Md5Sum.chq(getKey.text + global::DontDestroyOnLoad.hitcollider) + "&changeto=" + price.ToString());
