@@ -735,7 +735,7 @@ public class SpawningScript : Photon.MonoBehaviour
 	[RPC]
 	public virtual void destroyAIPlayer()
 	{
-		Destroy(player1);
+		Destroy(player1.gameObject);
 	}
 	
 	public virtual IEnumerator SpawnNetworkedBots(int i)
@@ -1427,15 +1427,13 @@ public class SpawningScript : Photon.MonoBehaviour
 				spawnedCars.RemoveAt(i);
 			}
 		}
-		var num = 0;
-		foreach (var obj in netPlayers)
+		for (var num = netPlayers.length - 1; num >= 0; num--)
 		{
-			var np = (NetPlayer)obj;
+			var np = (NetPlayer)netPlayers[num];
 			if (RuntimeServices.EqualityOperator(np.nplayer, playerD))
 			{
 				netPlayers.RemoveAt(num);
 			}
-			num++;
 		}
 		yield return null;
 		RefreshMasterServer.forceAIrefresh = true;
