@@ -268,7 +268,7 @@ public class TeamGUI : Photon.MonoBehaviour
 					string username2 = AuthGameObject.username;
 					GameObject gameObject2 = refresh;
 					string methodName = "teamset";
-					gameObject2.SendMessage(methodName, (redcount > bluecount) ? 0 : 1);
+					gameObject2.SendMessage(methodName, (redcount > bluecount) ? 2 : 1);
 					int j = 0;
 					GameObject[] array2 = (GameObject[])UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
 					for (int num3 = array2.Length; j < num3; j++)
