@@ -205,7 +205,7 @@ public class TerrainDeform : MonoBehaviour {
 		// The data must hold at least width*height values, or datas[pos] runs past the end.
 		for (int j=0; j<width; j++) {
 			for (int k=0; k<height; k++) {
-				heights[j,k] = float.Parse(datas[pos]);
+				heights[j,k] = float.Parse(datas[pos], System.Globalization.CultureInfo.InvariantCulture);
 				pos++;
 			}
 		}
@@ -241,7 +241,7 @@ public class TerrainDeform : MonoBehaviour {
 	 					zcount = 0;
 	 				}
 	 				float heightValue = (Mathf.Round (heights[x,y]*10000))/10000;
-	 				data += (((data!="")? "@" : "") + ((heightValue==1)? "1." : heightValue.ToString().Replace("0.","")));
+	 				data += (((data!="")? "@" : "") + ((heightValue==1)? "1." : heightValue.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace("0.","")));
 	 			}
 	 		}
 	 	}
