@@ -560,6 +560,10 @@ public class ToggleGuns : MonoBehaviour
 							this.t2 = true;
 						}
 					}
+					if (this.main2.localRotation.y == 0)
+					{
+						this.t2 = true;
+					}
 				}
 				// The drop starts only when both axes have settled; the flags are then cleared for
 				// the next swap.
