@@ -37,11 +37,11 @@ public class bladehit : Photon.MonoBehaviour
 	[RPC]
 	public void bladeHit(string user, string ptokill)
 	{
-		if (user == MasterServerScript.ainame && PhotonNetwork.isMasterClient && MasterServerScript.ainame != string.Empty)
+		if (ptokill == MasterServerScript.ainame && PhotonNetwork.isMasterClient && MasterServerScript.ainame != string.Empty)
 			SpawningScript.aiplayerobjs[0].SendMessage("bladeHit", user + "|" + 1);
-		if (user == MasterServerScript.ainame2 && PhotonNetwork.isMasterClient && MasterServerScript.ainame2 != string.Empty)
+		if (ptokill == MasterServerScript.ainame2 && PhotonNetwork.isMasterClient && MasterServerScript.ainame2 != string.Empty)
 			SpawningScript.aiplayerobjs[1].SendMessage("bladeHit", user + "|" + 1);
-		if (user == MasterServerScript.ainame3 && PhotonNetwork.isMasterClient && MasterServerScript.ainame3 != string.Empty)
+		if (ptokill == MasterServerScript.ainame3 && PhotonNetwork.isMasterClient && MasterServerScript.ainame3 != string.Empty)
 			SpawningScript.aiplayerobjs[2].SendMessage("bladeHit", user + "|" + 1);
 		if (AuthGameObject.username == ptokill)
 			SpawningScript.playertrans.SendMessage("bladeHit", user + "|" + 1);
