@@ -586,7 +586,7 @@ public class FPSCalculateHealth : Photon.MonoBehaviour
 		int randomnumber;
 		WWW rankings;
 		if (u == MasterServerScript.ainame || u == MasterServerScript.ainame2 || u == MasterServerScript.ainame3)
-			if (PhotonNetwork.isMasterClient && !deaduser.Contains("guest_"))
+			if (PhotonNetwork.isMasterClient && !deaduser.Contains("guest_") && info.sender != null && (info.sender.isLocal || object.Equals(info.sender, usernameToPlayer(deaduser))))
 			{
 				randomnumber = UnityEngine.Random.Range(0, 99999);
 				rankings = new WWW("http://203.0.113.10/rankingsManager.php?request=submit&key=" + Md5Sum.chq(global::DontDestroyOnLoad.hitcollider + randomnumber.ToString()) + "&user=" + WWW.EscapeURL(deaduser) + "&score=" + (-3).ToString() + "&random=" + randomnumber.ToString());
