@@ -62,7 +62,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour
             if(AuthGameObject.shop){
                 actualGoldEarned=0;
                 if(!isownteam){
-                    goldearned=(Int32.Parse(returnGold())+Mathf.Round(20+(10*bonus))).ToString();
+                    goldearned=(Int32.Parse(returnGold())+Mathf.Round(20+(10*bonus*((RefreshMasterServer.isunderdog==true)?2:1)))).ToString();
                     goldearned=returnGoldEncrypted();
                     actualGoldEarned+=(int)Mathf.Round(20+(10*bonus*((RefreshMasterServer.isunderdog==true)?2:1)));
                     bonus=Mathf.Clamp(bonus+.3F,.5F,2);
