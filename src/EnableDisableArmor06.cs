@@ -39,11 +39,9 @@ public class EnableDisableArmor06 : Photon.MonoBehaviour
 			if (!ChatScript.hasghost) (gameObject.GetComponent(typeof(PhotonView)) as PhotonView).RPC("setRenderer", PhotonTargets.AllBuffered, ChatScript.hasarmor6, ChatScript.vehicleType);
 		}
 		yield return null;
-		// Unlike the other scripts, this bot RPC goes to All and is not buffered, so players who
-		// join later do not receive it.
 		if (PhotonNetwork.isMasterClient && aimanager.isAI && aimanager.armorLevel == 4)
 		{
-			(gameObject.GetComponent(typeof(PhotonView)) as PhotonView).RPC("setRenderer", PhotonTargets.All, true, 0);
+			(gameObject.GetComponent(typeof(PhotonView)) as PhotonView).RPC("setRenderer", PhotonTargets.AllBuffered, true, 0);
 		}
 	}
 
