@@ -259,7 +259,7 @@ public class LaserSplat : Photon.MonoBehaviour
 		if (user != string.Empty)
 		{
 			int num = 0;
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(SpawningScript.spawnedCars);
+			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(new ArrayList(SpawningScript.spawnedCars));
 			while (enumerator.MoveNext())
 			{
 				object current = enumerator.Current;

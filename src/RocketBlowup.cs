@@ -233,7 +233,7 @@ public virtual IEnumerator rocketblowup(Vector3 pos, Quaternion rot, string user
 	if (user != string.Empty){
 
           int scount = 0;
-          foreach (GameObject obj in SpawningScript.spawnedCars){
+          foreach (GameObject obj in new ArrayList(SpawningScript.spawnedCars)){
             if (obj != null){
               if(obj.name == "CarPrefab(Clone)" || obj.name == "HumanPrefab(Clone)"){
 				
