@@ -199,7 +199,7 @@ public class AdjustCamDistance : Photon.MonoBehaviour		//the code that controls 
 				{			
 					DisplayTopPlayers.topWorldsArr[start+counter] = WWW.UnEscapeURL(ln.Split("="[0])[0].Split(","[0])[0]); //place in list of name to url and rating, on server side the query does all the organizing for me.
 					DisplayTopPlayers.topWorldsURL[start+counter] = ln.Split("="[0])[0].Split(","[0])[1];
-					DisplayTopPlayers.topWorldsR[start+counter] =  (Mathf.Round(float.Parse(ln.Split("="[0])[1])*10)/10).ToString();
+					DisplayTopPlayers.topWorldsR[start+counter] =  (Mathf.Round(float.Parse(ln.Split("="[0])[1], System.Globalization.CultureInfo.InvariantCulture)*10)/10).ToString();
 				}
 				counter += 1;
 			}

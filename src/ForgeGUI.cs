@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using UnityScript.Lang;
 
 [System.Serializable]
@@ -460,10 +461,10 @@ public class ForgeGUI : MonoBehaviour
 				}
 				// Values are rounded to one decimal place, so 12.345 becomes 12.3. The name is
 				// URL-escaped so that it cannot introduce separator characters.
-				exportedData=WWW.EscapeURL(wname)+"*"+chairvar.ToString()+"*"+(Mathf.Round(bspawn.position.x*10)/10).ToString()+","+(Mathf.Round(bspawn.position.y*10)/10).ToString()+","+(Mathf.Round(bspawn.position.z*10)/10).ToString()+"#"+(Mathf.Round(bspawn.rotation.eulerAngles.x*10)/10).ToString()+","+(Mathf.Round(bspawn.rotation.eulerAngles.y*10)/10).ToString()+","+(Mathf.Round(bspawn.rotation.eulerAngles.z*10)/10).ToString()+"*"+(Mathf.Round(rspawn.position.x*10)/10).ToString()+","+(Mathf.Round(rspawn.position.y*10)/10).ToString()+","+(Mathf.Round(rspawn.position.z*10)/10).ToString()+"#"+(Mathf.Round(rspawn.rotation.eulerAngles.x*10)/10).ToString()+","+(Mathf.Round(rspawn.rotation.eulerAngles.y*10)/10).ToString()+","+(Mathf.Round(rspawn.rotation.eulerAngles.z*10)/10).ToString()+"$";
+				exportedData=WWW.EscapeURL(wname)+"*"+chairvar.ToString()+"*"+(Mathf.Round(bspawn.position.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(bspawn.position.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(bspawn.position.z*10)/10).ToString(CultureInfo.InvariantCulture)+"#"+(Mathf.Round(bspawn.rotation.eulerAngles.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(bspawn.rotation.eulerAngles.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(bspawn.rotation.eulerAngles.z*10)/10).ToString(CultureInfo.InvariantCulture)+"*"+(Mathf.Round(rspawn.position.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(rspawn.position.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(rspawn.position.z*10)/10).ToString(CultureInfo.InvariantCulture)+"#"+(Mathf.Round(rspawn.rotation.eulerAngles.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(rspawn.rotation.eulerAngles.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(rspawn.rotation.eulerAngles.z*10)/10).ToString(CultureInfo.InvariantCulture)+"$";
 				//Compile & add all item c&r
 				foreach(Transform fco in objs) {		
-					exportedData+=(Mathf.Round(fco.position.x*10)/10).ToString()+","+(Mathf.Round(fco.position.y*10)/10).ToString()+","+(Mathf.Round(fco.position.z*10)/10).ToString()+"#"+(Mathf.Round(fco.rotation.eulerAngles.x*10)/10).ToString()+","+(Mathf.Round(fco.rotation.eulerAngles.y*10)/10).ToString()+","+(Mathf.Round(fco.rotation.eulerAngles.z*10)/10).ToString()+"#"+(Mathf.Round(fco.localScale.x*10)/10).ToString()+","+(Mathf.Round(fco.localScale.y*10)/10).ToString()+","+(Mathf.Round(fco.localScale.z*10)/10).ToString()+"*";
+					exportedData+=(Mathf.Round(fco.position.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.position.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.position.z*10)/10).ToString(CultureInfo.InvariantCulture)+"#"+(Mathf.Round(fco.rotation.eulerAngles.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.rotation.eulerAngles.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.rotation.eulerAngles.z*10)/10).ToString(CultureInfo.InvariantCulture)+"#"+(Mathf.Round(fco.localScale.x*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.localScale.y*10)/10).ToString(CultureInfo.InvariantCulture)+","+(Mathf.Round(fco.localScale.z*10)/10).ToString(CultureInfo.InvariantCulture)+"*";
 				}
 				// Drops the trailing '*'. If there are no objects, this drops the header's '$'
 				// instead, and the next line puts it back.
