@@ -194,10 +194,9 @@ public partial class ShopGUI : MonoBehaviour
 						{materials.RemoveAt(materials.Count-1);materials.Add(aquamat);}
 						if (((string)equipped[i2]).Contains("Melee Ramming Blade Body"))
 						{materials.RemoveAt(materials.Count-1);materials.Add(defaultblack);}
-						// The slot-2 string must contain '-', otherwise the split has no second
-						// field. When that second field contains "false", the paint is forced to
-						// defaultblack whatever keyword matched above.
-						if (((string)equipped[i2]).Split("-"[0])[1].Contains("false"))
+						// When the slot-2 string has no second field, or that field contains "false",
+						// the paint is forced to defaultblack whatever keyword matched above.
+						if (((string)equipped[i2]).Split("-"[0]).Length < 2 || ((string)equipped[i2]).Split("-"[0])[1].Contains("false"))
 						{materials.RemoveAt(materials.Count-1);materials.Add(defaultblack);}
 						}
 						else
