@@ -123,6 +123,9 @@ public class MenuTests
             Assert.Contains("Label \"Whoosh! - Get launched by a ramp. (+50 credits)\"", play.Text);
             Assert.Equal(1600, backend.State.FindUser("pilot").Credits);
             Assert.StartsWith("1|0|0|1|1|0", backend.State.FindUser("pilot").Achievements);
+            AuthGameObject.timePlayed = 7199f; // two hours of play, less a second
+            play.Run("wait 11");
+            Assert.Contains("Label \"Two Hours - Play for two hours. (+50 credits)\"", play.Text);
         }
     }
 

@@ -142,4 +142,27 @@ public class RoundTests
         play.Run("wait 2");
         Assert.Contains("Label \"" + mate.GetComponent<AIManager>().ainame + " - 100%\"", Game.Screen());
     }
+
+    [Fact]
+    public void A_team_that_loses_the_round_is_shown_its_defeat()
+    {
+        Play play = InMap.Enter(team: null, aiRoom: true);
+        play.Run("click " + HostGUI.Controls.First(c => c.enabled && c.text.Contains(" Team (")).text, "wait 3");
+        bool red = SpawningScript.team2 == "red";
+        Obj("/GUI/GameScores").GetComponent<PhotonView>().RPC("updateAll", PhotonTargets.All, red ? 0 : 1, red ? 1 : 0, 2, 0); // the other team leads as the clock runs out
+        play.Run("wait 4");
+        Assert.Contains("Label \"Your team lost this round\"\n  Label \"Defeat\"", play.Text);
+    }
+
+    [Fact]
+    public void A_player_who_leaves_is_told_and_dropped_from_the_roster()
+    {
+        Play play = InMap.Enter().Run("join rook", "wait 1");
+        PhotonPlayer rook = PhotonNetwork.playerList.First(p => !p.isLocal);
+        Obj("Spawn Point").GetComponent<PhotonView>().RPC("addNetworkPlayer", PhotonTargets.All, rook, "rook", 0, 0, "blue", false); // what rook's client sends as it spawns
+        play.Run("wait 1", "leave rook", "wait 2");
+        Assert.Contains("Label \"rook has disconnected from the server.\"", play.Text);
+        Assert.DoesNotContain(SpawningScript.netPlayers.Cast<NetPlayer>(), p => p.username == "rook");
+        Assert.DoesNotContain("EXCEPTION", play.Text);
+    }
 }
