@@ -133,7 +133,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 				}
 				// Health before the hit, so the amount reported to the attacker is the real loss
 				// after armour and shield.
-				var kk = currenthealth;
+				var healthBefore = currenthealth;
 				// Damage = multiplier * round(base) * (1 - min(k*armorHealth + shield, 1)); e.g.
 				// base 40, k 0.45, armorHealth 1, no shield gives 40 * 0.55 = 22. An active shield
 				// adds 0.85, so k 0.2 with a shield already reaches the cap of 1 and the hit does
@@ -144,7 +144,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 				var aa = usernameToPlayer(a[0]);
 				// The attacker is told how much damage was dealt, if that name maps to a connected
 				// player.
-				if (aa != null) ((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("hD",aa,	new object[] { Mathf.RoundToInt(kk - currenthealth) });
+				if (aa != null) ((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("hD",aa,	new object[] { Mathf.RoundToInt(healthBefore - currenthealth) });
 				stallGlider = true;
 				// Armour wears down in proportion to the damage it let through, and never below 0;
 				// with no armour piece armorHealth is reset to full.
@@ -214,12 +214,12 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 	public virtual void bladeHitLarge( string u ) {
 		bool a = true;
 		var b = u.Split("|"[0])[0];
-		var ksjr = int.Parse(u.Split("|"[0])[1]);
+		var level = int.Parse(u.Split("|"[0])[1]);
 		gameObject.SendMessage("flash");
 		if ((photonView.isMine || aimanager.isAI) && (ChatScript.isCar || aimanager.isAI) && currenthealth != 0 && (!isafking || aimanager.isAI)) {
 			if (((!aimanager.isAI && !FireGun.isInvincible) || aimanager.isAI) && b != AuthGameObject.username) {
 				// The shield takes 65 + level/2, using integer division; e.g. level 7 gives 68.
-				float k = 0; if (shieldobject.active) shieldobject.SendMessage("takeDamage", int.Parse(""+(65 + ksjr/2)));
+				float k = 0; if (shieldobject.active) shieldobject.SendMessage("takeDamage", int.Parse(""+(65 + level/2)));
 				if (ChatScript.hasarmor1 && !aimanager.isAI || aimanager.isAI && aimanager.armorLevel == 0) {
 					k += 0.1f + UnityBuiltins.parseFloat(ChatScript.levels[2]) / 300;
 				} 
@@ -248,11 +248,11 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 				// Damage is random between (20*deltaTime + level/2) and (36*deltaTime + level/2),
 				// scaled by the same protection factor as explosions. It depends on frame time
 				// because this runs once per frame while the blade stays in contact.
-				var second = Random.Range((20 * Time.deltaTime + ksjr / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)), (36 * Time.deltaTime + ksjr / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)));
+				var second = Random.Range((20 * Time.deltaTime + level / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)), (36 * Time.deltaTime + level / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)));
 				currenthealth -= (!aimanager.isAI || TutorialManager.curTutIndex >= 7 || !AuthGameObject.showTutorial) ? second : 1;
 				stallGlider = true;
 				if (!aimanager.isAI) if (ChatScript.hasarmor1 || ChatScript.hasarmor2 || ChatScript.hasarmor3 || ChatScript.hasarmor4 || ChatScript.hasarmor5 || ChatScript.hasarmor6 || ChatScript.hasarmor7 || ChatScript.hasarmor8) {
-					armorHealth -= Random.Range(20 * Time.deltaTime + ksjr / 2, 36 * Time.deltaTime + ksjr / 2) * (1 - k) / 1.5f / 100;
+					armorHealth -= Random.Range(20 * Time.deltaTime + level / 2, 36 * Time.deltaTime + level / 2) * (1 - k) / 1.5f / 100;
 					armorHealth = Mathf.Max(0, armorHealth);
 				} else armorHealth = 1.0f;
 				if (currenthealth <= 0) {
@@ -269,7 +269,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 						chatGUI.SendMessage("OutsideSystem", ( 
 							b + " sliced " + username + "!"));
 						GameObject.Find("/GUI/HealthDisplay").SendMessage("killerusername",( 
-							b + " (lvl " + ksjr + " Melee Slicer Armor)"));
+							b + " (lvl " + level + " Melee Slicer Armor)"));
 					}
 					if (CTFFlagSender.gotflag == a && AuthGameObject.gametype == "Capture the Flag" && !aimanager.isAI) {
 						gameObject.SendMessage("setctf", false);
@@ -288,9 +288,9 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 					if (AuthGameObject.username != b) if (!killedby.ContainsKey(b + "")) {
 						// The tally adds a fixed 10 + level/2 per hit, not the random damage
 						// actually applied.
-						killedby.Add(b + "",  10 + ksjr / 2);
+						killedby.Add(b + "",  10 + level / 2);
 						killerarr.Add(b);
-					} else killedby[b+""] = System.Convert.ToSingle(killedby[b+""]) + (10 + ksjr / 2);
+					} else killedby[b+""] = System.Convert.ToSingle(killedby[b+""]) + (10 + level / 2);
 					((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("setsmoke",PhotonTargets.All,	new object[] { currenthealth });
 					if (!aimanager.isAI) if (currenthealth <= 15) {
 						GameObject.Find("HealthEffect").SendMessage("FadeAt", 65f);
@@ -309,11 +309,11 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 	public virtual void bladeHit( string u ) {
 		bool a = true;
 		var b = u.Split("|"[0])[0];
-		var ksjr = int.Parse(u.Split("|"[0])[1]);
+		var level = int.Parse(u.Split("|"[0])[1]);
 		gameObject.SendMessage("flash");
 		if ((photonView.isMine || aimanager.isAI) && (ChatScript.isCar || aimanager.isAI) && currenthealth != 0 && (!isafking || aimanager.isAI)) {
 			if ((!aimanager.isAI && !FireGun.isInvincible) || aimanager.isAI) if (b != AuthGameObject.username || aimanager.isAI) {
-				float k = 0; if (shieldobject.active) shieldobject.SendMessage("takeDamage", int.Parse(""+(65 + ksjr/2)));
+				float k = 0; if (shieldobject.active) shieldobject.SendMessage("takeDamage", int.Parse(""+(65 + level/2)));
 				if (ChatScript.hasarmor1 && !aimanager.isAI || aimanager.isAI && aimanager.armorLevel == 0) {
 					k += 0.1f + UnityBuiltins.parseFloat(ChatScript.levels[2]) / 300;
 				} 
@@ -339,11 +339,11 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 				if (FireGun.grappling) {
 					FireGun.grappling = false; FireGun.stopgrapple = true;
 				}
-				var second = Random.Range((10 * Time.deltaTime + ksjr / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)), (18 * Time.deltaTime + ksjr / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)));
+				var second = Random.Range((10 * Time.deltaTime + level / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)), (18 * Time.deltaTime + level / 2) * (1-Mathf.Min(k*armorHealth+(!shieldobject.active?0:0.85f), 1)));
 				currenthealth -= (!aimanager.isAI || TutorialManager.curTutIndex >= 7 || !AuthGameObject.showTutorial) ? second : 1;
 				stallGlider = true;
 				if (!aimanager.isAI) if (ChatScript.hasarmor1 || ChatScript.hasarmor2 || ChatScript.hasarmor3 || ChatScript.hasarmor4 || ChatScript.hasarmor5 || ChatScript.hasarmor6 || ChatScript.hasarmor7 || ChatScript.hasarmor8) {
-					armorHealth -= Random.Range(10 * Time.deltaTime + ksjr / 2, 18 * Time.deltaTime + ksjr / 2) * (1 - k) / 1.5f / 100;
+					armorHealth -= Random.Range(10 * Time.deltaTime + level / 2, 18 * Time.deltaTime + level / 2) * (1 - k) / 1.5f / 100;
 					armorHealth = Mathf.Max(0, armorHealth);
 				} else armorHealth = 1.0f;
 				if (currenthealth <= 0) {
@@ -360,7 +360,7 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 						chatGUI.SendMessage("OutsideSystem", ( 
 							b + " sliced " + username + "!"));
 						GameObject.Find("/GUI/HealthDisplay").SendMessage("killerusername",( 
-							b + " (lvl " + ksjr + " Melee Ramming Blade)"));
+							b + " (lvl " + level + " Melee Ramming Blade)"));
 					}
 					if (CTFFlagSender.gotflag == a && AuthGameObject.gametype == "Capture the Flag" && !aimanager.isAI) {
 						gameObject.SendMessage("setctf", false);
@@ -377,9 +377,9 @@ public partial class CalculateHealth : Photon.MonoBehaviour  {
 					}
 				} else {
 					if (AuthGameObject.username != b) if (!killedby.ContainsKey(b)) {
-						killedby.Add(b, 5 + ksjr / 2);
+						killedby.Add(b, 5 + level / 2);
 						killerarr.Add(b);
-					} else killedby[b] = System.Convert.ToSingle(killedby[b]) + (5 + ksjr / 2);
+					} else killedby[b] = System.Convert.ToSingle(killedby[b]) + (5 + level / 2);
 					((PhotonView) gameObject.GetComponent(typeof(PhotonView))).RPC("setsmoke",PhotonTargets.All,	new object[] { currenthealth });
 					if (!aimanager.isAI) if (currenthealth <= 15) {
 						GameObject.Find("HealthEffect").SendMessage("FadeAt", 65f);
