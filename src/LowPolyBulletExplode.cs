@@ -155,13 +155,13 @@ public class LowPolyBulletExplode : Photon.MonoBehaviour {
             GameObject bulletDecal = (GameObject)Object.Instantiate(decalPrefab, pos, brot);
             // Lifts the decal 0.055 units off the surface so it does not z-fight with it.
             bulletDecal.transform.Translate(Vector3.forward *0.055f,Space.World);
-            int ddd = Random.Range(0, 360);
-            Quaternion rrr = bulletDecal.transform.localRotation;
-            Vector3 ttt = rrr.eulerAngles;
+            int spin = Random.Range(0, 360);
+            Quaternion rotation = bulletDecal.transform.localRotation;
+            Vector3 angles = rotation.eulerAngles;
             // Random spin about the decal's normal so repeated hits do not look identical.
-            ttt.z = ddd;
-            rrr.eulerAngles = ttt;
-            bulletDecal.transform.localRotation = rrr;
+            angles.z = spin;
+            rotation.eulerAngles = angles;
+            bulletDecal.transform.localRotation = rotation;
             // Parenting keeps the decal on a moving target.
             bulletDecal.transform.parent=hitobj.transform;
     }
