@@ -943,7 +943,6 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool dxb = true;
 
 
 		( (Component)this ).rigidbody.centerOfMass = new Vector3(0, cOM, 0);
@@ -960,23 +959,23 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 			cOM = -1.6f;
 			if (FrontLeftWheel.suspensionSpring.spring != 5000)
 			{
-				int cskSprM = 5000;
+				int offroadSpring = 5000;
 				
-				JointSpring sprchnglocCSK = FrontLeftWheel.suspensionSpring;
-		  		sprchnglocCSK.spring = cskSprM;
-		  		FrontLeftWheel.suspensionSpring = sprchnglocCSK; 
+				JointSpring frontLeftSpring = FrontLeftWheel.suspensionSpring;
+		  		frontLeftSpring.spring = offroadSpring;
+		  		FrontLeftWheel.suspensionSpring = frontLeftSpring; 
 		  		
-		  		JointSpring sprchnglocCSK2 = FrontRightWheel.suspensionSpring;
-		  		sprchnglocCSK2.spring = cskSprM;
-		  		FrontRightWheel.suspensionSpring = sprchnglocCSK2;
+		  		JointSpring frontRightSpring = FrontRightWheel.suspensionSpring;
+		  		frontRightSpring.spring = offroadSpring;
+		  		FrontRightWheel.suspensionSpring = frontRightSpring;
 		  		
-		  		JointSpring sprchnglocCSK3 = BackLeftWheel.suspensionSpring;
-		  		sprchnglocCSK3.spring = cskSprM;
-		  		BackLeftWheel.suspensionSpring = sprchnglocCSK3;
+		  		JointSpring backLeftSpring = BackLeftWheel.suspensionSpring;
+		  		backLeftSpring.spring = offroadSpring;
+		  		BackLeftWheel.suspensionSpring = backLeftSpring;
 		  		
-		  		JointSpring sprchnglocCSK4 = BackRightWheel.suspensionSpring;
-		  		sprchnglocCSK4.spring = cskSprM;
-		  		BackRightWheel.suspensionSpring = sprchnglocCSK4;
+		  		JointSpring backRightSpring = BackRightWheel.suspensionSpring;
+		  		backRightSpring.spring = offroadSpring;
+		  		BackRightWheel.suspensionSpring = backRightSpring;
 			}
 		}
 		
@@ -1065,7 +1064,7 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 				}
 				else
 				{
-					if (rainobj.active == dxb)
+					if (rainobj.active == true)
 					{
 						rainobj.active = false;
 						rainno.active = true;
@@ -1175,7 +1174,7 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 				{
 					if ( !AuthGameObject.showTutorial || (bool)TutorialManager.curCArr[0] )
 					{
-						if ( controlenabled == dxb && controlen == dxb )
+						if ( controlenabled == true && controlen == true )
 						{
 							BackLeftWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * ( ( Mathf.Abs( dPadAxis("y") ) > 0 ) ? dPadAxis("y") / 50 : Input.GetAxis("Vertical") ) * (0.642f - weightEditor) * ( ( !FireGun.isboosting ) ? 1 : 2 ) * ( ( ChatScript.vehicleType != 1) ? 1 : 1.35f ) * ( ( ChatScript.vehicleType != 3) ? 1 : ( 1.15f ) );
 							BackRightWheel.motorTorque = EngineTorque / GearRatio[CurrentGear] * ( ( Mathf.Abs( dPadAxis("y") ) > 0 ) ? dPadAxis("y") / 50 : Input.GetAxis("Vertical") ) * (0.642f - weightEditor) * ( ( !FireGun.isboosting ) ? 1 : 2 ) * ( ( ChatScript.vehicleType != 1) ? 1 : 1.35f ) * ( ( ChatScript.vehicleType != 3) ? 1 : ( 1.15f ) );
