@@ -19,8 +19,8 @@ public partial class CalculateHealth : Photon.MonoBehaviour
                 StartCoroutine(this.aiWin(MasterServerScript.ainame3));
         }
         bool isalias=false;
-        var splsd=PlayerPrefs.GetString("alias",string.Empty).Split('|');
-        foreach(string i in splsd){
+        var aliases=PlayerPrefs.GetString("alias",string.Empty).Split('|');
+        foreach(string i in aliases){
 	        if(i==deaduser&&(AuthGameObject.username!="AdminUser"))
                 isalias=true;
         }

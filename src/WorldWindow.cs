@@ -124,17 +124,17 @@ public class WorldWindow : MonoBehaviour
 		
 		// Maps the weather and rain roll to a skybox index: Sunny 0, Overcast 1 or 2 if rainy,
 		// Sunset 3, Night 4 or 5 if rainy.
-		string kj;
-		kj = list[listEntry].text;
-		if(kj=="Sunny") sindex = 0;
-		if(kj=="Sunset") sindex = 3;
-		if(kj=="Overcast"){
+		string weather;
+		weather = list[listEntry].text;
+		if(weather=="Sunny") sindex = 0;
+		if(weather=="Sunset") sindex = 3;
+		if(weather=="Overcast"){
 			if(!toggleImg)
 				sindex = 1;
 			else
 				sindex =2;
 		}
-		if(kj=="Night"){
+		if(weather=="Night"){
 			if(!toggleImg)
 				sindex = 4;
 			else
@@ -429,10 +429,10 @@ public class WorldWindow : MonoBehaviour
 	/// </summary>
 	public virtual void setweather ()
 	{
-		string kj = list[listEntry].text;
-		bool rain = toggleImg && (kj == "Overcast" || kj == "Night");
-		masterserverscript.SendMessage("setworldname", " (" + kj + ")" + (rain ? "[rainy]" : ""));
-		authgameobj.SendMessage("setskybox", kj == "Sunny" ? 0 : kj == "Sunset" ? 3 : kj == "Overcast" ? (rain ? 2 : 1) : (rain ? 5 : 4));
+		string weather = list[listEntry].text;
+		bool rain = toggleImg && (weather == "Overcast" || weather == "Night");
+		masterserverscript.SendMessage("setworldname", " (" + weather + ")" + (rain ? "[rainy]" : ""));
+		authgameobj.SendMessage("setskybox", weather == "Sunny" ? 0 : weather == "Sunset" ? 3 : weather == "Overcast" ? (rain ? 2 : 1) : (rain ? 5 : 4));
 	}
 	
 	/// <summary>
