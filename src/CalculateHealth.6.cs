@@ -3,9 +3,9 @@ using System.Collections;
 
 public partial class CalculateHealth : Photon.MonoBehaviour
 {
-	internal sealed partial class ny : Boo.Lang.GenericGenerator<WWW>
+	internal sealed partial class FindKillerCoroutine : Boo.Lang.GenericGenerator<WWW>
 	{
-		internal sealed partial class nz : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
+		internal sealed partial class FindKillerEnumerator : Boo.Lang.GenericGeneratorEnumerator<WWW>, System.Collections.IEnumerator
 		{
 			public override bool MoveNext()
 			{
