@@ -7,7 +7,7 @@ using UnityEngine;
 public static partial class Scenes
 {
     // One category a block, entries "Name|description|stats…|price|inventory slot" in the field order
-    // ShopGUI.3 reads: weapons and vehicles damage/accuracy/area/rate (speed/handling/acceleration/flying)
+    // ShopGUI.Window reads: weapons and vehicles damage/accuracy/area/rate (speed/handling/acceleration/flying)
     // 0-10 then the base cost; items a 0-100 and a 0-10 bar then the price; epic items (premium credits)
     // and armour a 0-100 bar then the price. A price of 0 is a default item.
     static readonly string[][] Catalogue =
@@ -50,7 +50,7 @@ public static partial class Scenes
         shop.categories = new[] { "Weapons", "Items", "Epic Items", "Armor", "Vehicles" };
         shop.cat1 = Catalogue[0]; shop.cat2 = Catalogue[1]; shop.cat3 = Catalogue[2]; shop.cat4 = Catalogue[3]; shop.cat5 = Catalogue[4];
         // The preview car: its body (the paint slot), 27 more parts, and one part for each catalogue item,
-        // which ShopGUI.2 shows for the selected or equipped item.
+        // which ShopGUI.CarPreview shows for the selected or equipped item.
         Material body = new Material(Shader.Find("Diffuse")) { name = "porsche-textured-default" };
         shop.meshes = Enumerable.Range(0, 28).Select(i => Add<MeshRenderer>(Obj(i == 0 ? "Body" : "Part" + i, car.transform))).ToArray();
         shop.meshes[0].sharedMaterial = body;
