@@ -74,8 +74,7 @@ public class Grappler : Photon.MonoBehaviour
 		GameObject grappledCar = null;
 		GameObject firingCar = null;
 		int index = 0;
-		List<int> staleIndices = new List<int>();
-		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(SpawningScript.spawnedCars);
+		System.Collections.IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(new System.Collections.ArrayList(SpawningScript.spawnedCars));
 		while (enumerator.MoveNext())
 		{
 			object current = enumerator.Current;
@@ -112,12 +111,8 @@ public class Grappler : Photon.MonoBehaviour
 			}
 			else
 			{
-				staleIndices.Add(index);
+				SpawningScript.spawnedCars.RemoveAt(index);
 			}
-		}
-		for (int i = 0; i < staleIndices.Count; i++)
-		{
-			SpawningScript.spawnedCars.RemoveAt(staleIndices[i]);
 		}
 		// The hook's own Rigidbody is removed so that, parented to the car, it moves with the car
 		// instead of falling away.
