@@ -602,8 +602,9 @@ public class ChatScript : Photon.MonoBehaviour
 		}
 	}
 	[RPC]
-	public virtual void toggleDebug(bool t)
+	public virtual void toggleDebug(bool t, PhotonMessageInfo info)
 	{
+		if (!this.fromModerator(info)) return;
 		ChatScript.debugMissiles = t;
 	}
 	[RPC]
@@ -1138,15 +1139,17 @@ public class ChatScript : Photon.MonoBehaviour
 		});
 	}
 	[RPC]
-	public virtual void adjustSendrate(int i)
+	public virtual void adjustSendrate(int i, PhotonMessageInfo info)
 	{
+		if (!this.fromModerator(info) && !info.sender.Equals(PhotonNetwork.masterClient)) return;
 		PhotonNetwork.sendRate = i;
 		PhotonNetwork.sendRateOnSerialize = i;
 		this.sentRate = i;
 	}
 	[RPC]
-	public virtual void evictAll()
+	public virtual void evictAll(PhotonMessageInfo info)
 	{
+		if (!this.fromModerator(info)) return;
 		if (!PhotonNetwork.isMasterClient)
 		{
 			AuthGameObject.wasevicted = true;
@@ -1268,7 +1271,7 @@ public class ChatScript : Photon.MonoBehaviour
 	[RPC]
 	public virtual void checknameIP(string n, PhotonMessageInfo info)
 	{
-		if (AuthGameObject.username == n)
+		if (AuthGameObject.username == n && this.fromModerator(info))
 		{
 			((PhotonView)base.gameObject.GetComponent(typeof(PhotonView))).RPC("returnedIP", info.sender, new object[]
 			{
@@ -1277,19 +1280,19 @@ public class ChatScript : Photon.MonoBehaviour
 		}
 	}
 	[RPC]
-	public virtual void checknameMute(string n)
+	public virtual void checknameMute(string n, PhotonMessageInfo info)
 	{
-		if (AuthGameObject.username == n)
+		if (AuthGameObject.username == n && this.fromModerator(info))
 		{
 			this.OutsideSystem((string)RuntimeServices.op_Addition(AuthGameObject.username, " was muted by a moderator."));
 			this.isMuted = !this.isMuted;
 		}
 	}
 	[RPC]
-	public virtual IEnumerator checknameBan(string n)
+	public virtual IEnumerator checknameBan(string n, PhotonMessageInfo info)
 	{
 		yield return new WaitForSeconds(0.25f);
-		if (AuthGameObject.username == n)
+		if (AuthGameObject.username == n && this.fromModerator(info))
 		{
 			AuthGameObject.wasevicted = true;
 			string message = (string)RuntimeServices.op_Addition(AuthGameObject.username, " was banned from the server.");
@@ -1307,10 +1310,10 @@ public class ChatScript : Photon.MonoBehaviour
 		}
 	}
 	[RPC]
-	public virtual IEnumerator checkname(string n)
+	public virtual IEnumerator checkname(string n, PhotonMessageInfo info)
 	{
 		yield return new WaitForSeconds(0.25f);
-		if (AuthGameObject.username == n)
+		if (AuthGameObject.username == n && (info.sender.Equals(PhotonNetwork.masterClient) || MasterServerScript.connectedToDed || this.fromModerator(info)))
 		{
 			AuthGameObject.wasevicted = true;
 			string message = (string)RuntimeServices.op_Addition(AuthGameObject.username, " was evicted from the server.");
@@ -1322,6 +1325,13 @@ public class ChatScript : Photon.MonoBehaviour
 			PhotonNetwork.LeaveRoom();
 			Application.LoadLevel("Menu");
 		}
+	}
+	// The moderators' commands are obeyed only when a moderator sent them: the sender's player name is
+	// the username with a "*".
+	public virtual bool fromModerator(PhotonMessageInfo info)
+	{
+		string sender = info.sender.name.Replace("*", string.Empty);
+		return sender == "ModAlpha" || sender == "modbravo" || sender == "modcharlie" || sender == "ModDelta" || sender == "Modbravo" || sender == "ModEcho";
 	}
 	public virtual void aiSpeakingred(string input)
 	{

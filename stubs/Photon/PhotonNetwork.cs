@@ -63,6 +63,7 @@ public static class PhotonNetwork
     public static PhotonPlayer[] playerList { get { return current == null ? new[] { local } : current.players.ToArray(); } }
     public static Room room { get { return current; } }
     public static bool isMasterClient { get { return current != null && current.masterId == local.ID; } }
+    public static PhotonPlayer masterClient { get { return current == null ? null : FindPlayer(current.masterId); } }
     public static string playerName { get { return local.name; } set { local.name = value; } }
     /// <summary>"Server" time in seconds: the host's fixed-step clock, not scaled by Time.timeScale.</summary>
     public static double time { get { return Time.realtimeSinceStartup; } }
