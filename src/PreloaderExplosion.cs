@@ -127,7 +127,8 @@ public class PreloaderExplosion : Photon.MonoBehaviour
 						updateCounter -= Time.deltaTime;
 						yield return null;
 					}
-					Application.OpenURL(downloadURL);
+					// Only a download link on the update server itself is opened.
+					if (downloadURL.StartsWith("http://updates.example/")) Application.OpenURL(downloadURL);
 					Application.Quit();
 				}
 			}
