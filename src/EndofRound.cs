@@ -429,7 +429,7 @@ public class EndofRound : Photon.MonoBehaviour {
 				if (nameex == "3") upr3(curuser, kill, death);
 				if (nameex == "4") upr4(curuser, kill, death);
 				if (nameex == "5") upr5(curuser, kill, death);
-				if (AuthGameObject.gametype == "Freeplay") {
+				if (AuthGameObject.gametype == "Freeplay" || AuthGameObject.gametype == "Deathmatch" || AuthGameObject.gametype == "Survival") {
 					if (nameex == "6") upr6(curuser, kill, death);
 					if (nameex == "7") upr7(curuser, kill, death);
 					if (nameex == "8") upr8(curuser, kill, death);

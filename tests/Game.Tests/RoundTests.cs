@@ -155,6 +155,32 @@ public class RoundTests
     }
 
     [Fact]
+    public void The_hosts_tab_board_in_a_deathmatch_lists_the_players_past_the_fifth()
+    {
+        Play play = InMap.Enter("Deathmatch");
+        foreach (string name in new[] { "rook", "quinn", "lane", "casey", "morgan" })
+        {
+            play.Run("join " + name, "wait 0.2");
+            Obj("Spawn Point").GetComponent<PhotonView>().RPC("addNetworkPlayer", PhotonTargets.All, PhotonNetwork.playerList.First(p => p.name == name), name, 0, 0, "red", false);
+        }
+        play.Run("key Tab", "wait 1");
+        foreach (NetPlayer p in SpawningScript.netPlayers) Assert.Contains("Label \"" + p.username + "\"", Game.Screen());
+    }
+
+    [Fact]
+    public void A_player_the_balance_moves_to_the_other_team_respawns_there_in_one_car()
+    {
+        Play play = InMap.Enter();
+        Obj("RefreshMasterServer").GetComponent<PhotonView>().RPC("changeTeams", PhotonTargets.All, AuthGameObject.username); // the master's balanceTeams
+        Obj("Spawn Point").SendMessage("Respawn", 4f); // as HealthBar does when the car dies
+        play.Run("wait 6");
+        Assert.Contains("was moved to the blue team (auto team balancing)!", play.Text);
+        Assert.NotNull(Obj("Spawn Point"));
+        Assert.Same(SpawningScript.playertransCar, ((PlayerCar_Script)Object.FindObjectOfType(typeof(PlayerCar_Script))).transform);
+        Assert.Same(SpawningScript.playertransCar, SpawningScript.playertrans);
+    }
+
+    [Fact]
     public void A_player_who_leaves_is_told_and_dropped_from_the_roster()
     {
         Play play = InMap.Enter().Run("join rook", "wait 1");
