@@ -525,6 +525,12 @@ public class PlayerCar_Script : Photon.MonoBehaviour
 
 	}
 	
+	// The car left behind when its player is moved to the other team goes on every client.
+	[RPC] virtual public void customNetDestroy()
+	{
+		Object.Destroy(((Component)this).gameObject);
+	}
+	
 	[RPC] virtual public void explodeNow()
 	{
 		Object.Instantiate(explosionprefab, ((Component)this).transform.position, ((Component)this).transform.rotation);

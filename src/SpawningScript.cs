@@ -1119,7 +1119,7 @@ public class SpawningScript : Photon.MonoBehaviour
 				}
 				num2++;
 			}
-			((PhotonView)gameObject.GetComponent(typeof(PhotonView))).RPC("customNetDestroy", PhotonTargets.All, new object[0]);
+			((PhotonView)playertransCar.GetComponent(typeof(PhotonView))).RPC("customNetDestroy", PhotonTargets.All, new object[0]);
 			if (team == "blue")
 			{
 				if (num == 1)
@@ -1174,6 +1174,7 @@ public class SpawningScript : Photon.MonoBehaviour
 					playertransCar = (Transform)customNetInstantiateRed(redplayerPrefab, redspawn6.transform.position, redspawn6.transform.rotation, 0);
 				}
 			}
+			playertrans = playertransCar;
 			Camera.main.SendMessage("SetTarget", (Transform)playertransCar);
 			var minimapcam = GameObject.FindWithTag("minimap");
 			minimapcam.SendMessage("SetTarget", (Transform)playertransCar);
