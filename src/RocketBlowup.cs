@@ -181,9 +181,9 @@ if (disableray == false){
 
     }
    }
-  lastpos = transform.position;
 
 }
+  lastpos = transform.position;
 
 }
 

@@ -60,6 +60,22 @@ public class WeaponTests
     }
 
     [Fact]
+    public void A_rocket_does_not_blow_up_on_a_car_that_moves_onto_the_path_it_has_flown()
+    {
+        using (Backend b = new Backend())
+        {
+            Play play = Armed(b);
+            Vector3 from = Me.position;
+            Bot.position += Bot.right * 100;
+            play.Run("key mouse0", "wait 0.3");
+            RocketBlowup rocket = Object.FindObjectsOfType(typeof(RocketBlowup)).Cast<RocketBlowup>().Single(r => r.username == "pilot");
+            Bot.position = Vector3.Lerp(from, rocket.transform.position, 0.5f);
+            play.Run("wait 1");
+            Assert.Equal(100, Health(Bot));
+        }
+    }
+
+    [Fact]
     public void The_plasma_blaster_fires_while_held_and_its_bolts_hit_the_bot()
     {
         using (Backend b = new Backend())
