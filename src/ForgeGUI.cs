@@ -501,7 +501,8 @@ public class ForgeGUI : MonoBehaviour
 					if(fco.gameObject.name=="Willow (With Collider)(Clone)") {
 						exportedData+="8,";
 					}
-					if(fco.gameObject.name=="CustomMeshPrefab(Clone)") {
+					// A copy of a custom mesh (a duplicate, or a loaded one from the cache) is named "(Clone)(Clone)".
+					if(fco.gameObject.name.StartsWith("CustomMeshPrefab(Clone)")) {
 						storeText stx=(storeText)fco.GetComponent("storeText");
 						exportedData+=stx.text+",";
 					}
@@ -591,8 +592,8 @@ public class ForgeGUI : MonoBehaviour
 			yield return null;
 		}
 		alpha2=0;
-		// The cursor is locked and the window hidden only once the fade has finished.
-		Screen.lockCursor=true;
+		// The cursor is locked (unless the menu has been opened) and the window hidden only once the fade has finished.
+		Screen.lockCursor=!showMenu;
 		showMeshWindow=false;
 	}
 	

@@ -99,7 +99,20 @@ public class EditorTests
             string text = "Rock*0*-20,101,0#0,0,0*20,101,0#0,0,0$0,101,10#0,0,0#1,1,1$203.0.113.10/Worlds/rock.obj";
             Editor().Run("key m", "wait 0.5", "click Load Map", "type 1 " + text, "click Load", "wait 0.5", "click To Text (copy 'n paste)");
             Assert.Contains("TextField \"" + text + "\"", Game.Screen());
+            text = "Rock*0*-20,101,0#0,0,0*20,101,0#0,0,0$0,101,10#0,0,0#1,1,1*5,101,10#0,0,0#1,1,1$203.0.113.10/Worlds/rock.obj,203.0.113.10/Worlds/rock.obj";
+            Editor().Run("key m", "wait 0.5", "click Load Map", "type 1 " + text, "click Load", "wait 0.5", "click To Text (copy 'n paste)");
+            Assert.Contains("TextField \"" + text + "\"", Game.Screen()); // the second is the cached mesh's copy
         }
+    }
+
+    [Fact]
+    public void Opening_the_menu_over_the_custom_mesh_window_leaves_the_cursor_free()
+    {
+        Play play = Editor().Run("wait 0.5", "key 3", "key 3", "key 3", "key 3", "key 3", "key 3", "key 3", "key 3", "key 3", "key 3", "mouse 512 500", "key Mouse1", "wait 0.5");
+        Assert.True(ForgeGUI.showMeshWindow);
+        play.Run("key m", "wait 0.5");
+        Assert.False(ForgeGUI.showMeshWindow);
+        Assert.False(Screen.lockCursor);
     }
 
     [Fact]
